@@ -1,0 +1,14 @@
+namespace Chester2
+{
+    static class Program
+    {
+        /// <summary>
+        /// The main entry point for the application.
+        /// </summary>
+        static void Main(string[] args)
+        {
+            using (var game = new Game1())
+                game.Run();
+        }
+    }
+}

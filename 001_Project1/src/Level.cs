@@ -1,0 +1,8 @@
+namespace Chester2
+{
+	public class Level
+	{
+		string Name { get; set; }
+
+	}
+}

@@ -1,0 +1,227 @@
+using System;
+using System.Linq;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Media;
+
+namespace ChesterClean
+{
+    public class Bullet
+    {
+        protected Sprite spImage;
+
+        private Vector2 v2SpeedMod = Vector2.Zero;
+        public Vector2 SpeedMod
+        {
+            get { return v2SpeedMod; }
+            set { v2SpeedMod = value; }
+        }
+        public Sprite Image
+        {
+            get { return spImage; }
+            set { spImage = value; }
+        }
+        public int BulletLife
+        {
+            get { return iBulletLife; }
+            set { iBulletLife = value; }
+        }
+        public int ElementType
+        {
+            get { return iElementType; }
+            set { iElementType = value; }
+        }
+        public int BulletPower
+        {
+            get { return iBulletPower; }
+            set { iBulletPower = value; }
+        }
+        public bool Destroyable
+        {
+            get { return bDestroyable; }
+            set { bDestroyable = value; }
+        }
+        public bool Collide
+        {
+            get { return bCollide; }
+            set { bCollide = value; }
+        }
+        public bool HitChar
+        {
+            get { return bHitChar; }
+            set { bHitChar = value; }
+        }
+        public bool HitEnemy
+        {
+            get { return bHitEnemy; }
+            set { bHitEnemy = value; }
+        }
+        public bool NormalMove
+        {
+            get { return bNormalMove; }
+            set { bNormalMove = value; }
+        }
+        public bool Shield
+        {
+            get { return bShield; }
+            set { bShield = value; }
+        }
+
+
+        protected string strHitSound = "explode";
+
+        private int iCounter = 0;
+        protected int iBulletLife = 1;
+        protected int iElementType = 0;
+        protected int iBulletPower = 1;
+        protected bool bDestroyable = true;
+        protected bool bCollide = true;
+        protected bool bHitChar = true;
+        protected bool bHitEnemy = true;
+        protected bool bNormalMove = true;
+        protected bool bShield = false;
+
+        public Bullet()
+        {
+        }
+
+        //Move
+        public void Update(Character chester, ContInput contInput, bool bMove)
+        {
+            iCounter++;
+
+            //Destroy self?
+            if (iBulletLife <= 0)
+            {
+                Die(Vector2.Zero);
+                return;
+            }
+
+            //Update Image
+            if (bMove && bNormalMove)
+            {
+                spImage.Update();
+                SpecialUpdate(chester);
+            }
+            else if (bMove)
+            {
+                SpecialUpdate(chester);
+            }
+
+            //Do collision
+            if (spImage.Active)
+            {
+                if (iCounter % 4 == 0)
+                {
+                    //Has bullet hit character?
+                    if (bHitChar && Collides(chester.Image.BoundBox()))
+                    {
+                        chester.Hit(iBulletPower, iElementType);
+                        if (bDestroyable) spImage.Active = false;
+                    }
+                    //Has bullet hit platform?
+                    if (bCollide) PlatCollision();
+                    //Others
+                    if (bShield && bHitEnemy || bHitEnemy && Global.bStrongBullets ||
+                        bHitEnemy && Global.bWeakBullets)
+                        BulletCollision();
+
+                }
+            }
+        }
+
+        //destroy bullet
+        public virtual void Die(Vector2 v2Location)
+        {
+            spImage.Active = false;
+            Game1.AddEffect(14, spImage.Location);
+            SoundMan.PlaySound(1, strHitSound);
+        }
+
+        //special update
+        public virtual void SpecialUpdate(Character chester)
+        {
+        }
+
+        //has collided
+        public bool Collides(Rectangle rect)
+        {
+            if (iCounter % 4 != 0) return false;
+            else if (spImage.BoundBox().Intersects(rect)) return true;
+            else return false;
+        }
+
+        //delete
+        public void Delete()
+        {
+            spImage.Active = false;
+        }
+
+        //platform collision - called outside update
+        public virtual void PlatCollision()
+        {
+            for (int i = 0; i < Game1.lstActivePlats.Count; i++)
+            {
+                Platform plat = Game1.lstActivePlats[i];
+                if (plat.Image.Active && (plat.Solid == 1 || plat.Solid == 0))
+                {
+                    Rectangle r2 = plat.Image.BoundBox();
+                    int iCheck = Phys.Collide(spImage.BoundBox(), r2);
+                    if ((iCheck != 0 && plat.Solid == 1) || (iCheck == 4 && plat.Solid == 0 && Image.Speed.Y > 0))
+                    {
+                        spImage.Active = false;
+                        SoundMan.PlaySound(1, strHitSound);
+                        Game1.AddEffect(0, new Vector2(spImage.Location.X + spImage.Offset.X + spImage.FrameWidth / 2,
+                                                       spImage.Location.Y + spImage.Offset.Y + spImage.FrameHeight / 2));
+                        plat.Hit(iBulletPower);
+                    }
+                }
+            }
+        }
+
+        //has hit a bullet
+        public virtual void BulletCollision()
+        {
+            for (int i = 0; i < Game1.bulletsEnemy.Count(); i++)
+            {
+                Bullet bullet = Game1.bulletsEnemy[i];
+                Rectangle r2 = bullet.Image.BoundBox();
+                int iCheck = Phys.Collide(spImage.BoundBox(), r2);
+                if (iCheck != 0)
+                {
+                    if (bShield || Global.bStrongBullets)
+                    {
+                        bullet.Image.Active = false;
+                        BulletLife -= 1;
+                    }
+                    else
+                    {
+                        Image.Active = false;
+                    }
+                    Game1.AddEffect(3, new Vector2(spImage.Location.X + spImage.Offset.X,
+                                                   spImage.Location.Y + spImage.Offset.Y));
+                }
+            }
+        }
+
+        //Draw
+        public virtual void Draw(SpriteBatch spriteBatch)
+        {
+            if (spImage != null)
+            {
+                if (spImage.OnScreen)
+                {
+                    Color c = Color.White;
+                    if (iElementType == 1) c = new Color(255, 100, 100);
+                    else if (iElementType == 2) c = new Color(100, 100, 255);
+                    else if (iElementType == 3) c = new Color(100, 255, 100);
+                    spImage.Draw(spriteBatch, c);
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,719 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using Microsoft.Xna.Framework.Media;
+using System.Xml.Linq;
+using System.Globalization;
+
+namespace ChesterClean
+{
+    /// <summary>
+    /// This is the main type for your game
+    /// </summary>
+    public partial class Game1 : Game
+    {
+
+        #region Platform
+        public void Load(string name, GameTime gameTime)
+        {
+            int i;
+            switch (iLoadStage)
+            {
+                //Initialize lists and collections
+                case 0:
+                    iSelectedPlat = 0;
+                    iSelectedSprite = 0;
+                    iSelectedItem = 0;
+                    iSelectedEnemy = 0;
+                    iColChecks = 0;
+                    Global.levelOffset = Vector2.Zero;
+                    scrollX = 0;
+                    scrollY = 0;
+                    platforms.Clear();
+                    sprites.Clear();
+                    enemies.Clear();
+                    enemyTriggers.Clear();
+                    items.Clear();
+                    bulletsEnemy.Clear();
+                    bulletsUser.Clear();
+                    bulletsUserSpecial.Clear();
+                    charActive = lstCharacters[Global.iCharacter];
+                    foreach (Character ch in lstCharacters)
+                    {
+                        ch.Reset();
+                    }
+                    charActive.UpdateAmmo();
+                    charActive.UpdateLifebar();
+                    charActive.UpdateExp(0);
+                    bloom.Settings = BloomSettings.PresetSettings[Global.iStyle];
+                    LoadCharacterSheets();
+
+                    Global.strLastLevel = name;
+                    if (name.Contains("Candy"))
+                    {
+                        if (bst.UnlockEntry(2, 16))
+                        {
+                            iDrawAlertParam = 16;
+                            iDrawAlertType = 7;
+                            iDrawAlertCounter = 255;
+                        }
+                    }
+                    else if (name.Contains("Cave") || (name.Contains("Forest")))
+                    {
+                        if (bst.UnlockEntry(2, 13))
+                        {
+                            iDrawAlertParam = 13;
+                            iDrawAlertType = 7;
+                            iDrawAlertCounter = 255;
+                        }
+                    }
+                    else if (name.Contains("City"))
+                    {
+                        if (bst.UnlockEntry(2, 14))
+                        {
+                            iDrawAlertParam = 14;
+                            iDrawAlertType = 7;
+                            iDrawAlertCounter = 255;
+                        }
+                    }
+                    else if (name.Contains("Des"))
+                    {
+                        if (bst.UnlockEntry(2, 15))
+                        {
+                            iDrawAlertParam = 15;
+                            iDrawAlertType = 7;
+                            iDrawAlertCounter = 255;
+                        }
+                    }
+                    else if (name.Contains("Space"))
+                    {
+                        if (bst.UnlockEntry(2, 17))
+                        {
+                            iDrawAlertParam = 17;
+                            iDrawAlertType = 7;
+                            iDrawAlertCounter = 255;
+                        }
+                    }
+
+                    doc = XDocument.Load(@"Content\MapData\" + name + ".xml");
+                    iLoadStageCompleted = 0;
+                    break;
+
+                //Load Root data and style textures
+                case 1:
+                    if (contInput.Press("LeftShoulder", true) && contInput.Press("RightShoulder", true) && contInput.Press("LeftTrigger", true) && contInput.Press("RightTrigger", true))
+                        strLevelShade = "5";
+                    else if (contInput.Press("LeftShoulder", true))
+                        strLevelShade = "1";
+                    else if (contInput.Press("RightShoulder", true))
+                        strLevelShade = "2";
+                    else if (contInput.Press("LeftTrigger", true))
+                        strLevelShade = "3";
+                    else if (contInput.Press("RightTrigger", true))
+                        strLevelShade = "4";
+                    else
+                        strLevelShade = doc.Root.Element("shade").Value;
+                    v2LevelStart = new Vector2(-int.Parse(doc.Root.Element("startX").Value), -int.Parse(doc.Root.Element("startY").Value));
+                    strStyleOverride = doc.Root.Element("style").Value;
+                    Global.iStyleOverride = int.Parse(strStyleOverride);
+                    Global.iStyle = int.Parse(strStyleOverride);
+                    UpdateStyle(Global.iStyle);
+                    bloom.Settings = BloomSettings.PresetSettings[Global.iStyle];
+                    strStyles = new List<string>();
+                    //Add styles to list that player selected.
+                    if (Global.iActiveStyles.Contains(0) || strStyleOverride.Equals("0")) strStyles.Add("Norm");
+                    if (Global.iActiveStyles.Contains(1) || strStyleOverride.Equals("1")) strStyles.Add("Sketch");
+                    if (Global.iActiveStyles.Contains(2) || strStyleOverride.Equals("2")) strStyles.Add("Bit");
+                    if (Global.iActiveStyles.Contains(3) || strStyleOverride.Equals("3")) strStyles.Add("Lcd");
+                    if (Global.iActiveStyles.Contains(4) || strStyleOverride.Equals("4")) strStyles.Add("Block");
+                    if (Global.iActiveStyles.Contains(5) || strStyleOverride.Equals("5")) strStyles.Add("Blue");
+                    if (Global.iActiveStyles.Contains(6) || strStyleOverride.Equals("6")) strStyles.Add("Sprk");
+                    if (Global.iActiveStyles.Contains(7) || strStyleOverride.Equals("7")) strStyles.Add("End");
+
+                    strBg = doc.Root.Element("bg").Value;
+                    strSong = doc.Root.Element("song").Value;
+                    strAmb = doc.Root.Element("amb").Value;
+
+                    //Load Clouds textures now since we needed root.
+                    i = 0;
+                    t2Clouds.Clear();
+                    foreach (string s in strStyles)
+                    {
+                        if (System.IO.File.Exists("Content//Styles///" + s + "//Clouds//" + s + "_clouds_" + strLevelShade + ".xnb"))
+                        {
+                            t2Clouds.Add(dictStyleIds[s], Content.Load<Texture2D>("Styles//" + s + "//Clouds//" + s + "_clouds_" + strLevelShade));
+                        }
+                        else
+                        {
+                            t2Clouds.Add(dictStyleIds[s], Content.Load<Texture2D>("Styles//" + s + "//Clouds//" + s + "_clouds" + "_1"));
+                        }
+                    }
+
+                    iLoadStageCompleted = 1;
+                    break;
+
+                //Load Bg and Filter Textures
+                case 2:  
+                    i = 0;                 
+                    foreach (string s in strStyles)
+                    {
+                        if (i == 0)
+                        {
+                            //Load Bg
+                            if (System.IO.File.Exists(@"Content\Styles\" + s + @"\" + s + "_" + strBg + "_" + strLevelShade + ".xnb"))
+                            {
+                                t2Bg = Content.Load<Texture2D>("Styles//" + s + "//" + s + "_" + strBg + "_" + strLevelShade);
+                            }
+                            else if (System.IO.File.Exists(@"Content\Styles\" + s + @"\" + s + "_bg_" + strLevelShade + ".xnb"))
+                            {
+                                t2Bg = Content.Load<Texture2D>("Styles//" + s + "//" + s + "_bg_" + strLevelShade);
+                            }
+                            else
+                            {
+                                t2Bg = Content.Load<Texture2D>("Styles//" + s + "//" + s + "_bg_" + "1");
+                            }
+                            spBg = new Sprite(t2Bg, new Vector2(640, 360), 1280, 720, 0, 0, 1f);
+                            spBg.Scrolling = false;
+                            spBg.Shade = false;
+
+                            //Load Filter
+                            t2Filter = Content.Load<Texture2D>("Styles//" + s + "//" + s + "_filter");
+                            spFilter = new Sprite(t2Filter, new Vector2(640, 360), 1280, 720, 0, 0, 0f);
+                            spFilter.Scrolling = false;
+                        }
+                        else
+                        {
+                            //Load Bg
+                            if (System.IO.File.Exists(@"Content\Styles\" + s + @"\" + s + "_" + strBg + "_" + strLevelShade + ".xnb"))
+                            {
+                                t2Bg = Content.Load<Texture2D>("Styles//" + s + "//" + s + "_" + strBg + "_" + strLevelShade);
+                            }
+                            else if (System.IO.File.Exists(@"Content\Styles\" + s + @"\" + s + "_bg_" + strLevelShade + ".xnb"))
+                            {
+                                t2Bg = Content.Load<Texture2D>("Styles//" + s + "//" + s + "_bg_" + strLevelShade);
+                            }
+                            else
+                            {
+                                t2Bg = Content.Load<Texture2D>("Styles//" + s + "//" + s + "_bg_" + "1");
+                            }
+                            spBg.Sheets.Add(dictStyleIds[s], t2Bg);
+
+                            //Load Filter
+                            t2Filter = Content.Load<Texture2D>("Styles//" + s + "//" + s + "_filter");
+                            spFilter.Sheets.Add(dictStyleIds[s], t2Filter);
+                        }
+
+                        i++;
+                    }
+                    spBg.Texture = Global.iStyle;
+                    spFilter.Texture = Global.iStyle;
+
+                    iLoadStageCompleted = 2;
+                    break;
+
+                // Load Terrain thats in level.
+                case 3:
+                    var sheetPlat = doc.Descendants("Platform");
+                    var xdocPlat = from platform in sheetPlat
+                                   select new
+                                   {
+                                       pX = (string)platform.Element("pX").Value,
+                                       pY = (string)platform.Element("pY").Value,
+                                       pTxtr = (string)platform.Element("pTxtr").Value,
+                                       pWidth = (string)platform.Element("pWidth").Value,
+                                       pHeight = (string)platform.Element("pHeight").Value,
+                                       pFrame = (string)platform.Element("pFrame").Value,
+                                       pFrameLast = (string)platform.Element("pFrameLast").Value,
+                                       pRow = (string)platform.Element("pRow").Value,
+                                       pSolid = (string)platform.Element("pSolid").Value,
+                                       pGround = (string)platform.Element("pGround").Value,
+                                       pGroup = (string)platform.Element("pGroup").Value,
+                                       pLayer = (string)platform.Element("pLayer").Value,
+                                       pSpeed = (string)platform.Element("pSpeed").Value,
+                                       pSlideX = (string)platform.Element("pSlideX").Value,
+                                       pSlideY = (string)platform.Element("pSlideY").Value,
+                                       pSlip = (string)platform.Element("pSlip").Value,
+                                       pTimeOffset = (string)platform.Element("pTimeOffset").Value,
+                                       pLife = (string)platform.Element("pLife").Value,
+                                       pVanish = (string)platform.Element("pVanish").Value,
+                                       pDest = (string)platform.Element("pDest").Value,
+                                       pOrbit = (string)platform.Element("pOrbit").Value,
+                                       pOrbitRad = (string)platform.Element("pOrbitRad").Value,
+                                       pActiv = (string)platform.Element("pActiv").Value,
+                                       pDeactiv = (string)platform.Element("pDeactiv").Value,
+                                       pActivDelay = (string)platform.Element("pActivDelay").Value,
+                                       pLoop = (string)platform.Element("pLoop").Value,
+                                       pSheets = (string)platform.Element("pSheets").Value
+                                   };
+
+                    //Load all textures in one list. Only once for each obj.
+                    foreach (string s in strStyles)
+                    {
+                        lstDictPlats.Add(s, new Dictionary<string, Texture2D>());
+                        lstDictPlats[s].Add("plats", t2Plats);
+                        foreach (var platform in xdocPlat)
+                        {
+                            if (!lstDictPlats[s].ContainsKey(platform.pTxtr))
+                            {
+                                try
+                                {
+                                    try
+                                    {
+                                        t2Temp = Content.Load<Texture2D>("Styles//" + s + "//ground//" + s + "_" + platform.pTxtr + "_" + strLevelShade);
+                                    }
+                                    catch (Microsoft.Xna.Framework.Content.ContentLoadException) //Incase more than one level shader, handle fallback.
+                                    {
+                                        t2Temp = Content.Load<Texture2D>("Styles//" + s + "//ground//" + s + "_" + platform.pTxtr + "_1");
+                                    }
+                                }
+                                catch { } //If all else fails keep the last loaded texture.
+                                t2Temp.Name = platform.pTxtr;
+                                lstDictPlats[s].Add(platform.pTxtr, t2Temp);
+                            }
+                        }
+                    }
+                    //Load Platforms
+                    foreach (var platform in xdocPlat)
+                    {
+                        platforms.Add(new Platform(new Sprite(
+                            lstDictPlats[strStyles[0]][platform.pTxtr],
+                            new Vector2(int.Parse(platform.pX), int.Parse(platform.pY)),
+                            int.Parse(platform.pWidth),
+                            int.Parse(platform.pHeight),
+                            int.Parse(platform.pFrame),
+                            int.Parse(platform.pRow),
+
+                            float.Parse(platform.pLayer, CultureInfo.InvariantCulture)),
+                            int.Parse(platform.pFrameLast),
+                            int.Parse(platform.pSolid),
+                            int.Parse(platform.pGroup),
+                            float.Parse(platform.pSpeed, CultureInfo.InvariantCulture),
+                            new Vector2(int.Parse(platform.pSlideX), int.Parse(platform.pSlideY)),
+                            float.Parse(platform.pSlip, CultureInfo.InvariantCulture),
+                            float.Parse(platform.pTimeOffset, CultureInfo.InvariantCulture),
+                            int.Parse(platform.pLife),
+                            int.Parse(platform.pOrbitRad),
+                            bool.Parse(platform.pVanish),
+                            bool.Parse(platform.pDest),
+                            bool.Parse(platform.pOrbit),
+                            bool.Parse(platform.pActiv),
+                            bool.Parse(platform.pDeactiv),
+                            int.Parse(platform.pActivDelay),
+                            bool.Parse(platform.pLoop)
+                            ));
+
+                        i = 0;
+                        //Build additional styles sprite collection. 
+                        foreach (string s in strStyles)
+                        {
+                            if (i > 0)
+                            {
+                                platforms[platforms.Count() - 1].Image.Sheets.Add(dictStyleIds[s], lstDictPlats[strStyles[i]][platform.pTxtr]);
+                            }
+                            i++;
+                        }
+                        platforms[platforms.Count() - 1].Image.Texture = Global.iStyle; //Set the correct texture to first.
+
+                        platforms[platforms.Count() - 1].GroundType = platform.pGround;
+                        if (bool.Parse(platform.pVanish)) platforms[platforms.Count() - 1].On = false;
+                        platforms[platforms.Count() - 1].TimeOffset = float.Parse(platform.pTimeOffset, CultureInfo.InvariantCulture);
+                        if (int.Parse(platform.pGroup) > iLastGroupId) iLastGroupId = int.Parse(platform.pGroup);
+                    }
+
+                    //Load Platform Move Nodes
+                    var sheetPlatMove = doc.Descendants("platMove");
+                    var xdocPlatMove = from platformMove in sheetPlatMove
+                                       select new
+                                       {
+                                           pmX = (string)platformMove.Element("pmX").Value,
+                                           pmY = (string)platformMove.Element("pmY").Value,
+                                           pmMoveX = (string)platformMove.Element("pmMoveX").Value,
+                                           pmMoveY = (string)platformMove.Element("pmMoveY").Value,
+                                           pmGroup = (string)platformMove.Element("pmGroup").Value
+                                       };
+
+                    Vector2 v2Temp;
+                    int iTemp;
+                    foreach (var platformMove in xdocPlatMove)
+                    {
+                        v2Temp.X = int.Parse(platformMove.pmMoveX);
+                        v2Temp.Y = int.Parse(platformMove.pmMoveY);
+                        iTemp = int.Parse(platformMove.pmGroup);
+                        foreach (Platform plat in platforms)
+                        {
+                            if (plat.Group == iTemp)
+                                plat.AddPathNode(new Vector2((int)v2Temp.X, (int)v2Temp.Y));
+                        }
+                    }
+                    iLoadStageCompleted = 3;
+                    break;
+
+                // Load BgSprites
+                case 4:
+                    //Build spriteSheet
+                    var sheetBgSprite = doc.Descendants("BgSprite");
+                    var xdocBgSprite = from sprite in sheetBgSprite
+                                   select new
+                                   {
+                                       sX = (string)sprite.Element("sX").Value,
+                                       sY = (string)sprite.Element("sY").Value,
+                                       sWidth = (string)sprite.Element("sWidth").Value,
+                                       sHeight = (string)sprite.Element("sHeight").Value,
+                                       sTxtr = (string)sprite.Element("sTxtr").Value,
+                                       sEffect = (string)sprite.Element("sEffect").Value,
+                                       sLayer = (string)sprite.Element("sLayer").Value,
+                                       sScale = (string)sprite.Element("sScale").Value,
+                                       sScrollVal = (string)sprite.Element("sScrollVal").Value,
+                                       sTintR = (string)sprite.Element("sTintR").Value,
+                                       sTintG = (string)sprite.Element("sTintG").Value,
+                                       sTintB = (string)sprite.Element("sTintB").Value,
+                                       sSpeedX = (string)sprite.Element("speedX").Value,
+                                       sSpeedY = (string)sprite.Element("speedY").Value
+                                   };
+                    //Check to not duplicate a file if style is same.
+                    foreach (string s in strStyles)
+                    {
+                        lstDictBgSprites.Add(s, new Dictionary<string, Texture2D>());
+                        foreach (var sprite in xdocBgSprite)
+                        {
+                            //Only Add Texture if we dont already have it loaded
+                            if (!lstDictBgSprites[s].ContainsKey(sprite.sTxtr))
+                            {
+                                try
+                                {
+                                    try
+                                    {
+                                        t2Temp = Content.Load<Texture2D>("Styles//" + s + "//Bg//" + s + "_" + sprite.sTxtr + "_" + strLevelShade);
+                                    }
+                                    catch (Microsoft.Xna.Framework.Content.ContentLoadException) //Incase more than one level shader, handle fallback.
+                                    {
+                                        try
+                                        {
+                                            t2Temp = Content.Load<Texture2D>("Styles//" + s + "//Bg//" + s + "_" + sprite.sTxtr + "_1");
+                                        }
+                                        catch (Microsoft.Xna.Framework.Content.ContentLoadException) //if still cant find simply skip.
+                                        {
+                                        }
+                                    }
+                                }
+                                catch { } //If all else fails keep the last loaded texture.
+                                t2Temp.Name = sprite.sTxtr;
+                                lstDictBgSprites[s].Add(sprite.sTxtr, t2Temp);
+                            }
+                        }
+                    }
+
+                    //Load BgSprites
+                    i = 0;
+                    iLastSprite = 0;
+                    foreach (var sprite in xdocBgSprite)
+                    {
+                        i = 0;
+
+                        v2Temp = new Vector2(float.Parse(sprite.sX, CultureInfo.InvariantCulture), float.Parse(sprite.sY, CultureInfo.InvariantCulture));
+                        int width = int.Parse(sprite.sWidth);
+                        int height = int.Parse(sprite.sHeight);
+                        float layer = float.Parse(sprite.sLayer, CultureInfo.InvariantCulture);
+                        float scale = float.Parse(sprite.sScale, CultureInfo.InvariantCulture);
+                        int scrollVal = int.Parse(sprite.sScrollVal);
+                        float tempSpeedX = float.Parse(sprite.sSpeedX, CultureInfo.InvariantCulture);
+                        float tempSpeedY = float.Parse(sprite.sSpeedY, CultureInfo.InvariantCulture);
+                        int r = int.Parse(sprite.sTintR);
+                        int g = int.Parse(sprite.sTintG);
+                        int b = int.Parse(sprite.sTintB);
+                        string txtr = sprite.sTxtr;
+                        string strEffect = sprite.sEffect;
+                        SpriteEffects effect;
+
+                        if (strEffect == "FlipVertically")
+                            effect = SpriteEffects.FlipVertically;
+                        else if (strEffect == "FlipHorizontally")
+                            effect = SpriteEffects.FlipHorizontally;
+                        else
+                            effect = SpriteEffects.None;
+
+                        sprites.Add(new Sprite(
+                                    lstDictBgSprites[strStyles[0]][sprite.sTxtr],//Load first style into image
+                                    v2Temp,
+                                    width,
+                                    height,
+                                    0, 0, layer
+                                    ));
+                        iLastSprite = (sprites.Count()) - 1;
+                        //Load all styles.
+                        i = 0;
+                        foreach (string s in strStyles)
+                        {
+                            if (i > 0)
+                            {
+                                sprites[iLastSprite].Sheets.Add(dictStyleIds[s], lstDictBgSprites[strStyles[i]][sprite.sTxtr]);
+                            }
+                            i++;
+                        }
+                        sprites[iLastSprite].Texture = Global.iStyle; //Set the correct texture to first.
+
+                        sprites[iLastSprite].Effect = effect;
+                        sprites[iLastSprite].Layer = layer + (i / 1000000000f);
+                        sprites[iLastSprite].Scale = scale;
+                        sprites[iLastSprite].DepthScroll = false;
+                        sprites[iLastSprite].Shade = false;
+                        sprites[iLastSprite].Scrolling = true;
+                        sprites[iLastSprite].Tint = new Color(r, g, b);
+                        sprites[iLastSprite].Speed = new Vector2(tempSpeedX, tempSpeedY);
+                        sprites[iLastSprite].ScrollingValue = scrollVal;
+                        sprites[iLastSprite].Background = true;
+                        sprites[iLastSprite].Origin = Vector2.Zero;
+                        sprites[iLastSprite].Scrolling = false;
+                    }
+                    iLoadStageCompleted = 4;
+                    break;
+
+                // Load Sprites
+                case 5:
+                    //Load spriteSheet data
+                    var sheetSprite = doc.Descendants("Sprite");
+
+                    var xdocSprite = from sprite in sheetSprite
+                                     select new
+                                     {
+                                         sX = (string)sprite.Element("sX").Value,
+                                         sY = (string)sprite.Element("sY").Value,
+                                         sWidth = (string)sprite.Element("sWidth").Value,
+                                         sHeight = (string)sprite.Element("sHeight").Value,
+                                         sFrame = (string)sprite.Element("sFrame").Value,
+                                         sRow = (string)sprite.Element("sRow").Value,
+                                         sFrameFirst = (string)sprite.Element("sFrameFirst").Value,
+                                         sFrameLast = (string)sprite.Element("sFrameLast").Value,
+                                         sFrameDelay = (string)sprite.Element("sFrameDelay").Value,
+                                         sShade = (string)sprite.Element("sShade").Value,
+                                         sDepthScroll = (string)sprite.Element("sDepthScroll").Value,
+                                         sScrolling = (string)sprite.Element("sScrolling").Value,
+                                         sQuickScroll = (string)sprite.Element("sQuickScroll").Value,
+                                         sLayer = (string)sprite.Element("sLayer").Value,
+                                         sRotation = (string)sprite.Element("sRotation").Value,
+                                         sScale = (string)sprite.Element("sScale").Value,
+                                         sPlatform = (string)sprite.Element("sPlatform").Value,
+                                         sTxtr = (string)sprite.Element("sTxtr").Value,
+                                         sEffect = (string)sprite.Element("sEffect").Value,
+                                         sAlwaysUpdate = (string)sprite.Element("sAlwaysUpdate").Value,
+                                     };
+
+                    //Check to not duplicate a file if style is same. Only do once per texture type.
+                    foreach (string s in strStyles)
+                    {
+                        lstDictSprites.Add(s, new Dictionary<string, Texture2D>());
+                        foreach (var sprite in xdocSprite)
+                        {
+
+                            //Only Add Texture if we dont already have it loaded
+                            if (!lstDictSprites[s].ContainsKey(sprite.sTxtr))
+                            {
+                                try
+                                {
+                                    try
+                                    {
+                                        t2Temp = Content.Load<Texture2D>("Styles//" + s + "//ground//" + s + "_" + sprite.sTxtr + "_" + strLevelShade);
+                                    }
+                                    catch (Microsoft.Xna.Framework.Content.ContentLoadException) //Incase more than one level shader, handle fallback.
+                                    {
+                                        t2Temp = Content.Load<Texture2D>("Styles//" + s + "//ground//" + s + "_" + sprite.sTxtr + "_1");
+                                    }
+                                }
+                                catch { } //If all else fails keep the last loaded texture.
+                                t2Temp.Name = sprite.sTxtr;
+                                lstDictSprites[s].Add(sprite.sTxtr, t2Temp);
+                            }
+                        }
+                    }
+
+                    //Load Sprites
+                    i = 0;
+                    foreach (var sprite in xdocSprite)
+                    {
+
+                        i = 0;
+
+                        //Create Values
+                        v2Temp = new Vector2(int.Parse(sprite.sX), int.Parse(sprite.sY));
+                        int width = int.Parse(sprite.sWidth);
+                        int height = int.Parse(sprite.sHeight);
+                        int frame = int.Parse(sprite.sFrame);
+                        int row = int.Parse(sprite.sRow);
+                        int frameFirst = int.Parse(sprite.sFrameFirst);
+                        int frameLast = int.Parse(sprite.sFrameLast);
+                        int frameDelay = int.Parse(sprite.sFrameDelay);
+                        int frameWidth = int.Parse(sprite.sWidth);
+                        int frameHeight = int.Parse(sprite.sHeight);
+                        bool shade = bool.Parse(sprite.sShade);
+                        bool depthScroll = bool.Parse(sprite.sDepthScroll);
+                        bool quickScroll = bool.Parse(sprite.sQuickScroll);
+                        bool scrolling = bool.Parse(sprite.sScrolling);
+                        bool alwaysUpdate = bool.Parse(sprite.sAlwaysUpdate);
+                        float layer = float.Parse(sprite.sLayer, CultureInfo.InvariantCulture);
+                        float rotation = float.Parse(sprite.sRotation, CultureInfo.InvariantCulture);
+                        float scale = float.Parse(sprite.sScale, CultureInfo.InvariantCulture);
+                        int platform = int.Parse(sprite.sPlatform);
+                        string txtr = sprite.sTxtr;
+                        SpriteEffects effect;
+                        string _effect = sprite.sEffect;
+
+                        if (_effect == "FlipVertically")
+                            effect = SpriteEffects.FlipVertically;
+                        else if (_effect == "FlipHorizontally")
+                            effect = SpriteEffects.FlipHorizontally;
+                        else
+                            effect = SpriteEffects.None;
+
+                        if (!txtr.Equals("mountains"))
+                        {
+                            sprites.Add(new Sprite(
+                                        lstDictSprites[strStyles[0]][sprite.sTxtr],//Load first style into image
+                                        v2Temp,
+                                        width,
+                                        height,
+                                        frame,
+                                        row,
+                                        layer
+                                        ));
+                            iLastSprite = (sprites.Count()) - 1;
+                            //Load Additional Styles
+                            i = 0;
+                            foreach (string s in strStyles)
+                            {
+                                if (i > 0)
+                                {
+                                    sprites[iLastSprite].Sheets.Add(dictStyleIds[s], lstDictSprites[strStyles[i]][sprite.sTxtr]);
+                                }
+                                i++;
+                            }
+                            sprites[iLastSprite].Texture = Global.iStyle; //Set the correct texture to first.
+
+                            sprites[iLastSprite].Effect = effect;
+                            sprites[iLastSprite].Rotation = rotation;
+                            sprites[iLastSprite].Layer = layer + (i/1000000000f);//Layer gets incremented for each style so they stack.
+                            sprites[iLastSprite].Scale = scale;
+                            sprites[iLastSprite].FrameWidth = frameWidth;
+                            sprites[iLastSprite].FrameHeight = frameHeight;
+                            sprites[iLastSprite].FrameFirst = frameFirst;
+                            sprites[iLastSprite].FrameLast = frameLast;
+                            sprites[iLastSprite].DepthScroll = depthScroll;
+                            sprites[iLastSprite].QuickScroll = quickScroll;
+                            sprites[iLastSprite].FrameDelay = frameDelay;
+                            sprites[iLastSprite].Shade = shade;
+                            sprites[iLastSprite].Scrolling = scrolling;
+                            sprites[iLastSprite].AlwaysUpdate = alwaysUpdate;
+                            sprites[iLastSprite].Platform = platform;
+                            if (platform != 0)
+                            {
+                                try
+                                {
+                                    platforms[platform].Sprites.Add(sprites[iLastSprite]);
+                                }
+                                catch (System.ArgumentOutOfRangeException) { }
+                            }
+                        }
+                    }
+                    iLoadStageCompleted = 5;
+                    break;
+
+                // Load Enemies
+                case 6:
+                    //Load spriteSheet data
+                    var sheetEnemy = doc.Descendants("Enemy");
+
+                    var xdocEnemy = from enemy in sheetEnemy
+                                    select new
+                                    {
+                                        eX = (string)enemy.Element("eX").Value,
+                                        eY = (string)enemy.Element("eY").Value,
+                                        eTime = (string)enemy.Element("eTime").Value,
+                                        eType = (string)enemy.Element("eType").Value
+                                    };
+                    //Load enemies
+                    foreach (var enemy in xdocEnemy)
+                    {
+                        v2Temp = new Vector2(float.Parse(enemy.eX, CultureInfo.InvariantCulture), float.Parse(enemy.eY, CultureInfo.InvariantCulture));
+                        float tempTimeDelay = float.Parse(enemy.eTime, CultureInfo.InvariantCulture);
+                        string tempType = enemy.eType;
+                        AddEnemy(tempType, v2Temp, tempTimeDelay, true);
+                    }
+                    iLoadStageCompleted = 6;
+                    break;
+
+                // Load Enemy Triggers
+                case 7:
+                    var sheetEnemyTrigg = doc.Descendants("EnemyTrigg");
+
+                    var xdocEnemyTrigg = from enemy in sheetEnemyTrigg
+                                         select new
+                                         {
+                                             x = (string)enemy.Element("x").Value,
+                                             y = (string)enemy.Element("y").Value,
+                                             width = (string)enemy.Element("width").Value,
+                                             height = (string)enemy.Element("height").Value,
+                                             type = (string)enemy.Element("type").Value,
+                                             spawnLoc = (string)enemy.Element("spawnLoc").Value,
+                                             delay = (string)enemy.Element("delay").Value
+                                         };
+                    int iTempA;
+                    int iTempB;
+                    foreach (var enemy in xdocEnemyTrigg)
+                    {
+                        Rectangle rTemp = new Rectangle
+                        (
+                        int.Parse(enemy.x),
+                        int.Parse(enemy.y),
+                        int.Parse(enemy.width),
+                        int.Parse(enemy.height)
+                        );
+                        iTempA = int.Parse(enemy.type);
+                        iTempB = int.Parse(enemy.spawnLoc);
+                        float fTempD = float.Parse(enemy.delay, CultureInfo.InvariantCulture);
+                        enemyTriggers.Add(new EnemyTrigger(rTemp, iTempA, fTempD, iTempB));
+                    }
+                    iLoadStageCompleted = 7;
+                    break;
+
+                // Load Items
+                case 8:
+                    //Load Item data
+                    var sheetCoin = doc.Descendants("Coin");
+
+                    var xdocCoin = from coin in sheetCoin
+                                   select new
+                                   {
+                                       iX = (string)coin.Element("iX").Value,
+                                       iY = (string)coin.Element("iY").Value,
+                                       iType = (string)coin.Element("iType").Value,
+                                       iPlat = (string)coin.Element("iPlat").Value,
+                                       iText = (string)coin.Element("iText").Value
+                                   };
+                    //Load Items
+                    foreach (var coin in xdocCoin)
+                    {
+                        v2Temp = new Vector2(int.Parse(coin.iX), int.Parse(coin.iY));
+                        iTempA = int.Parse(coin.iType);
+                        iTempB = int.Parse(coin.iPlat);
+                        items.Add(new Item(v2Temp, t2Items, iTempA, iTempB, coin.iText, false));
+                    }
+
+                    // Remove all previous Texture Data
+                    lstDictBgSprites.Clear();
+                    lstDictSprites.Clear();
+                    lstDictPlats.Clear();
+
+
+                    iLoadStageCompleted = 8;
+                    bLevelLoaded = true;
+                    break;
+            }
+        }
+        #endregion
+    }
+}

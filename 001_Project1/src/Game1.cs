@@ -170,7 +170,7 @@ namespace Chester2
 		protected override void Draw(GameTime gameTime)
 		{
 
-			spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.BackToFront, SaveStateMode.None);
+			spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.AlphaBlend);
 			switch (currentState)
 			{
 				case GameState.Intro:

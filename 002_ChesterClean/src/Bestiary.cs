@@ -213,28 +213,28 @@ namespace ChesterClean
         //=================================================================================
         public void Update(ContInput contInput)
         {
-            if (contInput.Press("B") || contInput.Press("X") || contInput.Press("Start") || contInput.Press("A") || contInput.Press("Back") || contInput.Press("Y"))
+            if (contInput.Press("B", false) || contInput.Press("X", false) || contInput.Press("Start", false) || contInput.Press("A", false) || contInput.Press("Back", false) || contInput.Press("Y", false))
             {
                 Game1.strPopup = "";
                 Game1.SaveData();
                 Unload();
             }
-            else if (contInput.Press("LeftShoulder") || contInput.Press("LeftTrigger"))
+            else if (contInput.Press("LeftShoulder", false) || contInput.Press("LeftTrigger", false))
             {
                 ChangeBestiary(false);
                 SoundMan.PlaySound(1, "sound_menuTick");
             }
-            else if (contInput.Press("RightShoulder") || contInput.Press("RightTrigger"))
+            else if (contInput.Press("RightShoulder", false) || contInput.Press("RightTrigger", false))
             {
                 ChangeBestiary(true);
                 SoundMan.PlaySound(1, "sound_menuTick");
             }
-            else if (contInput.PressDir("Left"))
+            else if (contInput.PressDir("Left", false))
             {
                 ChangeEntry(false);
                 SoundMan.PlaySound(1, "sound_menuTick");
             }
-            else if (contInput.PressDir("Right"))
+            else if (contInput.PressDir("Right", false))
             {
                 ChangeEntry(true);
                 SoundMan.PlaySound(1, "sound_menuTick");

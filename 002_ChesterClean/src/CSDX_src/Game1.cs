@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Microsoft.Xna.Framework;
+using ChesterClean.Effects;
 
 namespace ChesterClean
 {
@@ -1074,4 +1075,13 @@ namespace ChesterClean
             return bShoot;
         }
     }
+
+    //Directions passed to AddBullets (as Character.Attack and EnemyCannon use them)
+    public enum CharacterBody { DIRECTION_UP, DIRECTION_RIGHT, DIRECTION_DOWN, DIRECTION_LEFT }
+}
+
+namespace ChesterClean.Effects //outside ChesterClean, where an Effect would hide Microsoft.Xna.Framework.Graphics.Effect
+{
+    //AddEffect ids of the bullet effects
+    public enum Effect { TYPE_DOG_BEAM1 = 10, TYPE_DOG_BEAM2 = 11, TYPE_TANK_SPECIAL = 12, TYPE_FRAG_FLASH = 13 }
 }

@@ -12,6 +12,31 @@ namespace ChesterClean
 {
     public class Bullet
     {
+        //Bullet types of AddBullets: each is a case of the bullet class it is made with
+        //BulletPlain, player
+        public const int TYPE_DOG_NORMAL = 3, TYPE_DOG_CLAW = 8, TYPE_DOG_21LAZER = 9, TYPE_DOG_TAIL = 18,
+            TYPE_DOG_BEAM1 = 10, TYPE_DOG_BEAM2 = 11, TYPE_DOG_BEAM3 = 12, TYPE_DOG_BEAM4 = 31, TYPE_MIME_SPECIAL = 14,
+            TYPE_TANK_NORMAL = 16, TYPE_TANK_SPECIAL = 20, TYPE_TANK_BIG1 = 23, TYPE_TANK_BIG2 = 22,
+            TYPE_CAT_LITTER = 26, TYPE_CAT_CALL = 27, TYPE_CAT_STAFF = 28, TYPE_CAT_MIRROR = 29;
+        //BulletPlain, enemy
+        public const int TYPE_LAZER_NORMAL = 0, TYPE_KEY_NORMAL = 1, TYPE_LAZER_EIGHT_NUMBER = 4, TYPE_CLAW_BIG = 5, TYPE_CLAW_NORMAL = 6,
+            TYPE_RAT_NORMAL = 7, TYPE_SPIRIT_BULLET2 = 33, TYPE_RATCHET_NORMAL = 34, TYPE_RAT_NORMAL3 = 35, TYPE_SPIRIT_BULLET = 36,
+            TYPE_CLAW_NORMAL2 = 37, TYPE_SHIP_BEAM_BULLET = 38, TYPE_RAT_NORMAL2 = 39, TYPE_LAZER_SPREAD = 40;
+        //BulletBounce, player
+        public const int TYPE_CAT_LAZER = 1, TYPE_LCD_ATTACK = 2, TYPE_MIME_ATTACK = 3, TYPE_CAT_BOUNCE1 = 4,
+            TYPE_TANK_NORMAL2 = 6, TYPE_TANK_NORMAL3 = 7, TYPE_TANK_NORMAL4 = 8, TYPE_TANK_NORMAL5 = 9, TYPE_MIME_BLOCK = 10, TYPE_MIME_CLONE = 11,
+            TYPE_DOG_CLAW2 = 12, TYPE_DOG_CLAW3 = 13, TYPE_DOG_CLAW4 = 14, TYPE_DOG_CLAW5 = 15, TYPE_LCD_ATTACK2 = 16, TYPE_LCD_ATTACK3 = 17;
+        //BulletBounce, enemy
+        public const int TYPE_SPIRIT_BULLET3 = 18, TYPE_LAZER_BOUNCE = 19, TYPE_MOTH_LAZER = 20, TYPE_MOTH_LAZER2 = 20, TYPE_KEY_BULLET2 = 21,
+            TYPE_KEY_BULLET = 23, TYPE_RATCHET_NORMAL2 = 24, TYPE_LAZER_EIGHT_NUMBER4 = 25;
+        //BulletHoming and BulletBoomerang
+        public const int TYPE_LAZER_HOMING = 1, TYPE_LAZER_HOMING_SLOW = 2, TYPE_LAZER_HOMING_80 = 3,
+            TYPE_GENT_ATTACK2 = 1, TYPE_GENT_ATTACK3 = 2, TYPE_GENT_ATTACK4 = 3, TYPE_GENT_ATTACK5 = 4;
+        //BulletBomb (past the BulletPlain cases it is built on)
+        public const int TYPE_SHIP_MINE_BOMB = 41, TYPE_TANK_CANCEL = 42, TYPE_CAT_CIRCLE1 = 43, TYPE_CAT_CIRCLE3 = 44, TYPE_CAT_CIRCLE4 = 45,
+            TYPE_CAT_CIRCLE5 = 46, TYPE_CAT_CIRCLE6 = 47, TYPE_CAT_BOMB2 = 48, TYPE_LCD_MINE = 49, TYPE_LCD_MINE_BOMB = 50, TYPE_LCD_MINE_BOX = 51,
+            TYPE_SHIP_BEAM_BOMB = 52, TYPE_SHIP_BOMB = 53, TYPE_SHIP_NUKE_BOMB = 54, TYPE_SHIP_NUKE_BOMB2 = 55;
+
         protected Sprite spImage;
 
         private Vector2 v2SpeedMod = Vector2.Zero;

@@ -639,4 +639,52 @@ namespace ChesterClean
             }
         }
     }
+
+    //An item on the map: a level to launch or a path to another map
+    public class MapItem
+    {
+        Sprite spIcon; //the item's icon on the map items sheet
+
+        public string Title { get; private set; }
+        public string LoadText { get; private set; }
+        public string DestState { get; private set; }
+        public int LevelNumber { get; private set; }
+        public Vector2 Location { get; private set; }
+        public bool Locked { get; set; }
+        public int Index { get; set; }
+        public int TempUp { get; set; } = 9999; //index of the neighbour item, 9999 if none
+        public int TempDown { get; set; } = 9999;
+        public int TempLeft { get; set; } = 9999;
+        public int TempRight { get; set; } = 9999;
+        public MapItem SelUp { get; set; }
+        public MapItem SelDown { get; set; }
+        public MapItem SelLeft { get; set; }
+        public MapItem SelRight { get; set; }
+        public List<int> Unlocks { get; } = new List<int>(); //levels unlocked once this one is beaten
+        public int Comic { get; set; }
+        public int StyleUnlock { get; set; }
+
+        public MapItem(string title, string loadText, Vector2 location, Texture2D t2MapItems, string destState, int levelNumber, int mapNumber)
+        {
+            Title = title;
+            LoadText = loadText;
+            Location = location;
+            DestState = destState;
+            LevelNumber = levelNumber;
+            //64x64 cells: row 0 levels, row 1 map travel; frame 0 idle, frame 1 selected
+            spIcon = new Sprite(t2MapItems, location, 64, 64, 0, destState == "Map" ? 1 : 0, 0.00005f);
+        }
+
+        //Lights the icon up when this is the selected item
+        public void Update(int selectedIndex)
+        {
+            spIcon.CurrentFrame = selectedIndex == Index ? 1 : 0;
+            spIcon.Update(false);
+        }
+
+        public void Draw(SpriteBatch spriteBatch, Color cOverlay, Vector2 offset)
+        {
+            spIcon.Draw(spriteBatch, cOverlay, offset);
+        }
+    }
 }

@@ -202,4 +202,9 @@ namespace ChesterClean
         }
         #endregion
     }
+
+    public static class TextureBank
+    {
+        public static Texture2D nullTxtr; //stands for "no texture" on a platform
+    }
 }

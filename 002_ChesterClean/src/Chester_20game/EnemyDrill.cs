@@ -60,4 +60,6 @@ namespace ChesterClean
             }
         }
     }
+
+    public enum ENEMY_ELEMENT_TYPE { DRILL = 0 } //no element: nothing is strong or weak against the drill
 }

@@ -558,4 +558,16 @@ namespace ChesterClean
             }
         }
     }
+
+    //Entry ids on the bestiary's ITEMS page (13-23, 30, 32 and 33 are taken by other unlocks)
+    public enum BESTIARY { ITEM_SMALLCASH, ITEM_MEDIUMCASH, ITEM_BIGCASH, ITEM_HEALTH, ITEM_PLATE, ITEM_SIGN, ITEM_SWITCHBIG, ITEM_KEYSHIP,
+        ITEM_CHECKPOINT, ITEM_CRATE, ITEM_BRAIN, ITEM_POPCORNSPORK, ITEM_FROSTINGSPORK, ITEM_AMMO = 24 }
+    public enum BESTIARY_PAGE { ENEMIES = 1, ITEMS = 2 } //Bestiary books (0 is the characters)
+    //Game1.iDrawAlertType values (7 bestiary entry, 8 character, 9 Global.MessBox, 10 level up, 11 special)
+    public enum DRAW_ALERT { SHIP = 1, CHECKPOINT, SPORK_POPCORN, SPORK_FROSGINT, AMMO, ENEMY, BESTIARY }
+    //AddEffect ids of the pick-up effects
+    public enum EFFECT_TYPE { HEALTH = 30, CASH_BIG, CASH_MED, CASH_SMALL }
+    public enum PLAT_TYPE { LEDGE, SOLID } //Platform.Solid: a ledge only holds from above
+    public enum PLAT_DIR { DOWN = 4 } //Phys.Collide: landed on top of the obstacle
+    public enum SOUND { SONG, SOUND } //SoundMan.PlaySound types
 }

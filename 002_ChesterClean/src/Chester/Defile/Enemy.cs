@@ -11,6 +11,8 @@ namespace ChesterClean
 {
     public class EnemyRobitEmo : EnemyRunning
     {
+        const int EnemyNormalState = 0, EnemyJumpState = 1, EnemyThrowState = 2, EnemyPunchState = 3, EnemyProtectState = 4, EnemyUniverseState = 5; //EnemyRunning.State
+
      public EnemyRobitEmo(Vector2 v2Location, bool bSave)
             :
             base(v2Location)

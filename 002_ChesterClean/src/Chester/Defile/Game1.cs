@@ -253,4 +253,25 @@ namespace ChesterClean
         #endregion
 
     } //Game1
+
+    //Records read back from a saved level (see Save): one type argument per XML element, in order
+    public record SpriteInfo<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13>(
+        T1 Txtr, T2 Width, T3 Height, T4 FrameFirst, T5 FrameLast, T6 Row, T7 Layer, T8 FrameDelay, T9 Shade,
+        T10 DepthScroll, T11 QuickScroll, T12 AlwaysUpdate, T13 Static);
+    public record EnemyInfo<T1, T2, T3, T4, T5, T6, T7, T8, T9>(T1 Type, T2 Width, T3 Height, T4 Frame, T5 Row, T6 Effect, T7 OriginX, T8 OriginY, T9 Rotation);
+    public record PlatformInfo<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13, T14, T15, T16, T17, T18, T19, T20, T21, T22, T23, T24, T25, T26>(
+        T1 X, T2 Y, T3 Width, T4 Height, T5 Frame, T6 FrameLast, T7 Row, T8 Layer, T9 Solid,
+        T10 Group, T11 Txtr, T12 Speed, T13 Vanish, T14 TimeOffset, T15 SlideX, T16 SlideY, T17 Slip, T18 Dest,
+        T19 Life, T20 Orbit, T21 Activ, T22 Deactivate, T23 OrbitRad, T24 ActDelay, T25 Loop, T26 Ground);
+    public record PlatMoveInfo<T1, T2, T3>(T1 MoveX, T2 MoveY, T3 Group);
+    public record SpriteSetInfo<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13, T14>(
+        T1 X, T2 Y, T3 Width, T4 Height, T5 Layer, T6 Scale, T7 Effect, T8 Txtr, T9 ScrollVal,
+        T10 SpeedX, T11 SpeedY, T12 TintR, T13 TintG, T14 TintB);
+    public record SpriteSetSpriteInfo<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13, T14, T15, T16, T17, T18, T19, T20>(
+        T1 X, T2 Y, T3 Width, T4 Height, T5 Frame, T6 Row, T7 FrameFirst, T8 FrameLast, T9 FrameDelay,
+        T10 Shade, T11 DepthScroll, T12 QuickScroll, T13 Scrolling, T14 Layer, T15 Rotation, T16 Scale, T17 Effect, T18 Txtr,
+        T19 AlwaysUpdate, T20 Plat);
+    public record EnemySetInfo<T1, T2, T3, T4>(T1 X, T2 Y, T3 Type, T4 Time);
+    public record TrigSetInfo<T1, T2, T3, T4, T5, T6, T7>(T1 X, T2 Y, T3 Width, T4 Height, T5 Type, T6 SpawnLoc, T7 Delay);
+    public record ItemSetInfo<T1, T2, T3, T4, T5>(T1 X, T2 Y, T3 Type, T4 Plat, T5 Text);
 }

@@ -67,14 +67,14 @@ namespace ChesterClean {
 		}
 
 		public override void AttackCheck(ContInput contInput) {
-			if (contInput.Press("X") && iAttackCounter == 0) {
+			if (contInput.Press("X", false) && iAttackCounter == 0) {
 				SoundMan.PlaySound(1, "chester_tankGunEngage");
 				Attack(contInput);
 			}
 			else if (contInput.Press("X", true) && iAttackCounter == 0) {
 				Attack(contInput);
 			}
-			else if (contInput.Press("Y") && iAttackCounter == 0 && Ammo > 0) {
+			else if (contInput.Press("Y", false) && iAttackCounter == 0 && Ammo > 0) {
 				SpecialAttack(contInput);
 			}
 			else Attacked = false;

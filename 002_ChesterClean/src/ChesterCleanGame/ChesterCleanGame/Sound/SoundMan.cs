@@ -21,10 +21,12 @@ namespace ChesterClean
 
         public static int fSoundVolume = 6;
         public static int fMusicVolume = 6;
+        public const int SOUND_PLAYER = 1, SOUND_ENEMY = 2; //iType of PlaySound: 0 song, 1 player sound, 2 enemy sound
+        public enum SoundCategory { enemy = 2 }
 
         public static void LoadSounds(ContentManager Content)
         {
-            XDocument sfx = XDocument.Load("Content\\Sound\\SoundData.xml");
+            XDocument sfx = XDocument.Load("Content/Sound/SoundData.xml");
 
             var soundData = from e in sfx.Descendants("Sound")
                                   select new
@@ -110,7 +112,7 @@ namespace ChesterClean
 
             string strCue = soundsVariant.ElementAt(iSound).Key;
             if (!soundsVariant[strCue][0].Limit)
-                soundsVariant[strCue][rnd.Next(0, soundsVariant[strCue].Length)].Play((float)fSoundVolume, 0, true);
+                soundsVariant[strCue][rnd.Next(0, soundsVariant[strCue].Length)].Play(fSoundVolume, 0, true);
         }
         public static int NumberSounds()
         {
@@ -135,9 +137,9 @@ namespace ChesterClean
                         Random rnd = new Random();
 
                         if (xLoc < -20 || xLoc > 1300)
-                            soundsVariant[strSound][rnd.Next(0, soundsVariant[strSound].Length)].Play((float)fSoundVolume, fPan, false);
+                            soundsVariant[strSound][rnd.Next(0, soundsVariant[strSound].Length)].Play(fSoundVolume, fPan, false);
                         else
-                            soundsVariant[strSound][rnd.Next(0, soundsVariant[strSound].Length)].Play((float)fSoundVolume, fPan, true);
+                            soundsVariant[strSound][rnd.Next(0, soundsVariant[strSound].Length)].Play(fSoundVolume, fPan, true);
                     }
                     catch
                     {

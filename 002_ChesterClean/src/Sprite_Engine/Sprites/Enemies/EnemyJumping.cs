@@ -496,4 +496,13 @@ namespace ChesterClean
 
         }
     }
+
+    public enum hopperVersion { Emo = 1, Punk, White, Shock, Rat, Frog, Green, Red, BlueRock } //as AddEnemy passes them
+    public enum elementTypes { conductive = 1, sharp, magic } //Enemy.ElementType
+    public enum bunnyType { EMO_HOPPER, PUNK_HOPPER, WHITE_HOPPER, SHOCK_HOPPER, RAT_HOPPER, FROG_HOPPER, GREEN_HOPPER, RED_HOPPER, BLUE_ROCK } //rows of the bunny sheet
+    public enum solidStates { petal, solid } //Platform.Solid
+    //Phys.Collide results: TM hit from below, BM landed, TR/BR obstacle on the left (whole side/corner), TL/BL on the right
+    public enum physicsStates { notouch, TR, TL, TM, BM, BR, BL }
+    public enum effectTypes { popping_effect = 14, explosion = 20 } //AddEffect ids
+    public enum bulletTypes { fireroy = 0, ice = 6, poison = 7, pseudo_rock = 20 } //enemy AddBullets types
 }

@@ -28,6 +28,10 @@ namespace ChesterClean
         // name for easystorage container
         public static string containerName = "Chester_0026";
 
+        // SoundMan.PlaySound types and the Game1.iDrawAlertType of message boxes
+        public const int Music = 0, SFX = 1;
+        public enum MessBox { DeniedExpert = 9 }
+
         // level ids
         public static List<int> lstLevels = new List<int>() { 1, 2, 4, 5, 6, 7, 8, 9, 11, 12, 13, 14, 15, 16, 18, 19, 20, 21, 22, 23, 25, 26, 27, 28, 29, 30, 32, 33, 34, 35, 36, 37, 39, 40, 41, 42, 43, 44 };
 
@@ -44,6 +48,7 @@ namespace ChesterClean
 
         // level difficulty modifiers
         public static int iDifficulty = 1;
+        public enum Difficulty { Easy, Medium, Hard, Expert } //values of iDifficulty
         public static int iExpMod = 0;
         public static float fDamageMod = 2f;
         public static float fSpawnRate = 1f;

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
+using System.Xml.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
@@ -13,6 +15,205 @@ namespace ChesterClean
 {
     public partial class Game1 : Microsoft.Xna.Framework.Game
     {
+        // graphics and input
+        GraphicsDeviceManager graphics;
+        SpriteBatch spriteBatch;
+        public static BloomComponent bloom;
+        ContInput contInput;
+
+        // game state
+        public static GameState currentState, returnState;
+        public static bool bDrawTransition;
+        public static string strActiveMenu;
+        public static string strPopup = "";
+        bool bLoading;
+        public static int iCounter;
+        public static int iDisplayCredits;
+
+        // alerts
+        public static int iDrawAlertType, iDrawAlertCounter, iDrawAlertParam;
+
+        // textures
+        public static Texture2D t2Bullets, t2BulletsUser, t2Collision, t2DeadOverlay, t2WinOverlay, t2Items, t2Lock, t2Money, t2SignBig;
+        public static Dictionary<string, Texture2D> t2Enemies = new Dictionary<string, Texture2D>();
+        Texture2D t2Bg, t2Filter, t2Buy, t2Load, t2LoadingSm, t2Popup, t2Quit, t2Comic, t2Plats, t2Temp, t2Wat;
+        Texture2D sol, solDes, solSnow, solSpace;
+        Dictionary<int, Texture2D> t2Clouds = new Dictionary<int, Texture2D>();
+
+        // fonts
+        public static SpriteFont font, fontBig, fontSound, fontUnlockBody;
+        SpriteFont fontUnlockHead, fontHuge;
+
+        // HUD
+        public static Sprite spAmmoBack, spAmmoBar, spAmmoFill, spCharIcon, spCharacterElement, spLifeFill, spXpFill, spXpGlow, spXpLev, spXpName;
+        Sprite spLifeBar, spXpBar;
+
+        // style and character bars
+        Sprite spStyleBar, spCharacterBar, spLock, spRock, spPaper, spScissors, spNoElement;
+        List<Sprite> lstStyles = new List<Sprite>();
+        int iStyleCounter, iCharacterCounter;
+        Vector2 v2StyleBarOffset, v2CharacterBarOffset;
+
+        // characters, bestiary, shop and world map
+        public static List<Character> lstCharacters = new List<Character>();
+        public static Character charActive;
+        public static int iSelectedChar;
+        public static int iMimeSpecial;
+        public static Bestiary bst;
+        public static Shop shop;
+        public static Map mapMain;
+
+        // level objects (Edits, Phys and Item keep these references: clear them, never replace them)
+        public static List<Platform> platforms = new List<Platform>();
+        public static List<Platform> lstActivePlats = new List<Platform>();
+        public static List<Sprite> sprites = new List<Sprite>();
+        public static List<Sprite> lstClouds = new List<Sprite>();
+        public static List<Enemy> enemies = new List<Enemy>();
+        public static List<Enemy> lstActiveEnemies = new List<Enemy>();
+        public static List<Item> items = new List<Item>();
+        public static List<EnemyTrigger> enemyTriggers = new List<EnemyTrigger>();
+        public static List<Bullet> bulletsUser = new List<Bullet>();
+        public static List<Bullet> bulletsEnemy = new List<Bullet>();
+        public static List<Bullet> bulletsUserSpecial = new List<Bullet>();
+        public static List<Sprite> lstEffects = new List<Sprite>(new Sprite[200]);
+        public static int iLastEffect;
+        public static Sprite spBg, spFilter;
+        public static Vector2 v2Shake;
+        public static int scrollX, scrollY;
+        public static int iActiveEnemies;
+        public static int iEnemySlowdown = 1;
+
+        // level loading
+        public static string levelName;
+        XDocument doc;
+        int iLoadStage, iLoadStageCompleted, iLastSprite, iColChecks, iLastGroupId;
+        bool bLevelLoaded;
+        string strLevelShade, strStyleOverride, strBg, strLoadStyle;
+        public static string strSong, strAmb;
+        public static Vector2 v2LevelStart;
+        List<string> strStyles = new List<string>();
+        Dictionary<string, int> dictStyleIds = new Dictionary<string, int>() { { "Norm", 0 }, { "Sketch", 1 }, { "Bit", 2 }, { "Lcd", 3 }, { "Block", 4 }, { "Blue", 5 }, { "Sprk", 6 }, { "End", 7 } };
+        Dictionary<string, Dictionary<string, Texture2D>> lstDictPlats = new Dictionary<string, Dictionary<string, Texture2D>>();
+        Dictionary<string, Dictionary<string, Texture2D>> lstDictBgSprites = new Dictionary<string, Dictionary<string, Texture2D>>();
+        Dictionary<string, Dictionary<string, Texture2D>> lstDictSprites = new Dictionary<string, Dictionary<string, Texture2D>>();
+
+        // level editor
+        public static bool bEdit;
+        public static int iEdit;
+        int iEditSelect, iEditSpriteSelect, iSelectedPlat, iSelectedSprite, iSelectedItem, iSelectedEnemy, iSelectedEnemyTrigg, iLastEnemId;
+        int iEditPlatDelay, iEditPlatLife, iEditPlatRadius, iEditSlideX, iEditSlideY, xDist, yDist;
+        bool bAttachPlat, bBackDisable, bClickDisable, bSpaceDisable;
+        bool bEditPlatVanish, bEditPlatDestroyable, bEditPlatOrbit, bEditPlatActive, bEditPlatDeactivate, bEditPlatLoop;
+        float fEditSlip, fPlatSpeed, fEditTime, fLastScroll;
+        Rectangle mousePos = new Rectangle(0, 0, 25, 25);
+        Sprite spTemp;
+        List<Sprite> platTexts = new List<Sprite>();
+        List<Sprite> spriteTexts = new List<Sprite>();
+        List<Sprite> enemyTexts = new List<Sprite>();
+        List<Sprite> enemyTriggTexts = new List<Sprite>();
+        List<string> strEnemyTypes = new List<string>();
+        List<string> lstGroundTypes = new List<string>();
+
+        public Game1()
+        {
+            graphics = new GraphicsDeviceManager(this);
+            graphics.PreferredBackBufferWidth = 1280;
+            graphics.PreferredBackBufferHeight = 720;
+            Content.RootDirectory = "Content";
+            bloom = new BloomComponent(this);
+            Components.Add(bloom);
+        }
+
+        protected override void Initialize()
+        {
+            contInput = new ContInput();
+            base.Initialize();
+        }
+
+        protected override void LoadContent()
+        {
+            spriteBatch = new SpriteBatch(GraphicsDevice);
+
+            // textures
+            t2Bullets = Content.Load<Texture2D>("bullets");
+            t2BulletsUser = Content.Load<Texture2D>("bulletsUser");
+            t2Collision = Content.Load<Texture2D>("collision");
+            t2Items = Content.Load<Texture2D>("items");
+            t2Lock = Content.Load<Texture2D>("lock");
+            t2Money = Content.Load<Texture2D>("monIcon");
+            t2SignBig = Content.Load<Texture2D>("signBig");
+            t2DeadOverlay = Content.Load<Texture2D>("HUD//deadOverlay");
+            t2WinOverlay = Content.Load<Texture2D>("HUD//winOverlay");
+            t2Buy = Content.Load<Texture2D>("HUD//buy");
+            t2Load = Content.Load<Texture2D>("HUD//load");
+            t2LoadingSm = Content.Load<Texture2D>("HUD//loadingSm");
+            t2Plats = Content.Load<Texture2D>("plats");
+            t2Wat = Content.Load<Texture2D>("water");
+            sol = Content.Load<Texture2D>("sol");
+            solDes = Content.Load<Texture2D>("solDes");
+            solSnow = Content.Load<Texture2D>("solSnow");
+            solSpace = Content.Load<Texture2D>("solSpace");
+            foreach (string s in new string[] { "enemy", "enemyPlace", "bunny", "emo", "flying", "punk", "theBadGuy", "theBadGuyV2", "theBadGuyV3" })
+                t2Enemies.Add(s, Content.Load<Texture2D>("Enemies//" + s));
+
+            // fonts
+            font = Content.Load<SpriteFont>("font");
+            fontBig = Content.Load<SpriteFont>("fontBig");
+            fontHuge = Content.Load<SpriteFont>("fontHuge");
+            fontSound = Content.Load<SpriteFont>("fontSound");
+            fontUnlockHead = Content.Load<SpriteFont>("fontUnlockHead");
+            fontUnlockBody = Content.Load<SpriteFont>("fontUnlockBody");
+
+            // HUD (before the characters: their constructors set the ammo bars)
+            Texture2D t2Hud = Content.Load<Texture2D>("HUD//hud");
+            spLifeBar = new Sprite(t2Hud, new Vector2(192, 32), 384, 64, 0, 0, .000001f);
+            spLifeFill = new Sprite(t2Hud, new Vector2(192, 32), 384, 64, 0, 1, .000001f);
+            spAmmoBack = new Sprite(t2Hud, new Vector2(16, 110), 32, 145, 14, 0, .000001f);
+            spAmmoFill = new Sprite(t2Hud, new Vector2(16, 110), 32, 127, 15, 0, .000001f);
+            spAmmoBar = new Sprite(t2Hud, new Vector2(16, 110), 64, 160, 2, 1, .000001f);
+            spXpBar = new Sprite(t2Hud, new Vector2(257, 199), 128, 32, 0, 4, .000001f);
+            spXpFill = new Sprite(t2Hud, new Vector2(257, 199), 128, 32, 0, 5, .000001f);
+            spXpGlow = new Sprite(t2Hud, new Vector2(197, 199), 32, 32, 0, 6, .000001f);
+            spXpName = new Sprite(t2Hud, new Vector2(150, 199), 64, 32, 3, 17, .000001f);
+            spXpLev = new Sprite(t2Hud, new Vector2(350, 199), 64, 32, 6, 16, .000001f);
+            spCharIcon = new Sprite(t2Hud, new Vector2(32, 32), 64, 64, 0, 6, .000001f);
+            spCharacterElement = new Sprite(t2Hud, new Vector2(32, 96), 64, 32, 0, 8, .000001f);
+            spLock = new Sprite(t2Hud, Vector2.Zero, 128, 128, 4, 5, .0000011f);
+            spRock = new Sprite(t2Hud, Vector2.Zero, 64, 64, 10, 3, .0000011f);
+            spPaper = new Sprite(t2Hud, Vector2.Zero, 64, 64, 11, 3, .0000011f);
+            spScissors = new Sprite(t2Hud, Vector2.Zero, 64, 64, 12, 3, .0000011f);
+            spNoElement = new Sprite(t2Hud, Vector2.Zero, 64, 64, 13, 3, .0000011f);
+            Texture2D t2Bars = Content.Load<Texture2D>("HUD//bars");
+            spStyleBar = new Sprite(t2Bars, new Vector2(640, 848), 1280, 256, 0, 0, .000002f);
+            spCharacterBar = new Sprite(t2Bars, new Vector2(640, -128), 1280, 256, 0, 1, .000002f);
+            Texture2D t2Styles = Content.Load<Texture2D>("HUD//styles");
+            for (int k = 0; k < 8; k++)
+                lstStyles.Add(new Sprite(t2Styles, new Vector2(192 + k * 128, 880), 128, 128, k, 0, .0000016f));
+            foreach (Sprite sp in lstStyles.Concat(new Sprite[] { spLifeBar, spLifeFill, spAmmoBack, spAmmoFill, spAmmoBar, spXpBar, spXpFill, spXpGlow, spXpName,
+                spXpLev, spCharIcon, spCharacterElement, spLock, spRock, spPaper, spScissors, spNoElement, spStyleBar, spCharacterBar }))
+                sp.Scrolling = false;
+
+            // characters, in the order of their ids
+            lstCharacters.Add(new CharacterChester(Content.Load<Texture2D>("Chara//Chester"), 0));
+            lstCharacters.Add(new Character(Content.Load<Texture2D>("Chara//Hidden"), 12));
+            lstCharacters.Add(new CharacterBit(Content.Load<Texture2D>("Chara//Bit"), 2));
+            lstCharacters.Add(new CharacterLcd(Content.Load<Texture2D>("Chara//Lcd"), 3));
+            lstCharacters.Add(new CharacterBlock(Content.Load<Texture2D>("Chara//Block"), 4));
+            lstCharacters.Add(new CharacterChegami(Content.Load<Texture2D>("Chara//Chegami"), 5));
+            lstCharacters.Add(new CharacterChesty(Content.Load<Texture2D>("Chara//Chesty"), 6));
+            lstCharacters.Add(new CharacterMime(Content.Load<Texture2D>("Chara//Mime"), 7));
+            lstCharacters.Add(new CharacterTank(Content.Load<Texture2D>("Chara//Tank"), 8));
+            lstCharacters.Add(new Character(Content.Load<Texture2D>("Chara//Gent"), 9));
+            lstCharacters.Add(new CharacterShip(Content.Load<Texture2D>("Chara//Ship"), 10));
+            lstCharacters.Add(new CharacterChogata(Content.Load<Texture2D>("Chara//Chogata"), 11));
+            charActive = lstCharacters[Global.iCharacter];
+
+            // bestiary, shop, then the world map (it reads shop and fontBig)
+            bst = new Bestiary(Content);
+            shop = new Shop(Content);
+            mapMain = new Map("map1", Content);
+        }
+
         protected override void Update(GameTime gameTime)
         {
             iCounter++;
@@ -284,5 +485,91 @@ namespace ChesterClean
             }
         }
         #endregion
+
+        // screens (bodies come with later issues)
+        private void UpdateIntro()
+        {
+        }
+
+        private void DrawIntro()
+        {
+        }
+
+        private void UpdatePressStart()
+        {
+        }
+
+        private void DrawPressStart()
+        {
+        }
+
+        private void UpdateMenu()
+        {
+        }
+
+        private void DrawMenu()
+        {
+        }
+
+        private void UpdateMenuTrans()
+        {
+        }
+
+        private void DrawMenuTrans()
+        {
+        }
+
+        private void UpdateAlert()
+        {
+        }
+
+        private void DrawAlert(SpriteBatch spriteBatch)
+        {
+        }
+
+        private void UpdateMap(GameTime gameTime, ContentManager content)
+        {
+        }
+
+        private void DrawMap()
+        {
+        }
+
+        private void UpdateLevelLoad(GameTime gameTime)
+        {
+        }
+
+        private void DrawLevelLoad(GameTime gameTime)
+        {
+        }
+
+        private void UpdateLevel(GameTime gameTime)
+        {
+        }
+
+        private void DrawLevel(GameTime gameTime)
+        {
+        }
+
+        // effects, info panels, level reset, styles and saving (bodies come with later issues)
+        public static void AddEffect(int iType, Vector2 v2Location)
+        {
+        }
+
+        public static void AddDrawInfo(int iInfo)
+        {
+        }
+
+        public static void ResetLevel()
+        {
+        }
+
+        public static void UpdateStyle(int iStyle)
+        {
+        }
+
+        public static void SaveData()
+        {
+        }
     }
 }

@@ -145,7 +145,7 @@ namespace ChesterClean
 
         void FillEntries()
         {
-            XDocument xmlDoc = XDocument.Load("Content\\Story\\Bestiary\\Entries.xml");
+            XDocument xmlDoc = XDocument.Load("Content/Story/Bestiary/Entries.xml");
 
             var query = from entry in xmlDoc.Descendants("Entry")
                         select new

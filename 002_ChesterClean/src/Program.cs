@@ -8,8 +8,8 @@ namespace ChesterClean
         {
             try
             {
-                using (Game1 game = new Game1())
-                    game.Run();
+                // not disposed when it throws: that would shut MonoGame's SDL down under the crash screen
+                new Game1().Run();
             }
             catch (Exception e)
             {

@@ -25,8 +25,11 @@ namespace Chester.Tests
         public void Dispose() { Game.Dispose(); }
     }
 
+    [CollectionDefinition("Chester2")]
+    public class Chester2Collection : ICollectionFixture<Chester2Game> { }
+
     [Collection("Chester2")]
-    public class Chester2Tests : IClassFixture<Chester2Game>
+    public class Chester2Tests
     {
         readonly Chester2Game g;
         public Chester2Tests(Chester2Game game) { g = game; }

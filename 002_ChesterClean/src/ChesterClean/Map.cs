@@ -81,7 +81,7 @@ namespace ChesterClean
           
 
             //Load in the map from file
-            XDocument loadedMap = XDocument.Load("Content\\MapData\\" + file + ".xml"); //file is good type as any
+            XDocument loadedMap = XDocument.Load("Content/MapData/" + file + ".xml"); //file is good type as any
             strTitle = file;
 
             //Load in textures

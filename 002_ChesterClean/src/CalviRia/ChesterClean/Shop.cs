@@ -165,7 +165,7 @@ namespace ChesterClean
 
         private void FillEntries()
         {
-            XDocument.Load(@"Content\Story\Shop\Items.xml").Descendants("Item")
+            XDocument.Load(@"Content/Story/Shop/Items.xml").Descendants("Item")
                     .Select(entry => new
                     {
                         strId = entry.Element("StrId").Value,

@@ -211,6 +211,7 @@ namespace ChesterClean
             // bestiary, shop, then the world map (it reads shop and fontBig)
             bst = new Bestiary(Content);
             shop = new Shop(Content);
+            bIsTrialMode = Guide.IsTrialMode; //the map locks its LevelNumber -2 items in the trial
             mapMain = new Map("map1", Content);
         }
 
@@ -511,28 +512,175 @@ namespace ChesterClean
         {
         }
 
+        // transition: a fade out and back in; the next map loads at its middle, then the game returns to returnState
+        int iTransCounter;
+        Texture2D t2Trans;
+
         private void UpdateMenuTrans()
         {
+            iTransCounter++;
+            if (iTransCounter == 30 && !mapMain.strNextMap.Equals(""))
+            {
+                mapMain.Load(mapMain.strNextMap, Content);
+                mapMain.strNextMap = "";
+            }
+            else if (iTransCounter >= 60)
+            {
+                iTransCounter = 0;
+                bDrawTransition = false;
+                currentState = returnState;
+            }
         }
 
         private void DrawMenuTrans()
         {
+            if (t2Trans == null)
+                t2Trans = Content.Load<Texture2D>("HUD//trans");
+            float fFade = 1f - Math.Abs(iTransCounter - 30) / 30f;
+            spriteBatch.Draw(t2Trans, new Rectangle(0, 0, 1280, 720), null, Color.Black * fFade, 0f, Vector2.Zero, SpriteEffects.None, 0.0000000001f);
         }
+
+        // alerts: a banner shown while iDrawAlertCounter counts down
+        Texture2D t2Alert;
 
         private void UpdateAlert()
         {
+            if (iDrawAlertCounter > 0)
+                iDrawAlertCounter--;
         }
 
         private void DrawAlert(SpriteBatch spriteBatch)
         {
+            if (iDrawAlertCounter <= 0)
+                return;
+            string strAlert = "";
+            switch (iDrawAlertType)
+            {
+                case (int)DRAW_ALERT.SHIP: strAlert = "You found this level's SHIP!"; break;
+                case (int)DRAW_ALERT.CHECKPOINT: strAlert = "Checkpoint!"; break;
+                case (int)DRAW_ALERT.SPORK_POPCORN: strAlert = "You found this level's POPCORN SPORK!"; break;
+                case (int)DRAW_ALERT.SPORK_FROSGINT: strAlert = "You found this level's FROSTING!"; break;
+                case (int)DRAW_ALERT.AMMO: strAlert = "Ammo refilled!"; break;
+                case (int)DRAW_ALERT.ENEMY: strAlert = "Bestiary: " + bst.getEntryName((int)BESTIARY_PAGE.ENEMIES, iDrawAlertParam) + " added!"; break;
+                case (int)DRAW_ALERT.BESTIARY: strAlert = "Bestiary: " + bst.getEntryName((int)BESTIARY_PAGE.ITEMS, iDrawAlertParam) + " added!"; break;
+                case 8: strAlert = "New character: " + bst.getEntryName(0, iDrawAlertParam) + "!"; break;
+                case (int)Global.MessBox.DeniedExpert: strAlert = "Every level beaten on a difficulty! New unlocks wait in the Stamp Shop."; break;
+                case 10: strAlert = "LEVEL UP! " + charActive.CurrentLevel; break;
+                case 11: strAlert = "SPECIAL ATTACK! Specials cost ammo."; break;
+            }
+            if (t2Alert == null)
+                t2Alert = Content.Load<Texture2D>("HUD//alert");
+            spriteBatch.Draw(t2Alert, new Vector2(256, 96), null, Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.None, 0.0000001f);
+            spriteBatch.DrawString(fontUnlockBody, strAlert, new Vector2(288, 128), Color.Black, 0f, Vector2.Zero, 0.8f, SpriteEffects.None, 0.00000001f);
         }
 
+        // the world map: its popups take the input while open; on the map X opens the shop, Y the bestiary, B asks to quit
         private void UpdateMap(GameTime gameTime, ContentManager content)
         {
+            bIsTrialMode = Guide.IsTrialMode;
+            if (strPopup.Equals("shop"))
+                shop.Update(contInput);
+            else if (strPopup.Equals("bestiary"))
+                bst.Update(contInput);
+            else if (!strPopup.Equals(""))
+                UpdateMapPopup(content);
+            else if (bDrawTransition || mapMain.CharTarget != Vector2.Zero)
+                mapMain.Update(contInput, content);
+            else if (contInput.Press("X", false))
+            {
+                strPopup = "shop";
+                shop.Load(content);
+            }
+            else if (contInput.Press("Y", false))
+            {
+                strPopup = "bestiary";
+                bst.Load(content);
+            }
+            else if (contInput.Press("B", false))
+            {
+                strPopup = "quitMap";
+                bLoading = true;
+            }
+            else if (mapMain.Selection.Comic != 0 && !Global.lstViewedComics.Contains(mapMain.Selection.Comic))
+            {
+                //a comic is offered once, the first time the character stands on its item
+                Global.lstViewedComics.Add(mapMain.Selection.Comic);
+                iDisplayCredits = mapMain.Selection.Comic;
+                strPopup = "newComic";
+            }
+            else
+                mapMain.Update(contInput, content);
+        }
+
+        // pages through or leaves the popups DrawPopup draws over the map
+        private void UpdateMapPopup(ContentManager content)
+        {
+            if (strPopup.StartsWith("spaceExplain"))
+            {
+                if (contInput.Press("A", false))
+                    strPopup = strPopup.Equals("spaceExplain5") ? "" : "spaceExplain" + (int.Parse(strPopup.Substring(12)) + 1);
+            }
+            else if (strPopup.StartsWith("unlockStyle"))
+            {
+                if (contInput.Press("A", false))
+                {
+                    if (!strPopup.EndsWith("p2"))
+                        strPopup += "p2";
+                    else if (!Global.bStylesExplained)
+                    {
+                        strPopup = "styles";
+                        Global.bStylesExplained = true;
+                    }
+                    else
+                        strPopup = "";
+                }
+            }
+            else if (strPopup.Equals("newComic"))
+            {
+                if (contInput.Press("A", false))
+                {
+                    strPopup = "comic";
+                    bLoading = true;
+                }
+                else if (contInput.Press("B", false))
+                    strPopup = "";
+            }
+            else if (strPopup.Equals("credits"))
+            {
+                if (contInput.PressDir("Right", false))
+                    iDisplayCredits = 1;
+                else if (contInput.PressDir("Left", false))
+                    iDisplayCredits = 0;
+                else if (contInput.Press("A", false) || contInput.Press("B", false))
+                    strPopup = "";
+            }
+            else if (strPopup.Equals("buyChar"))
+            {
+                if (contInput.Press("X", false))
+                {
+                    strPopup = "shop";
+                    shop.Load(content);
+                }
+                else if (contInput.Press("A", false) || contInput.Press("B", false))
+                    strPopup = "";
+            }
+            else if (strPopup.Equals("quitMap"))
+            {
+                if (contInput.Press("A", false))
+                {
+                    strPopup = "";
+                    currentState = GameState.PressStart;
+                }
+                else if (contInput.Press("B", false))
+                    strPopup = "";
+            }
+            else if (contInput.Press("A", false) || contInput.Press("B", false)) //styles, comic
+                strPopup = "";
         }
 
         private void DrawMap()
         {
+            mapMain.Draw(spriteBatch);
         }
 
         private void UpdateLevelLoad(GameTime gameTime)

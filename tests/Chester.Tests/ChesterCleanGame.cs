@@ -14,6 +14,8 @@ namespace Chester.Tests
         public ChesterCleanGame()
         {
             Game.IsFixedTimeStep = false;
+            // saves and the start-up load use a temporary folder, not the user's saved progress
+            Set(typeof(Game1).Assembly.GetType("ChesterClean.Global"), "SaveDevice", new EasyStorage.PCSaveDevice { RootDirectory = System.IO.Directory.CreateTempSubdirectory().FullName });
             Game.RunOneFrame();
         }
 

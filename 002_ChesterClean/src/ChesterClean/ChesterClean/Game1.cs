@@ -212,6 +212,7 @@ namespace ChesterClean
             bst = new Bestiary(Content);
             shop = new Shop(Content);
             mapMain = new Map("map1", Content);
+            LoadData(Content);
         }
 
         protected override void Update(GameTime gameTime)
@@ -568,8 +569,63 @@ namespace ChesterClean
         {
         }
 
+        // the progress file: one element per serializer of Global and per value they don't cover
+        static string[] strSaveKeys = { "levels", "bstCharacters", "bstEnemies", "bstBosses", "comics", "mapSelected", "frosting", "sporks", "ships" };
+        static string[] strSaveCompLevels = { "compLevelsEasy", "compLevelsMedium", "compLevelsHard", "compLevelsD" };
+        static string[] strSaveFlags = { "bSoundTestUnlocked", "bRaveUnlocked", "bCollisionUnlocked", "bBrainDrop", "bCheapSpecials", "bDropRatePlus",
+            "bDeityUnlocked", "bRpsExplained", "bBestiaryExplained", "bCharacterExplained", "bSpaceExplained", "bUnlocksExplained", "bStylesExplained",
+            "bAutoWalljump", "bSensitiveWalljump" };
+
         public static void SaveData()
         {
+            XElement xSave = new XElement("Save", new XElement("exp", Global.ExpSave()), new XElement("elements", Global.ElementsSave()),
+                new XElement("checkpoints", Global.CheckpointsSave()), new XElement("usedSpecials", Global.UsedSpecialsSave()),
+                new XElement("viewedComics", Global.ViewedComicsSave()), new XElement("unlocksOne", Global.UnlocksSaveOne()),
+                new XElement("unlocksTwo", Global.UnlocksSaveTwo()), new XElement("unlocksThree", Global.UnlocksSaveThree()),
+                new XElement("unlockedChars", Global.UnlockedCharsSave()), new XElement("unlockedStyles", Global.UnlockedStylesSave()),
+                new XElement("iCash", Global.iCash), new XElement("iDifficulty", Global.iDifficulty),
+                new XElement("fSoundVolume", SoundMan.fSoundVolume), new XElement("fMusicVolume", SoundMan.fMusicVolume));
+            foreach (string str in strSaveKeys.Concat(strSaveCompLevels))
+                xSave.Add(new XElement(str, Global.SaveData(str)));
+            foreach (string str in strSaveFlags)
+                xSave.Add(new XElement(str, typeof(Global).GetField(str).GetValue(null)));
+            Global.SaveDevice.Save(Global.containerName, Global.fileName_options, stream => new XDocument(xSave).Save(stream));
+        }
+
+        // reads the progress file back at start, once the characters, bestiary, shop and map exist (no file: a fresh start)
+        static void LoadData(ContentManager content)
+        {
+            if (!Global.SaveDevice.FileExists(Global.containerName, Global.fileName_options))
+                return;
+            XElement xLoad = null;
+            Global.SaveDevice.Load(Global.containerName, Global.fileName_options, stream => xLoad = XDocument.Load(stream).Root);
+            Global.SetDifficulty((int)xLoad.Element("iDifficulty")); // before the checkpoints: a harder difficulty clears them
+            foreach (string str in strSaveKeys)
+                Global.LoadData(xLoad.Element(str).Value, str);
+            for (int i = 0; i < strSaveCompLevels.Length; i++)
+                Global.CompLevelsLoad(xLoad.Element(strSaveCompLevels[i]).Value, i);
+            Global.ExpLoad(xLoad.Element("exp").Value);
+            Global.ElementsLoad(xLoad.Element("elements").Value);
+            Global.CheckpointsLoad(xLoad.Element("checkpoints").Value);
+            Global.UsedSpecialsLoad(xLoad.Element("usedSpecials").Value);
+            Global.ViewedComicsLoad(xLoad.Element("viewedComics").Value);
+            Global.UnlocksLoadOne(xLoad.Element("unlocksOne").Value);
+            Global.UnlocksLoadTwo(xLoad.Element("unlocksTwo").Value);
+            Global.UnlocksLoadThree(xLoad.Element("unlocksThree").Value);
+            Global.UnlockedCharsLoad(xLoad.Element("unlockedChars").Value);
+            Global.UnlockedStylesLoad(xLoad.Element("unlockedStyles").Value);
+            Global.iCash = (int)xLoad.Element("iCash");
+            SoundMan.fSoundVolume = (int)xLoad.Element("fSoundVolume");
+            SoundMan.fMusicVolume = (int)xLoad.Element("fMusicVolume");
+            foreach (string str in strSaveFlags)
+                typeof(Global).GetField(str).SetValue(null, (bool)xLoad.Element(str));
+            // what the shop's Cheap Specials and Drop Rate++ do when bought
+            if (Global.bCheapSpecials)
+                Global.iStyleSpecialCost /= 2;
+            if (Global.bDropRatePlus)
+                Global.fStyleDropRate *= .70f;
+            // the map again: its selection, beaten marks and the character prices as loaded
+            mapMain.Load(mapMain.Title, content);
         }
     }
 }

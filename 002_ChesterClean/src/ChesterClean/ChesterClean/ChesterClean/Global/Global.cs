@@ -18,7 +18,7 @@ namespace ChesterClean
     class Global
     {
         // object for saving and loading
-        public static IAsyncSaveDevice SaveDevice;
+        public static IAsyncSaveDevice SaveDevice = new PCSaveDevice();
         public static string fileName_options = "Chester_Info";
 
         // map and map select number
@@ -787,7 +787,7 @@ namespace ChesterClean
                 if (str != "")
                 {
                     string[] temp = str.Split('[');
-                    AddCheckpoint(temp[0], new Vector2(int.Parse(temp[1]), int.Parse(temp[2])));
+                    AddCheckpoint(temp[0], new Vector2(float.Parse(temp[1]), float.Parse(temp[2])));
                 }
             }
         }

@@ -33,6 +33,11 @@ namespace Chester.Tests
         {
             WithTempSaveFolder(() =>
             {
+                // a new game: only Chester unlocked, nothing bought (other tests leave their purchases behind)
+                for (int i = 1; i < Game1.lstCharacters.Count; i++)
+                    Game1.lstCharacters[i].Locked = true;
+                Game1.shop = new Shop(g.Game.Content);
+                Game1.bst = new Bestiary(g.Game.Content);
                 // one run: Hard chosen, level 1 completed and level 2 selected on the map, stamps earned, Lcd bought
                 // the way the shop buys it, an enemy page unlocked, a checkpoint (stored as -location: fractional), volumes
                 Call(tGlobal, "SetDifficulty", 2);

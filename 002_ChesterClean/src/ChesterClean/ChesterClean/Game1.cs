@@ -134,6 +134,10 @@ namespace ChesterClean
         {
             spriteBatch = new SpriteBatch(GraphicsDevice);
 
+            // sounds and menus
+            SoundMan.LoadSounds(Content);
+            LoadMenus();
+
             // textures
             t2Bullets = Content.Load<Texture2D>("bullets");
             t2BulletsUser = Content.Load<Texture2D>("bulletsUser");
@@ -217,6 +221,7 @@ namespace ChesterClean
         protected override void Update(GameTime gameTime)
         {
             iCounter++;
+            bIsTrialMode = Guide.IsTrialMode;
 
             if (Game1.bDrawTransition)
             {
@@ -487,28 +492,119 @@ namespace ChesterClean
         #endregion
 
         // screens (bodies come with later issues)
+
+        // title screens and menus
+        Dictionary<string, Menu> dictMenus = new Dictionary<string, Menu>();
+        string[] strMenus = new string[] { "Options", "Difficulty", "Sound", "Controls", "Pause" };
+        Texture2D t2Intro, t2Title, t2Menu;
+        int iIntroCounter;
+
+        // the menus Menu.Update drives, by strActiveMenu. menu//menu: options 512x64 (a column for each menu), titles 512x128 (row 5),
+        // main title 1024x128 (row 6), red circle 64x64 (row 14), descriptions 1024x64 (row 15)
+        private void LoadMenus()
+        {
+            t2Intro = Content.Load<Texture2D>("menu//intro");
+            t2Title = Content.Load<Texture2D>("menu//title");
+            t2Menu = Content.Load<Texture2D>("menu//menu");
+            Texture2D t2MenuBg = Content.Load<Texture2D>("menu//menuBg");
+            for (int k = 0; k < strMenus.Length; k++)
+            {
+                string s = strMenus[k], strTitle = s, strPrev = "Options";
+                if (s == "Options") strPrev = "LevelSelect";
+                else if (s == "Difficulty") strTitle = "DifficultySelect";
+                else if (s == "Sound") strTitle = "SoundTest";
+                else if (s == "Pause") strPrev = "ResumeLevel";
+                Sprite[] sps = new Sprite[] { new Sprite(t2MenuBg, new Vector2(640, 360), 908, 512, 0, 0, .0009f), new Sprite(t2Menu, new Vector2(640, 150), 512, 128, k, 5, .0001f),
+                    new Sprite(t2Menu, new Vector2(640, 60), 1024, 128, 0, 6, .0001f), new Sprite(t2Menu, Vector2.Zero, 64, 64, 0, 14, .00009f) };
+                foreach (Sprite sp in sps)
+                    sp.Scrolling = false;
+                dictMenus.Add(s, new Menu(sps[0], strTitle, strPrev, s == "Pause" ? Color.Gray : Color.SlateGray, sps[1], sps[2], sps[3]));
+            }
+            dictMenus["Options"].AddOption("LevelSelect", MenuSprite("Options", 0), "LevelSelect");
+            dictMenus["Options"].AddOption("DifficultySelect", MenuSprite("Options", 1), "DifficultySelect");
+            dictMenus["Options"].AddOption("SoundTest", MenuSprite("Options", 2), "SoundTest");
+            dictMenus["Options"].AddOption("Controls", MenuSprite("Options", 3), "Controls");
+            dictMenus["Difficulty"].AddOption("Easy", MenuSprite("Difficulty", 0), "Options");
+            dictMenus["Difficulty"].AddOption("Normal", MenuSprite("Difficulty", 1), "Options");
+            dictMenus["Difficulty"].AddOption("Hard", MenuSprite("Difficulty", 2), "Options");
+            Sprite spDesc = new Sprite(t2Menu, new Vector2(640, 620), 1024, 64, 0, 15, .0001f);
+            spDesc.Scrolling = false;
+            dictMenus["Difficulty"].AddOption("D", MenuSprite("Difficulty", 3), "Options", spDesc, 0, true);
+            dictMenus["Sound"].AddOption("SoundLevel", MenuSprite("Sound", 0), "SoundTest");
+            dictMenus["Sound"].AddOption("MusicLevel", MenuSprite("Sound", 1), "SoundTest");
+            dictMenus["Sound"].AddOption("PlaySound", MenuSprite("Sound", 2), "SoundTest");
+            dictMenus["Sound"].AddOption("Back", MenuSprite("Sound", 3), "Options");
+            dictMenus["Controls"].AddOption("ToggleAuto", MenuSprite("Controls", Global.bAutoWalljump ? 8 : 9), "ToggleAuto");
+            dictMenus["Controls"].AddOption("ToggleSensitive", MenuSprite("Controls", Global.bSensitiveWalljump ? 6 : 7), "ToggleSensitive");
+            dictMenus["Controls"].AddOption("Back", MenuSprite("Controls", 0), "Options");
+            dictMenus["Pause"].AddOption("ResumeLevel", MenuSprite("Pause", 0), "ResumeLevel");
+            dictMenus["Pause"].AddOption("LastCheckpoint", MenuSprite("Pause", 1), "LastCheckpoint");
+            dictMenus["Pause"].AddOption("LevelSelect", MenuSprite("Pause", 2), "LevelSelect");
+        }
+
+        // the sprite of a menu's next option: row iRow of the menu's column of menu//menu, under the options before it
+        private Sprite MenuSprite(string strMenu, int iRow)
+        {
+            Sprite sp = new Sprite(t2Menu, new Vector2(640, 280 + dictMenus[strMenu].Options.Count * 80), 512, 64, Array.IndexOf(strMenus, strMenu), iRow, .0001f);
+            sp.Scrolling = false;
+            return sp;
+        }
+
         private void UpdateIntro()
         {
+            iIntroCounter++;
+            if (iIntroCounter > 180 || contInput.Press("A", false) || contInput.Press("Start", false))
+                currentState = GameState.PressStart;
         }
 
         private void DrawIntro()
         {
+            GraphicsDevice.Clear(Color.Black);
+            spriteBatch.Draw(t2Intro, new Rectangle(0, 0, 1280, 720), Color.White);
         }
 
         private void UpdatePressStart()
         {
+            if (strPopup.Equals("quitGame"))
+            {
+                if (contInput.Press("A", false))
+                    Exit();
+                else if (contInput.Press("B", false))
+                {
+                    SoundMan.PlaySound(1, "sound_pauseOff");
+                    strPopup = "";
+                }
+            }
+            else if (contInput.Press("Back", false))
+            {
+                SoundMan.PlaySound(1, "sound_pauseOn");
+                strPopup = "quitGame";
+                bLoading = true;
+            }
+            else if (contInput.Press("Start", false))
+            {
+                SoundMan.PlaySound(0, "song_chestersPad");
+                SoundMan.PlaySound(1, "sound_pauseOn");
+                currentState = GameState.Menu;
+                strActiveMenu = "Options";
+            }
         }
 
         private void DrawPressStart()
         {
+            spriteBatch.Draw(t2Title, new Rectangle(0, 0, 1280, 720), null, Color.White, 0f, Vector2.Zero, SpriteEffects.None, .0009f);
+            if (strPopup.Equals("") && iCounter % 60 < 40)
+                spriteBatch.DrawString(fontBig, "PRESS START", new Vector2(540, 560), Color.Black);
         }
 
         private void UpdateMenu()
         {
+            dictMenus[strActiveMenu].Update(contInput);
         }
 
         private void DrawMenu()
         {
+            dictMenus[strActiveMenu].Draw(spriteBatch);
         }
 
         private void UpdateMenuTrans()

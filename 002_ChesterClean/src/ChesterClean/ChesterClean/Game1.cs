@@ -674,7 +674,6 @@ namespace ChesterClean
         // the world map: its popups take the input while open; on the map X opens the shop, Y the bestiary, B asks to quit
         private void UpdateMap(GameTime gameTime, ContentManager content)
         {
-            bIsTrialMode = Guide.IsTrialMode;
             if (strPopup.Equals("shop"))
                 shop.Update(contInput);
             else if (strPopup.Equals("bestiary"))

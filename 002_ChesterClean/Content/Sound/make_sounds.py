@@ -7,7 +7,7 @@ import os, struct
 
 SONGS = ['song_rites', 'song_chestersPad', 'song_muffin', 'Klockworx', 'Dorvidex', 'song_RightBehindYou',
          'song_level1', 'song_level2', 'song_level3']
-SOUNDS = '''ammoUp bounce chaguru_hit chaguru_jump chaguru_jumpCharge chaguru_land chaguru_step chaguru_stick
+SOUNDS = '''amb_wind ammoUp bounce chaguru_hit chaguru_jump chaguru_jumpCharge chaguru_land chaguru_step chaguru_stick
 chegami_attack chegami_death chegami_hit chegami_jump chegami_riceballBounce chegami_riceballImpact
 chester_attackShip chester_bitChargeOne chester_bitDie chester_bitLazer chester_bitSummon chester_blockHit
 chester_blockMinePlace chester_clockOff chester_clockOn chester_clockTick chester_death chester_land chester_lcdAttack
@@ -23,7 +23,7 @@ sound_difHard sound_difMedium sound_heal sound_levelUp sound_mapSteps sound_menu
 sound_monocleHit sound_pauseMove sound_pauseOff sound_pauseOn sound_shopPurchase sound_spork sound_switch
 sound_unlockBst sound_waterEnter sound_waterExit sound_waterUnder tick'''.split()
 VERSIONS = {'chester_step': 3, 'chaguru_step': 3, 'chester_normHit': 2, 'explode': 2}   # others: 1
-LOOPED = {'sound_waterUnder', 'chaguru_jumpCharge'}   # Limit=true: looped instance, paused by SoundMan.StopSound
+LOOPED = {'sound_waterUnder', 'chaguru_jumpCharge', 'amb_wind'}   # Limit=true: looped instance, paused by SoundMan.StopSound
 CATEGORIES = ['Global', 'Default', 'Music']
 RATE, SAMPLES = 22050, 2205   # 16-bit mono, 0.1 s of silence
 PCM = b'\0' * (SAMPLES * 2)

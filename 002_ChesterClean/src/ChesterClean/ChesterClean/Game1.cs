@@ -133,6 +133,10 @@ namespace ChesterClean
         protected override void LoadContent()
         {
             spriteBatch = new SpriteBatch(GraphicsDevice);
+            SoundMan.LoadSounds(Content);
+            // unit circle for orbiting platforms and bullets: 336 steps, and 336 again (Platform wraps a reverse orbit to it)
+            for (int k = 0; k <= 336; k++)
+                Global.lstOrbits.Add(new Vector2((float)Math.Cos(k * MathHelper.TwoPi / 336), (float)Math.Sin(k * MathHelper.TwoPi / 336)));
 
             // textures
             t2Bullets = Content.Load<Texture2D>("bullets");
@@ -148,6 +152,7 @@ namespace ChesterClean
             t2Load = Content.Load<Texture2D>("HUD//load");
             t2LoadingSm = Content.Load<Texture2D>("HUD//loadingSm");
             t2Plats = Content.Load<Texture2D>("plats");
+            t2Plats.Name = "plats"; // the level's invisible platforms (Platform.Draw); raw PNG loads leave Name unset
             t2Wat = Content.Load<Texture2D>("water");
             sol = Content.Load<Texture2D>("sol");
             solDes = Content.Load<Texture2D>("solDes");
@@ -535,20 +540,125 @@ namespace ChesterClean
         {
         }
 
+        // one stage of Load a frame, then the level starts where ResetLevel puts the character
         private void UpdateLevelLoad(GameTime gameTime)
         {
+            Load(levelName, gameTime);
+            if (bLevelLoaded)
+            {
+                bLevelLoaded = false;
+                iLoadStage = 0;
+                Global.strLevelName = levelName;
+                currentState = GameState.Level;
+                ResetLevel();
+            }
+            else if (iLoadStageCompleted == iLoadStage)
+                iLoadStage++;
         }
 
         private void DrawLevelLoad(GameTime gameTime)
         {
+            spriteBatch.Draw(t2Load, new Rectangle(0, 0, 1280, 720), new Rectangle(0, 0, 910, 512), Color.White);
+            spriteBatch.Draw(t2LoadingSm, new Rectangle(384, 560, 64 * iLoadStageCompleted, 128), new Rectangle(0, 0, 64 * iLoadStageCompleted, 128), Color.White);
+            spriteBatch.DrawString(fontBig, Global.strLoadText, new Vector2(400, 480), Color.Black);
         }
 
         private void UpdateLevel(GameTime gameTime)
         {
+            if (contInput.Press("Start", false) && !charActive.Dead && !charActive.Winning)
+            {
+                Global.bPause = true;
+                Global.levelTempOffset = Global.levelOffset;
+                Global.levelOffset = Vector2.Zero;
+                currentState = GameState.Menu;
+                strActiveMenu = "Pause";
+                SoundMan.PlaySound(1, "sound_pauseOn");
+                return;
+            }
+
+            lstActivePlats.Clear();
+            for (int i = 0; i < platforms.Count; i++)
+                platforms[i].Update(gameTime, !bEdit);
+
+            // Start after dying restarts the level, after winning goes back to the map
+            if (charActive.Update(gameTime, contInput))
+            {
+                if (charActive.Winning)
+                {
+                    SoundMan.PlaySound(0, "song_rites");
+                    SoundMan.StopSound(strAmb);
+                    bloom.Settings = BloomSettings.PresetSettings[6];
+                    currentState = GameState.Map;
+                    Global.levelOffset = Vector2.Zero;
+                    SaveData();
+                }
+                else
+                    ResetLevel();
+                return;
+            }
+
+            // the editor, then the enemies (lstActiveEnemies)
+            UpdateEdit(Keyboard.GetState(), contInput.GamepadState, Mouse.GetState(), gameTime);
+            iActiveEnemies = lstActiveEnemies.Count;
+
+            foreach (List<Bullet> lst in new List<Bullet>[] { bulletsUser, bulletsUserSpecial, bulletsEnemy })
+                for (int i = 0; i < lst.Count; i++)
+                {
+                    lst[i].Update(charActive, contInput, !bEdit);
+                    if (!lst[i].Image.Active)
+                        lst.RemoveAt(i--);
+                }
+            for (int i = 0; i < items.Count; i++)
+                items[i].Update(charActive);
+            for (int i = 0; i < enemyTriggers.Count; i++)
+                enemyTriggers[i].Update(charActive, gameTime);
+            for (int i = 0; i < sprites.Count; i++)
+            {
+                sprites[i].Update();
+                if (sprites[i].Delete)
+                    sprites.RemoveAt(i--);
+            }
+
+            if (iCounter % 300 == 0)
+                lstClouds.Add(new Cloud(t2Clouds, Global.iStyle).Image);
+            for (int i = 0; i < lstClouds.Count; i++)
+            {
+                lstClouds[i].Update();
+                if (lstClouds[i].Delete)
+                    lstClouds.RemoveAt(i--);
+            }
+            foreach (Sprite sp in lstEffects)
+                if (sp != null)
+                    sp.Update();
+            v2Shake *= 0.9f;
         }
 
         private void DrawLevel(GameTime gameTime)
         {
+            // the screen shake moves the level, not the character and the HUD
+            Vector2 v2ShakeOffset = new Vector2(Global.random.Next((int)v2Shake.X + 1), Global.random.Next((int)v2Shake.Y + 1)) - v2Shake / 2;
+            Global.levelOffset += v2ShakeOffset;
+            spBg.Draw(spriteBatch, Color.White);
+            spFilter.Draw(spriteBatch, Color.White);
+            foreach (Sprite sp in lstClouds.Concat(sprites).Concat(lstEffects))
+                if (sp != null)
+                    sp.Draw(spriteBatch, Color.White);
+            for (int i = 0; i < platforms.Count; i++)
+                platforms[i].Draw(spriteBatch, bEdit && i == iSelectedPlat, iEdit);
+            foreach (Enemy enemy in enemies)
+                enemy.Draw(spriteBatch, Color.White);
+            foreach (Item item in items)
+                item.Draw(spriteBatch, Color.White);
+            if (bEdit)
+                foreach (EnemyTrigger trigger in enemyTriggers)
+                    trigger.Draw(spriteBatch, Color.White);
+            foreach (Bullet bullet in bulletsUser.Concat(bulletsUserSpecial).Concat(bulletsEnemy))
+                bullet.Draw(spriteBatch);
+            Global.levelOffset -= v2ShakeOffset;
+
+            charActive.Draw(spriteBatch);
+            DrawLife(spriteBatch);
+            DrawSelect();
         }
 
         // effects, info panels, level reset, styles and saving (bodies come with later issues)
@@ -560,8 +670,38 @@ namespace ChesterClean
         {
         }
 
+        // back to the level's checkpoint (or its start) with full life, and the level as it was loaded
         public static void ResetLevel()
         {
+            foreach (Character ch in lstCharacters)
+                ch.Reset();
+            charActive.UpdateAmmo();
+            charActive.UpdateLifebar();
+            charActive.UpdateExp(0);
+            scrollX = 0;
+            scrollY = 0;
+            if (Global.dictCheckpoints.ContainsKey(Global.strLevelName))
+                Global.levelOffset = Global.dictCheckpoints[Global.strLevelName];
+            else
+                Global.levelOffset = v2LevelStart;
+
+            foreach (Platform plat in platforms)
+            {
+                plat.ResetLoc();
+                plat.ResetPlat();
+            }
+            enemies.RemoveAll(enemy => !enemy.Save);
+            foreach (Enemy enemy in enemies)
+                enemy.Reset();
+            items.RemoveAll(item => item.Drop);
+            foreach (Item item in items)
+                item.Pickup = false;
+            bulletsUser.Clear();
+            bulletsEnemy.Clear();
+            bulletsUserSpecial.Clear();
+
+            SoundMan.PlaySound(0, strSong);
+            SoundMan.PlaySound(1, strAmb);
         }
 
         public static void UpdateStyle(int iStyle)

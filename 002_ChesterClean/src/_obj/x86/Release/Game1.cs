@@ -101,7 +101,7 @@ namespace ChesterClean
                         }
                     }
 
-                    doc = XDocument.Load(@"Content\MapData\" + name + ".xml");
+                    doc = XDocument.Load("Content/MapData/" + name + ".xml");
                     iLoadStageCompleted = 0;
                     break;
 
@@ -166,11 +166,11 @@ namespace ChesterClean
                         if (i == 0)
                         {
                             //Load Bg
-                            if (System.IO.File.Exists(@"Content\Styles\" + s + @"\" + s + "_" + strBg + "_" + strLevelShade + ".xnb"))
+                            if (System.IO.File.Exists("Content/Styles/" + s + "/" + s + "_" + strBg + "_" + strLevelShade + ".xnb"))
                             {
                                 t2Bg = Content.Load<Texture2D>("Styles//" + s + "//" + s + "_" + strBg + "_" + strLevelShade);
                             }
-                            else if (System.IO.File.Exists(@"Content\Styles\" + s + @"\" + s + "_bg_" + strLevelShade + ".xnb"))
+                            else if (System.IO.File.Exists("Content/Styles/" + s + "/" + s + "_bg_" + strLevelShade + ".xnb"))
                             {
                                 t2Bg = Content.Load<Texture2D>("Styles//" + s + "//" + s + "_bg_" + strLevelShade);
                             }
@@ -190,11 +190,11 @@ namespace ChesterClean
                         else
                         {
                             //Load Bg
-                            if (System.IO.File.Exists(@"Content\Styles\" + s + @"\" + s + "_" + strBg + "_" + strLevelShade + ".xnb"))
+                            if (System.IO.File.Exists("Content/Styles/" + s + "/" + s + "_" + strBg + "_" + strLevelShade + ".xnb"))
                             {
                                 t2Bg = Content.Load<Texture2D>("Styles//" + s + "//" + s + "_" + strBg + "_" + strLevelShade);
                             }
-                            else if (System.IO.File.Exists(@"Content\Styles\" + s + @"\" + s + "_bg_" + strLevelShade + ".xnb"))
+                            else if (System.IO.File.Exists("Content/Styles/" + s + "/" + s + "_bg_" + strLevelShade + ".xnb"))
                             {
                                 t2Bg = Content.Load<Texture2D>("Styles//" + s + "//" + s + "_bg_" + strLevelShade);
                             }

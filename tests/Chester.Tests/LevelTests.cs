@@ -1,0 +1,142 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using ChesterClean;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+using static Chester.Tests.Harness;
+
+namespace Chester.Tests
+{
+    // Levels as the map starts them (Game1.StartLevel): loading, playing, pausing, dying and winning in level1.
+    [Collection("ChesterClean")]
+    public class LevelTests
+    {
+        static readonly Type G = typeof(Game1).Assembly.GetType("ChesterClean.Global");
+        readonly ChesterCleanGame g;
+        public LevelTests(ChesterCleanGame game) { g = game; }
+
+        static Vector2 Offset { get { return Get<Vector2>(G, "levelOffset"); } }
+        static Dictionary<string, Vector2> Checkpoints { get { return Get<Dictionary<string, Vector2>>(G, "dictCheckpoints"); } }
+
+        // the map's A on level1 (Map.Update: strLoadText, then StartLevel), with or without a checkpoint, loaded afresh
+        void Enter(Vector2? checkpoint)
+        {
+            Checkpoints.Remove("level1");
+            if (checkpoint != null)
+                Checkpoints.Add("level1", -checkpoint.Value);
+            Set(G, "strLoadText", "First Steps");
+            Set(G, "strLastLevel", "");
+            Game1.StartLevel("level1");
+            Frames(g.Game, 9);
+            Assert.Equal(Game1.GameState.Level, g.State);
+        }
+
+        [Fact]
+        public void StartLevelLoadsTheFileAStageAFrameThenStartsAtItsStartAndRestartsWithoutReloading()
+        {
+            Checkpoints.Remove("level1");
+            Set(G, "strLoadText", "First Steps");
+            Set(G, "strLastLevel", "");
+            Game1.StartLevel("level1");
+            Frames(g.Game, 1);
+            Assert.Equal(Game1.GameState.LevelLoad, g.State);
+            Assert.Equal(1, Get<int>(g.Game, "iLoadStage"));
+            Frames(g.Game, 8);
+            Assert.Equal(Game1.GameState.Level, g.State);
+            Assert.Equal("level1", Get<string>(G, "strLevelName"));
+            Assert.Equal(new Vector2(-200, -400), Offset);
+            Assert.Equal(new[] { 12, 2, 1, 7 }, new[] { Game1.platforms.Count, Game1.enemies.Count, Game1.enemyTriggers.Count, Game1.items.Count });
+            Assert.Equal("song_level1", Game1.strSong);
+            Assert.Equal("amb_wind", Game1.strAmb);
+
+            Platform first = Game1.platforms[0];
+            Frames(g.Game, 5);
+            Game1.StartLevel("level1");
+            Assert.Equal(Game1.GameState.Level, g.State);
+            Assert.Same(first, Game1.platforms[0]);
+            Assert.Equal(new Vector2(-200, -400), Offset);
+        }
+
+        [Fact]
+        public void WalkingPicksUpStampsAndScrollsJumpingRisesAndShotsFlyAndGo()
+        {
+            Enter(null);
+            int cash = Get<int>(G, "iCash");
+            Frames(g.Game, 45, Keys.Right);
+            Assert.True(Get<int>(G, "iCash") > cash, "a stamp was picked up");
+            Assert.True(Game1.charActive.Image.Location.X - Offset.X > 300, "the character went right through the level");
+            Assert.NotEmpty(Game1.lstActivePlats);
+
+            float y = Game1.charActive.Image.Location.Y - Offset.Y;
+            Frames(g.Game, 6, Keys.X);
+            Assert.True(Game1.charActive.Image.Location.Y - Offset.Y < y - 30, "jumped");
+
+            Frames(g.Game, 1, Keys.Z);
+            Bullet shot = Assert.Single(Game1.bulletsUser);
+            float x = shot.Image.Location.X;
+            Frames(g.Game, 3);
+            Assert.True(shot.Image.Location.X > x + 20, "the shot flies");
+            shot.BulletLife = 0; // as an enemy it hits does
+            Frames(g.Game, 1);
+            Assert.Empty(Game1.bulletsUser);
+        }
+
+        [Fact]
+        public void StartPausesTheLevel()
+        {
+            Enter(null);
+            Frames(g.Game, 3);
+            Vector2 offset = Offset;
+            try
+            {
+                Frames(g.Game, 1, Keys.Enter);
+                Assert.Equal(Game1.GameState.Menu, g.State);
+                Assert.Equal("Pause", Game1.strActiveMenu);
+                Assert.True(Get<bool>(G, "bPause"));
+                Assert.Equal(offset, Get<Vector2>(G, "levelTempOffset"));
+            }
+            finally
+            {
+                Set(G, "bPause", false);
+            }
+        }
+
+        [Fact]
+        public void FallingInThePitKillsAndStartRestartsAtTheCheckpointWithFullLifeAndTheItemsBack()
+        {
+            Enter(new Vector2(820, 450));
+            Frames(g.Game, 20);
+            Item health = Game1.items.Single(i => i.Type == 4);
+            Assert.True(health.Pickup);
+            Frames(g.Game, 60, Keys.Right);
+            Assert.True(Game1.charActive.Dead);
+
+            Frames(g.Game, 1, Keys.Enter);
+            Frames(g.Game, 1);
+            Assert.Equal(Game1.GameState.Level, g.State);
+            Assert.False(Game1.charActive.Dead);
+            Assert.Equal(10, Game1.charActive.Life);
+            Assert.Equal(new Vector2(-820, -450), Offset);
+            Assert.False(health.Pickup);
+        }
+
+        [Fact]
+        public void TheGoalWinsUnlocksTheNextLevelAndStartGoesBackToTheMap()
+        {
+            Game1.mapMain.Load("map1", g.Game.Content);
+            Game1.mapMain.SetSelection(0);
+            Enter(new Vector2(3700, 400));
+            Frames(g.Game, 40, Keys.Right);
+            Assert.True(Game1.charActive.Winning);
+            Assert.Contains(2, Get<List<int>>(G, "lstUnlockedLevels"));
+            Assert.False(Checkpoints.ContainsKey("level1"));
+
+            Frames(g.Game, 1, Keys.Enter);
+            Frames(g.Game, 2);
+            Assert.Equal(Game1.GameState.Map, g.State);
+            Assert.Equal(Vector2.Zero, Offset);
+        }
+    }
+}

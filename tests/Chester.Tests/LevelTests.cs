@@ -60,6 +60,22 @@ namespace Chester.Tests
         }
 
         [Fact]
+        public void EveryLevelOfTheShippedMapsLoadsAndRuns()
+        {
+            foreach (string level in new[] { "level1", "level2", "level3", "level4", "level5" })
+            {
+                Set(G, "strLoadText", level);
+                Set(G, "strLastLevel", "");
+                Game1.StartLevel(level);
+                Frames(g.Game, 9);
+                Assert.Equal(Game1.GameState.Level, g.State);
+                Frames(g.Game, 10, Keys.Right);
+                Assert.Contains(Game1.items, i => i.Type == 5);
+                Assert.Contains(Game1.platforms, p => p.Solid == 6);
+            }
+        }
+
+        [Fact]
         public void WalkingPicksUpStampsAndScrollsJumpingRisesAndShotsFlyAndGo()
         {
             Enter(null);

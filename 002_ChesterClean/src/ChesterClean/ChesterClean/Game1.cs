@@ -673,6 +673,7 @@ namespace ChesterClean
         // back to the level's checkpoint (or its start) with full life, and the level as it was loaded
         public static void ResetLevel()
         {
+            Global.bPause = false; // a pause left through LevelSelect ends here
             foreach (Character ch in lstCharacters)
                 ch.Reset();
             charActive.UpdateAmmo();

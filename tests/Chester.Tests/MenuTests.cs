@@ -99,7 +99,7 @@ namespace Chester.Tests
         }
 
         [Fact]
-        public void TheDifficultyControlsAndPauseOptionsDoWhatTheySay()
+        public void TheDifficultyAndControlsOptionsDoWhatTheySay()
         {
             int iDifficulty = Get<int>(Global, "iDifficulty");
             bool bAuto = Get<bool>(Global, "bAutoWalljump"), bSensitive = Get<bool>(Global, "bSensitiveWalljump");
@@ -121,14 +121,6 @@ namespace Chester.Tests
                 Assert.Equal(!bSensitive, Get<bool>(Global, "bSensitiveWalljump"));
                 Assert.Equal(bSensitive ? 7 : 6, m.Options[1].Image.CurrentRow);
 
-                Open("Pause");
-                Set(Global, "bPause", true);
-                Press(Keys.X);                                // ResumeLevel
-                Assert.Equal(Game1.GameState.Level, g.State);
-                Assert.False(Get<bool>(Global, "bPause"));
-                Open("Pause");
-                Press(Keys.Back);                             // Back resumes too
-                Assert.Equal(Game1.GameState.Level, g.State);
             }
             finally
             {

@@ -101,6 +101,19 @@ namespace Chester.Tests
         }
 
         [Fact]
+        public void CloudsKeepComingAfterOneHasGone()
+        {
+            Enter(null);
+            for (int k = 1; k <= 2; k++)
+            {
+                Game1.iCounter = 300 * k - 1;
+                Frames(g.Game, 1);
+                Assert.NotEmpty(Game1.lstClouds);
+                Frames(g.Game, 12);
+            }
+        }
+
+        [Fact]
         public void StartPausesTheLevelAndThePauseMenuResumesOrLeavesForTheMap()
         {
             Enter(null);

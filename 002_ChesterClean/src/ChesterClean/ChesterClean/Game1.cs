@@ -862,8 +862,9 @@ namespace ChesterClean
                     sprites.RemoveAt(i--);
             }
 
+            // each cloud gets its own copy of the sheets: a sprite that dies at its end clears them
             if (iCounter % 300 == 0)
-                lstClouds.Add(new Cloud(t2Clouds, Global.iStyle).Image);
+                lstClouds.Add(new Cloud(new Dictionary<int, Texture2D>(t2Clouds), Global.iStyle).Image);
             for (int i = 0; i < lstClouds.Count; i++)
             {
                 lstClouds[i].Update();

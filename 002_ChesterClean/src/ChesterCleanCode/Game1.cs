@@ -23,8 +23,8 @@ namespace ChesterClean
             XDocument xmlSave = new XDocument(
     new XComment("Level Data"),
     new XElement("MapData",
-                    new XElement("startX", v2LevelStart.X.ToString(CultureInfo.InvariantCulture)),
-                new XElement("startY", v2LevelStart.Y.ToString(CultureInfo.InvariantCulture)),
+                    new XElement("startX", (-v2LevelStart.X).ToString(CultureInfo.InvariantCulture)),
+                new XElement("startY", (-v2LevelStart.Y).ToString(CultureInfo.InvariantCulture)),
                 new XElement("bg", strBg),
                 new XElement("song", strSong),
                 new XElement("amb", strAmb),
@@ -51,33 +51,34 @@ namespace ChesterClean
                 else
                     strImg = p.Image.Img.Name;
                 var platxml = new XElement("Platform",
-                    new XElement("X", p.LocSave.X.ToString(CultureInfo.InvariantCulture)),
-                    new XElement("Y", p.LocSave.Y.ToString(CultureInfo.InvariantCulture)),
-                    new XElement("Width", p.Size.X.ToString(CultureInfo.InvariantCulture)),
-                    new XElement("Height", p.Size.Y.ToString(CultureInfo.InvariantCulture)),
-                    new XElement("Frame", p.Image.FrameFirst.ToString(CultureInfo.InvariantCulture)),
-                    new XElement("FrameLast", p.Image.FrameLast.ToString(CultureInfo.InvariantCulture)),
-                    new XElement("Row", p.Image.CurrentRow.ToString(CultureInfo.InvariantCulture)),
-                    new XElement("Layer", p.Image.Layer.ToString(CultureInfo.InvariantCulture)),
-                    new XElement("Solid", p.Solid.ToString(CultureInfo.InvariantCulture)),
-                    new XElement("Group", p.Group.ToString(CultureInfo.InvariantCulture)),
-                    new XElement("Txtr", strImg),
-                    new XElement("Speed", p.Speed.ToString(CultureInfo.InvariantCulture)),
-                    new XElement("Vanish", p.Vanishing.ToString(CultureInfo.InvariantCulture)),
-                    new XElement("TimeOffset", p.TimeOffset.ToString(CultureInfo.InvariantCulture)),
-                    new XElement("SlideX", p.Slide.X.ToString(CultureInfo.InvariantCulture)),
-                    new XElement("SlideY", p.Slide.Y.ToString(CultureInfo.InvariantCulture)),
-                    new XElement("Slip", p.Slip.ToString(CultureInfo.InvariantCulture)),
-                    new XElement("Dest", p.Destroyable.ToString(CultureInfo.InvariantCulture)),
-                    new XElement("Life", p.StartLife.ToString(CultureInfo.InvariantCulture)),
-                    new XElement("Orbit", p.Orbiting.ToString(CultureInfo.InvariantCulture)),
-                    new XElement("OrbitRad", p.OrbitRadius.ToString(CultureInfo.InvariantCulture)),
-                    new XElement("Activ", p.ActivatedSave.ToString(CultureInfo.InvariantCulture)),
-                    new XElement("Deactivate", p.Deactivate.ToString(CultureInfo.InvariantCulture)),
-                    new XElement("ActDelay", p.ActivateDelaySave.ToString(CultureInfo.InvariantCulture)),
-                    new XElement("Loop", p.LoopPath.ToString(CultureInfo.InvariantCulture)),
+                    new XElement("pX", p.LocSave.X.ToString(CultureInfo.InvariantCulture)),
+                    new XElement("pY", p.LocSave.Y.ToString(CultureInfo.InvariantCulture)),
+                    new XElement("pWidth", p.Size.X.ToString(CultureInfo.InvariantCulture)),
+                    new XElement("pHeight", p.Size.Y.ToString(CultureInfo.InvariantCulture)),
+                    new XElement("pFrame", p.Image.FrameFirst.ToString(CultureInfo.InvariantCulture)),
+                    new XElement("pFrameLast", p.Image.FrameLast.ToString(CultureInfo.InvariantCulture)),
+                    new XElement("pRow", p.Image.CurrentRow.ToString(CultureInfo.InvariantCulture)),
+                    new XElement("pLayer", p.Image.Layer.ToString(CultureInfo.InvariantCulture)),
+                    new XElement("pSolid", p.Solid.ToString(CultureInfo.InvariantCulture)),
+                    new XElement("pGroup", p.Group.ToString(CultureInfo.InvariantCulture)),
+                    new XElement("pTxtr", strImg),
+                    new XElement("pSpeed", p.Speed.ToString(CultureInfo.InvariantCulture)),
+                    new XElement("pVanish", p.Vanishing.ToString(CultureInfo.InvariantCulture)),
+                    new XElement("pTimeOffset", p.TimeOffset.ToString(CultureInfo.InvariantCulture)),
+                    new XElement("pSlideX", p.Slide.X.ToString(CultureInfo.InvariantCulture)),
+                    new XElement("pSlideY", p.Slide.Y.ToString(CultureInfo.InvariantCulture)),
+                    new XElement("pSlip", p.Slip.ToString(CultureInfo.InvariantCulture)),
+                    new XElement("pDest", p.Destroyable.ToString(CultureInfo.InvariantCulture)),
+                    new XElement("pLife", p.StartLife.ToString(CultureInfo.InvariantCulture)),
+                    new XElement("pOrbit", p.Orbiting.ToString(CultureInfo.InvariantCulture)),
+                    new XElement("pOrbitRad", p.OrbitRadius.ToString(CultureInfo.InvariantCulture)),
+                    new XElement("pActiv", p.ActivatedSave.ToString(CultureInfo.InvariantCulture)),
+                    new XElement("pDeactiv", p.Deactivate.ToString(CultureInfo.InvariantCulture)),
+                    new XElement("pActivDelay", p.ActivateDelaySave.ToString(CultureInfo.InvariantCulture)),
+                    new XElement("pLoop", p.LoopPath.ToString(CultureInfo.InvariantCulture)),
 
-                    new XElement("Ground", p.GroundType.ToString(CultureInfo.InvariantCulture)));
+                    new XElement("pGround", p.GroundType.ToString(CultureInfo.InvariantCulture)),
+                    new XElement("pSheets", "0"));
 
                 if (p.Speed > 1)
                 {
@@ -85,10 +86,10 @@ namespace ChesterClean
                     for (int i = 0; i < p.Nodes.Count(); i++)
                     {
                         var plats = new XElement(
-                            "platMove",
-                            new XElement("moveX", p.Nodes.ToArray()[i].X.ToString()),
-                            new XElement("moveY", p.Nodes.ToArray()[i].Y.ToString()),
-                            new XElement("Group", p.Group.ToString()));
+                            "platMove", new XElement("pmX", p.LocSave.X), new XElement("pmY", p.LocSave.Y),
+                            new XElement("pmMoveX", p.Nodes.ToArray()[i].X.ToString()),
+                            new XElement("pmMoveY", p.Nodes.ToArray()[i].Y.ToString()),
+                            new XElement("pmGroup", p.Group.ToString()));
                         platxml.Add(plats);
                     }
                 }
@@ -96,26 +97,26 @@ namespace ChesterClean
             }
             foreach (Sprite s in sprites)
             {
-                if (s.Img.Name.Contains("bgScroll") || s.Img.Name.Contains("sand") || s.Img.Name.Contains("fog") || s.Img.Name.Contains("snow") || s.Img.Name.Contains("rain"))
+                if (s.Background || s.Img.Name.Contains("bgScroll") || s.Img.Name.Contains("sand") || s.Img.Name.Contains("fog") || s.Img.Name.Contains("snow") || s.Img.Name.Contains("rain"))
                 {
                     if (s.Img.Name.ToString() != "")
                     {
                         string str = s.Img.Name.ToString();
                         var bgXml = new XElement("BgSprite",
-                            new XElement("X", s.Location.X.ToString(CultureInfo.InvariantCulture)),
-                            new XElement("Y", s.Location.Y.ToString(CultureInfo.InvariantCulture)),
-                            new XElement("Width", s.FrameWidth.ToString(CultureInfo.InvariantCulture)),
-                            new XElement("Height", s.FrameHeight.ToString(CultureInfo.InvariantCulture)),
-                            new XElement("Layer", s.Layer.ToString(CultureInfo.InvariantCulture)),
-                            new XElement("Scale", s.Scale.ToString(CultureInfo.InvariantCulture)),
-                            new XElement("Effect", s.Effect.ToString(CultureInfo.InvariantCulture)),
-                            new XElement("Txtr", str),
-                            new XElement("ScrollVal", s.ScrollingValue.ToString(CultureInfo.InvariantCulture)),
-                            new XElement("SpeedX", s.Speed.X.ToString(CultureInfo.InvariantCulture)),
-                            new XElement("SpeedY", s.Speed.Y.ToString(CultureInfo.InvariantCulture)),
-                            new XElement("TintR", s.Tint.R.ToString(CultureInfo.InvariantCulture)),
-                            new XElement("TintG", s.Tint.G.ToString(CultureInfo.InvariantCulture)),
-                            new XElement("TintB", s.Tint.B.ToString(CultureInfo.InvariantCulture)));
+                            new XElement("sX", s.Location.X.ToString(CultureInfo.InvariantCulture)),
+                            new XElement("sY", s.Location.Y.ToString(CultureInfo.InvariantCulture)),
+                            new XElement("sWidth", s.FrameWidth.ToString(CultureInfo.InvariantCulture)),
+                            new XElement("sHeight", s.FrameHeight.ToString(CultureInfo.InvariantCulture)),
+                            new XElement("sLayer", s.Layer.ToString(CultureInfo.InvariantCulture)),
+                            new XElement("sScale", s.Scale.ToString(CultureInfo.InvariantCulture)),
+                            new XElement("sEffect", s.Effect.ToString(CultureInfo.InvariantCulture)),
+                            new XElement("sTxtr", str),
+                            new XElement("sScrollVal", s.ScrollingValue.ToString(CultureInfo.InvariantCulture)),
+                            new XElement("speedX", s.Speed.X.ToString(CultureInfo.InvariantCulture)),
+                            new XElement("speedY", s.Speed.Y.ToString(CultureInfo.InvariantCulture)),
+                            new XElement("sTintR", s.Tint.R.ToString(CultureInfo.InvariantCulture)),
+                            new XElement("sTintG", s.Tint.G.ToString(CultureInfo.InvariantCulture)),
+                            new XElement("sTintB", s.Tint.B.ToString(CultureInfo.InvariantCulture)));
 
                         xmlSave.Root.Element("Map").Element("BgSprites").Add(bgXml);
                     }
@@ -123,33 +124,33 @@ namespace ChesterClean
             }
             foreach (Sprite s in sprites)
             {
-                if (!s.Img.Name.Equals("enemy") && !s.Img.Name.Equals("items") && !s.Img.Name.Contains("bgScroll") && !s.Img.Name.Contains("sand") && !s.Img.Name.Contains("fog") && !s.Img.Name.Contains("snow") && !s.Img.Name.Contains("rain"))
+                if (!s.Background && !s.Img.Name.Equals("enemy") && !s.Img.Name.Equals("items") && !s.Img.Name.Contains("bgScroll") && !s.Img.Name.Contains("sand") && !s.Img.Name.Contains("fog") && !s.Img.Name.Contains("snow") && !s.Img.Name.Contains("rain"))
                 {
                     if (s.Img.Name.ToString() != "")
                     {
                         string str ="";
                         str = s.Img.Name.ToString();
                         var spriteXml = new XElement("Sprite",
-                            new XElement("X", s.Location.X.ToString(CultureInfo.InvariantCulture)),
-                            new XElement("Y", s.Location.Y.ToString(CultureInfo.InvariantCulture)),
-                            new XElement("Width", s.FrameWidth.ToString(CultureInfo.InvariantCulture)),
-                            new XElement("Height", s.FrameHeight.ToString(CultureInfo.InvariantCulture)),
-                            new XElement("Frame", s.CurrentFrame.ToString(CultureInfo.InvariantCulture)),
-                            new XElement("Row", s.CurrentRow.ToString(CultureInfo.InvariantCulture)),
-                            new XElement("FrameFirst", s.FrameFirst.ToString(CultureInfo.InvariantCulture)),
-                            new XElement("FrameLast", s.FrameLast.ToString(CultureInfo.InvariantCulture)),
-                            new XElement("FrameDelay", s.FrameDelay.ToString(CultureInfo.InvariantCulture)),
-                            new XElement("Shade", s.Shade.ToString(CultureInfo.InvariantCulture)),
-                            new XElement("DepthScroll", s.DepthScroll.ToString(CultureInfo.InvariantCulture)),
-                            new XElement("QuickScroll", s.QuickScroll.ToString(CultureInfo.InvariantCulture)),
-                            new XElement("Scrolling", s.Scrolling.ToString(CultureInfo.InvariantCulture)),
-                            new XElement("Layer", s.Layer.ToString(CultureInfo.InvariantCulture)),
-                            new XElement("Rotation", s.Rotation.ToString(CultureInfo.InvariantCulture)),
-                            new XElement("Scale", s.Scale.ToString(CultureInfo.InvariantCulture)),
-                            new XElement("Effect", s.Effect.ToString(CultureInfo.InvariantCulture)),
-                            new XElement("Txtr", str),
-                            new XElement("AlwaysUpdate", s.AlwaysUpdate.ToString(CultureInfo.InvariantCulture)),
-                            new XElement("Plat", s.Platform.ToString(CultureInfo.InvariantCulture)));
+                            new XElement("sX", s.Location.X.ToString(CultureInfo.InvariantCulture)),
+                            new XElement("sY", s.Location.Y.ToString(CultureInfo.InvariantCulture)),
+                            new XElement("sWidth", s.FrameWidth.ToString(CultureInfo.InvariantCulture)),
+                            new XElement("sHeight", s.FrameHeight.ToString(CultureInfo.InvariantCulture)),
+                            new XElement("sFrame", s.CurrentFrame.ToString(CultureInfo.InvariantCulture)),
+                            new XElement("sRow", s.CurrentRow.ToString(CultureInfo.InvariantCulture)),
+                            new XElement("sFrameFirst", s.FrameFirst.ToString(CultureInfo.InvariantCulture)),
+                            new XElement("sFrameLast", s.FrameLast.ToString(CultureInfo.InvariantCulture)),
+                            new XElement("sFrameDelay", s.FrameDelay.ToString(CultureInfo.InvariantCulture)),
+                            new XElement("sShade", s.Shade.ToString(CultureInfo.InvariantCulture)),
+                            new XElement("sDepthScroll", s.DepthScroll.ToString(CultureInfo.InvariantCulture)),
+                            new XElement("sQuickScroll", s.QuickScroll.ToString(CultureInfo.InvariantCulture)),
+                            new XElement("sScrolling", s.Scrolling.ToString(CultureInfo.InvariantCulture)),
+                            new XElement("sLayer", s.Layer.ToString(CultureInfo.InvariantCulture)),
+                            new XElement("sRotation", s.Rotation.ToString(CultureInfo.InvariantCulture)),
+                            new XElement("sScale", s.Scale.ToString(CultureInfo.InvariantCulture)),
+                            new XElement("sEffect", s.Effect.ToString(CultureInfo.InvariantCulture)),
+                            new XElement("sTxtr", str),
+                            new XElement("sAlwaysUpdate", s.AlwaysUpdate.ToString(CultureInfo.InvariantCulture)),
+                            new XElement("sPlatform", s.Platform.ToString(CultureInfo.InvariantCulture)));
 
                         xmlSave.Root.Element("Map").Element("Sprites").Add(spriteXml);
                     }
@@ -161,10 +162,10 @@ namespace ChesterClean
                 if (e.Save)
                 {
                     var enemyXml = new XElement("Enemy",
-                        new XElement("X", e.StartPos.X.ToString(CultureInfo.InvariantCulture)),
-                        new XElement("Y", e.StartPos.Y.ToString(CultureInfo.InvariantCulture)),
-                        new XElement("Type", e.Type.ToString(CultureInfo.InvariantCulture)),
-                        new XElement("Time", e.TimeOffset.ToString(CultureInfo.InvariantCulture)));
+                        new XElement("eX", e.StartPos.X.ToString(CultureInfo.InvariantCulture)),
+                        new XElement("eY", e.StartPos.Y.ToString(CultureInfo.InvariantCulture)),
+                        new XElement("eType", e.Type.ToString(CultureInfo.InvariantCulture)),
+                        new XElement("eTime", e.TimeOffset.ToString(CultureInfo.InvariantCulture)));
 
 
                     xmlSave.Root.Element("Map").Element("Enemies").Add(enemyXml);
@@ -174,13 +175,13 @@ namespace ChesterClean
              foreach (EnemyTrigger e in enemyTriggers)
              {
                 var tempXml = new XElement("EnemyTrigg",
-                    new XElement("X", e.Location.X.ToString(CultureInfo.InvariantCulture)),
-                    new XElement("Y", e.Location.Y.ToString(CultureInfo.InvariantCulture)),
-                    new XElement("Width", e.Location.Width.ToString(CultureInfo.InvariantCulture)),
-                    new XElement("Height", e.Location.Height.ToString(CultureInfo.InvariantCulture)),
-                    new XElement("Type", e.EnemyType.ToString(CultureInfo.InvariantCulture)),
-                     new XElement("SpawnLoc", e.SpawnLoc.ToString(CultureInfo.InvariantCulture)),
-                     new XElement("Delay", e.SpawnDelay.ToString(CultureInfo.InvariantCulture)));
+                    new XElement("x", e.Location.X.ToString(CultureInfo.InvariantCulture)),
+                    new XElement("y", e.Location.Y.ToString(CultureInfo.InvariantCulture)),
+                    new XElement("width", e.Location.Width.ToString(CultureInfo.InvariantCulture)),
+                    new XElement("height", e.Location.Height.ToString(CultureInfo.InvariantCulture)),
+                    new XElement("type", e.EnemyType.ToString(CultureInfo.InvariantCulture)),
+                     new XElement("spawnLoc", e.SpawnLoc.ToString(CultureInfo.InvariantCulture)),
+                     new XElement("delay", e.SpawnDelay.ToString(CultureInfo.InvariantCulture)));
 
                 xmlSave.Root.Element("Map").Element("EnemyTriggs").Add(tempXml);
              }
@@ -189,16 +190,17 @@ namespace ChesterClean
                 if (!i.Drop)//don't save dropped coins
                 {
                     var itemXml = new XElement("Coin",
-                        new XElement("X", i.Image.Location.X.ToString(CultureInfo.InvariantCulture)),
-                        new XElement("Y", i.Image.Location.Y.ToString(CultureInfo.InvariantCulture)),
-                        new XElement("Type", i.Type.ToString(CultureInfo.InvariantCulture)),
-                        new XElement("Plat", i.Plat.ToString(CultureInfo.InvariantCulture)),
-                        new XElement("Text", i.Text));
+                        new XElement("iX", i.Image.Location.X.ToString(CultureInfo.InvariantCulture)),
+                        new XElement("iY", i.Image.Location.Y.ToString(CultureInfo.InvariantCulture)),
+                        new XElement("iType", i.Type.ToString(CultureInfo.InvariantCulture)),
+                        new XElement("iPlat", i.Plat.ToString(CultureInfo.InvariantCulture)),
+                        new XElement("iText", i.Text));
 
 
                     xmlSave.Root.Element("Map").Element("Coins").Add(itemXml);
                 }
             }
+            xmlSave.Save("Content/MapData/" + levelName + ".xml");
         }
         #endregion
     }

@@ -635,6 +635,7 @@ namespace ChesterClean
 
             try
             {
+                enemies[enemies.Count() - 1].Type = strType; // the name Save writes
                 enemies[enemies.Count() - 1].Image.Speed = enemies[enemies.Count() - 1].Image.Speed * Global.fStyleEnemySpeed;
             }
             catch

@@ -161,8 +161,18 @@ namespace ChesterClean
             solDes = Content.Load<Texture2D>("solDes");
             solSnow = Content.Load<Texture2D>("solSnow");
             solSpace = Content.Load<Texture2D>("solSpace");
+            t2Wat.Name = "water"; sol.Name = "sol"; solDes.Name = "solDes"; solSnow.Name = "solSnow"; solSpace.Name = "solSpace"; // the editor's platforms: Save writes these names
             foreach (string s in new string[] { "enemy", "enemyPlace", "bunny", "emo", "flying", "punk", "theBadGuy", "theBadGuyV2", "theBadGuyV3" })
                 t2Enemies.Add(s, Content.Load<Texture2D>("Enemies//" + s));
+            // level-editor palettes (MapData/Sprites): platforms, sprites and items, enemies, the 3 enemy triggers, ground types
+            LoadSprites("Plats");
+            platTexts.AddRange(spriteTexts);
+            spriteTexts.Clear();
+            LoadSprites("Sprites");
+            LoadEnemies("Sprites");
+            for (int k = 0; k < 3; k++)
+                enemyTriggTexts.Add(new Sprite(t2Enemies["enemyPlace"], Vector2.Zero, 64, 64, k, 1, .003f));
+            lstGroundTypes.AddRange(new string[] { "", "Grass", "Wood", "Metal" });
 
             // fonts
             font = Content.Load<SpriteFont>("font");
@@ -806,6 +816,7 @@ namespace ChesterClean
             spriteBatch.DrawString(fontBig, Global.strLoadText, new Vector2(400, 480), Color.Black);
         }
 
+        bool bEditKey; // F1 held last frame
         private void UpdateLevel(GameTime gameTime)
         {
             if (contInput.Press("Start", false) && !charActive.Dead && !charActive.Winning)
@@ -840,7 +851,17 @@ namespace ChesterClean
                 return;
             }
 
-            // the editor, then the enemies (lstActiveEnemies)
+            // F1 turns the editor on (mode 1, platforms; its scroll starts at the level's) and off; then the editor and the enemies (lstActiveEnemies)
+            if (Keyboard.GetState().IsKeyDown(Keys.F1) && !bEditKey)
+            {
+                bEdit = !bEdit;
+                iEdit = bEdit ? 1 : 0;
+                scrollX = (int)Global.levelOffset.X;
+                scrollY = -(int)Global.levelOffset.Y;
+            }
+            bEditKey = Keyboard.GetState().IsKeyDown(Keys.F1);
+            if (bEdit)
+                Edits.MouseBuffer(charActive);
             UpdateEdit(Keyboard.GetState(), contInput.GamepadState, Mouse.GetState(), gameTime);
             iActiveEnemies = lstActiveEnemies.Count;
 

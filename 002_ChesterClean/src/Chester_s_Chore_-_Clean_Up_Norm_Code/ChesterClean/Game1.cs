@@ -21,9 +21,9 @@ namespace ChesterClean
 
         private void LoadSprites(string fileName)
         {
-            if (File.Exists("Content\\MapData\\Sprites\\" + fileName + ".xml"))
+            if (File.Exists("Content/MapData/Sprites/" + fileName + ".xml"))
             {
-                XDocument doc = XDocument.Load("Content\\MapData\\Sprites\\" + fileName + ".xml");
+                XDocument doc = XDocument.Load("Content/MapData/Sprites/" + fileName + ".xml");
                 var query = from c in doc.Descendants("Sprite")
                             select new
                             {
@@ -132,9 +132,9 @@ namespace ChesterClean
 
         private void LoadEnemies(string fileName)
         {
-            if (File.Exists("Content\\MapData\\Sprites\\" + fileName + ".xml"))
+            if (File.Exists("Content/MapData/Sprites/" + fileName + ".xml"))
             {
-                XDocument doc = XDocument.Load("Content\\MapData\\Sprites\\" + fileName + ".xml");
+                XDocument doc = XDocument.Load("Content/MapData/Sprites/" + fileName + ".xml");
                 var query = from c in doc.Descendants("Enemy")
                             select new
                             {

@@ -24,6 +24,7 @@ namespace Chester.Tests
         void Enter(Vector2? checkpoint)
         {
             Game1.SwitchCharacter(0, Get<int>(G, "iCharacter"));
+            Get<List<int>>(typeof(Game1), "lstDrawInfo").Clear(); // info panels a first unlock in the shop queued would hold the level
             Checkpoints.Remove("level1");
             if (checkpoint != null)
                 Checkpoints.Add("level1", -checkpoint.Value);

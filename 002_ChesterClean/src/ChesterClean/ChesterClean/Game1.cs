@@ -157,6 +157,8 @@ namespace ChesterClean
             t2Plats = Content.Load<Texture2D>("plats");
             t2Plats.Name = "plats"; // the level's invisible platforms (Platform.Draw); raw PNG loads leave Name unset
             t2Wat = Content.Load<Texture2D>("water");
+            t2Effects = Content.Load<Texture2D>("effects");
+            t2Info = Content.Load<Texture2D>("HUD//info");
             sol = Content.Load<Texture2D>("sol");
             solDes = Content.Load<Texture2D>("solDes");
             solSnow = Content.Load<Texture2D>("solSnow");
@@ -819,6 +821,30 @@ namespace ChesterClean
                 return;
             }
 
+            // a queued info panel holds the level until A dismisses it
+            if (lstDrawInfo.Count > 0)
+            {
+                if (contInput.Press("A", false))
+                    lstDrawInfo.RemoveAt(0);
+                return;
+            }
+
+            // the bumpers cycle the level's styles, the triggers the unlocked characters
+            if ((contInput.Press("LeftShoulder", false) || contInput.Press("RightShoulder", false)) && !charActive.Dead && !charActive.Winning)
+            {
+                List<int> lstStyleIds = Enumerable.Range(0, 8).Where(k => Global.iActiveStyles.Contains(k) || k == Global.iStyleOverride).ToList();
+                int d = contInput.Press("LeftShoulder", false) ? -1 : 1;
+                SwitchStyle(lstStyleIds[(lstStyleIds.IndexOf(Global.iStyle) + d + lstStyleIds.Count) % lstStyleIds.Count]);
+                iStyleCounter = 100;
+            }
+            else if ((contInput.Press("LeftTrigger", false) || contInput.Press("RightTrigger", false)) && !charActive.Dead && !charActive.Winning)
+            {
+                int d = contInput.Press("LeftTrigger", false) ? -1 : 1, i = Global.iCharacter;
+                do i = (i + d + lstCharacters.Count) % lstCharacters.Count; while (lstCharacters[i].Locked);
+                SwitchCharacter(i, Global.iCharacter);
+                iCharacterCounter = 100;
+            }
+
             lstActivePlats.Clear();
             for (int i = 0; i < platforms.Count; i++)
                 platforms[i].Update(gameTime, !bEdit);
@@ -902,15 +928,56 @@ namespace ChesterClean
             charActive.Draw(spriteBatch);
             DrawLife(spriteBatch);
             DrawSelect();
+            if (lstDrawInfo.Count > 0)
+                spriteBatch.Draw(t2Info, new Vector2(320, 180), new Rectangle(lstDrawInfo[0] % 4 * 640, lstDrawInfo[0] / 4 * 360, 640, 360), Color.White, 0f, Vector2.Zero, 1f, SpriteEffects.None, 0.00000005f);
         }
 
-        // effects, info panels, level reset, styles and saving (bodies come with later issues)
+        // effects, info panels, level reset, styles and saving
+        // effects.png: 64x64 cells; row n plays the effect code n < 34 ({frames, delay} below: hits, dust, bounces, beams, puffs,
+        // smoke, flashes, debris, element hits, deaths, teleports, pickups), rows 34/35 the digits of the damage (100 + damage)
+        // and exp (110 + exp) numbers, rows 36-39 the auras of elements 0-3 ((level + 1) * 100 + element, enemies 500 + element)
+        static Texture2D t2Effects;
+        static int[,] iEffects = { { 4, 3 }, { 4, 3 }, { 4, 3 }, { 6, 4 }, { 4, 4 }, { 4, 4 }, { 3, 3 }, { 3, 3 }, { 3, 3 }, { 3, 3 },
+            { 4, 2 }, { 4, 2 }, { 6, 4 }, { 3, 2 }, { 5, 4 }, { 6, 4 }, { 6, 5 }, { 6, 5 }, { 0, 0 }, { 0, 0 },
+            { 3, 2 }, { 6, 4 }, { 5, 4 }, { 5, 4 }, { 6, 4 }, { 6, 4 }, { 6, 4 }, { 6, 3 }, { 6, 3 }, { 6, 4 },
+            { 6, 4 }, { 5, 4 }, { 5, 4 }, { 5, 4 } };
+
+        // a short animated sprite at a level position, in the ring of 200 effects
         public static void AddEffect(int iType, Vector2 v2Location)
         {
+            Sprite sp;
+            if (iType >= 200)
+            {
+                sp = new Sprite(t2Effects, v2Location, 64, 64, 0, 36 + iType % 100, .0024f);
+                sp.FrameLast = 5;
+                sp.FrameDelay = 4;
+                sp.Scale = .5f + iType / 100 * .25f;
+            }
+            else if (iType >= 100)
+            {
+                sp = new Sprite(t2Effects, v2Location, 64, 64, Math.Min(iType - (iType < 110 ? 100 : 110), 9), iType < 110 ? 34 : 35, .0024f);
+                sp.FrameDelay = 40;
+                sp.Speed = new Vector2(0, -1);
+            }
+            else if (iType < iEffects.GetLength(0) && iEffects[iType, 0] > 0)
+            {
+                sp = new Sprite(t2Effects, v2Location, 64, 64, 0, iType, .0024f);
+                sp.FrameLast = iEffects[iType, 0] - 1;
+                sp.FrameDelay = iEffects[iType, 1];
+            }
+            else
+                return;
+            sp.DieAtEnd = true;
+            AddSprite(sp);
         }
+
+        // tutorial panels (HUD//info: 640x360 cells, panel n at column n % 4, row n / 4), shown in turn over the level
+        static List<int> lstDrawInfo = new List<int>();
+        Texture2D t2Info;
 
         public static void AddDrawInfo(int iInfo)
         {
+            lstDrawInfo.Add(iInfo);
         }
 
         // back to the level's checkpoint (or its start) with full life, and the level as it was loaded
@@ -948,8 +1015,17 @@ namespace ChesterClean
             SoundMan.PlaySound(1, strAmb);
         }
 
+        // the style's gameplay modifiers (as DrawSelect describes them) from the neutral values, with the shop's Cheap Specials! and Drop Rate++ kept
         public static void UpdateStyle(int iStyle)
         {
+            Global.iStyleSpecialCost = (iStyle == 0 ? 3 : 4) / (Global.bCheapSpecials ? 2 : 1);   // PLAIN
+            Global.fStyleFiringRate = iStyle == 1 ? 1.5f : 1f;                                     // SKETCH
+            Global.fStyleEnemySpeed = iStyle == 2 ? .75f : iStyle == 7 ? 1.2f : 1f;                // BIT, END
+            Global.fStylePlatSpeed = iStyle == 3 ? .8f : 1f;                                       // LCD
+            Global.fStyleFallSpeed = iStyle == 4 ? .85f : 1f;                                      // BLOCK
+            Global.fStyleDropRate = (iStyle == 5 ? .9f : 1f) * (Global.bDropRatePlus ? .70f : 1f); // BLUEPRINT
+            Global.iStyleCashBonus = iStyle == 6 ? 1 : 0;                                          // SPORK
+            Global.iStyleExpBonus = iStyle == 7 ? 1 : 0;                                           // END
         }
 
         // the progress file: one element per serializer of Global and per value they don't cover

@@ -77,7 +77,7 @@ namespace ChesterClean
             spImage.Scale = fScale;
             spImage.Speed = new Vector2(-(1.5f * fScale + 1), 0);
             spImage.Shade = false;
-            spImage.Sheets = new Dictionary<int, Texture2D>(t2Sheets); // its own copy: a cloud that ends clears its sheets
+            spImage.Sheets = t2Sheets;
             spImage.Texture = texture;
             spImage.DieAtEnd = true;
 

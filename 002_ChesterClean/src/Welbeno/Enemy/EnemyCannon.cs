@@ -12,7 +12,7 @@ namespace ChesterClean
         List<int> lstActionTime = new List<int>();
         int iActionBase, iDirection;
         int iActionOffset = 0;
-        int iType, iBulletType;
+        protected int iType, iBulletType;
 
         public EnemyCannon(Vector2 v2Location, int type, int direction, float timeOffset,
                 int actionBase, List<int> actionTimes) : base (v2Location)

@@ -863,7 +863,7 @@ namespace ChesterClean
             }
 
             if (iCounter % 300 == 0)
-                lstClouds.Add(new Cloud(t2Clouds, Global.iStyle).Image);
+                lstClouds.Add(new Cloud(new Dictionary<int, Texture2D>(t2Clouds), Global.iStyle).Image); // its own copy: a sprite that dies clears its sheets
             for (int i = 0; i < lstClouds.Count; i++)
             {
                 lstClouds[i].Update();

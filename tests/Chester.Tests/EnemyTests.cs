@@ -27,6 +27,7 @@ namespace Chester.Tests
         void Start(string level)
         {
             Game1.SwitchCharacter(0, Get<int>(G, "iCharacter"));
+            Get<List<int>>(typeof(Game1), "lstDrawInfo").Clear(); // queued info panels would hold the level
             Get<Dictionary<string, Vector2>>(G, "dictCheckpoints").Remove(level);
             Set(G, "strLoadText", level);
             Set(G, "strLastLevel", "");
@@ -46,6 +47,7 @@ namespace Chester.Tests
                     Set(typeof(Character), "iLife", 10);
                 FrameworkDispatcher.Update(); // the sound upkeep a game frame does
                 Game1.iCounter++;
+                Get<List<int>>(typeof(Game1), "lstDrawInfo").Clear(); // a tutorial panel (first element hit...) would hold the level
                 Call(g.Game, "UpdateLevel", gt);
                 if (Game1.iCounter % 100 == 0) // a drawn frame is slow: draw some, and show each (or the drawing piles up)
                 {

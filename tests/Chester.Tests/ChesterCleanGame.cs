@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using Microsoft.Xna.Framework;
 using ChesterClean;
 using Xunit;
 using static Chester.Tests.Harness;
@@ -23,6 +25,24 @@ namespace Chester.Tests
         {
             get { return Get<Game1.GameState>(Game, "currentState"); }
             set { Set(Game, "currentState", value); }
+        }
+
+        // a level as the map starts it (Map.Update: strLoadText, then StartLevel), loaded afresh with Chester, from its start
+        // or from a checkpoint; queued info panels (a first unlock in the shop...) would hold it, so they are dropped
+        public void EnterLevel(string level, Vector2? checkpoint = null)
+        {
+            Type G = typeof(Game1).Assembly.GetType("ChesterClean.Global");
+            Game1.SwitchCharacter(0, Get<int>(G, "iCharacter"));
+            Get<List<int>>(typeof(Game1), "lstDrawInfo").Clear();
+            Dictionary<string, Vector2> checkpoints = Get<Dictionary<string, Vector2>>(G, "dictCheckpoints");
+            checkpoints.Remove(level);
+            if (checkpoint != null)
+                checkpoints.Add(level, -checkpoint.Value);
+            Set(G, "strLoadText", level);
+            Set(G, "strLastLevel", "");
+            Game1.StartLevel(level);
+            Frames(Game, 9);
+            Assert.Equal(Game1.GameState.Level, State);
         }
 
         public void Dispose() { Game.Dispose(); }

@@ -23,19 +23,6 @@ namespace Chester.Tests
         static Vector2 Offset { get { return Get<Vector2>(G, "levelOffset"); } }
         static Vector2 CharAt { get { return Game1.charActive.Image.Location - Offset; } } // the character in level coordinates
 
-        // a level as the map starts it, loaded afresh, with Chester
-        void Start(string level)
-        {
-            Game1.SwitchCharacter(0, Get<int>(G, "iCharacter"));
-            Get<List<int>>(typeof(Game1), "lstDrawInfo").Clear(); // queued info panels would hold the level
-            Get<Dictionary<string, Vector2>>(G, "dictCheckpoints").Remove(level);
-            Set(G, "strLoadText", level);
-            Set(G, "strLastLevel", "");
-            Game1.StartLevel(level);
-            Frames(g.Game, 9);
-            Assert.Equal(Game1.GameState.Level, g.State);
-        }
-
         // n level updates as Game1.Update runs them (the frame counter, then UpdateLevel), drawing every hundredth
         void Step(int n, double seconds = 10.5, bool keepAlive = false)
         {
@@ -86,7 +73,7 @@ namespace Chester.Tests
         [Fact]
         public void EveryNameAddEnemyAcceptsMakesItsEnemyOnItsSheetWhichMovesShootsOrSpawnsInALevel()
         {
-            Start("level6");
+            g.EnterLevel("level6");
             string[] families = { "EnemyWalk", "EnemyWalkPauseAttack", "EnemyWalkingHopper", "EnemyJumping", "EnemyFlying", "EnemyFlyingSwooper",
                 "EnemyFlyingShooter", "EnemyFloat", "EnemyCannon", "EnemyTool", "EnemySpikes", "EnemyFlamethrower", "EnemyBeam", "EnemyBeamTimed",
                 "EnemyFloatAttack", "EnemyCrush", "EnemyTeleport", "EnemyTrapPlat", "EnemySquidSpawn", "EnemyTheBadGuy" };
@@ -121,7 +108,7 @@ namespace Chester.Tests
         [Fact]
         public void ToolsFireOnTheirTimedPatternLikeCannons()
         {
-            Start("level6");
+            g.EnterLevel("level6");
             foreach (var (name, times, actionBase) in new[] { ("toolYellowLeft", new[] { 0, 40 }, 210), ("toolBlueLeft", new[] { 0, 40 }, 180), ("cannonWaterLeft", new[] { 0, 15, 30 }, 180) })
             {
                 Game1.ResetLevel();
@@ -148,7 +135,7 @@ namespace Chester.Tests
         [Fact]
         public void PlayerBulletsHurtByElementKillDropAndGiveExpAndTheBrainUnlocksTheEnemyWhileEnemiesAndTheirBulletsHurtThePlayer()
         {
-            Start("level6");
+            g.EnterLevel("level6");
             Game1.enemies.Clear();
             Step(5);
             float mod = Get<float>(G, "fAttackMod");
@@ -199,7 +186,7 @@ namespace Chester.Tests
         [Fact]
         public void BeatingTheBadGuyBringsHisSecondFormAndBeatingThatHisThirdWhichLeavesTheGoal()
         {
-            Start("level7");
+            g.EnterLevel("level7");
             EnemyBoss boss = Assert.IsType<EnemyTheBadGuy>(Assert.Single(Game1.enemies));
             foreach (string next in new[] { "theBadGuyV2", "theBadGuyV3", null })
             {
@@ -225,7 +212,7 @@ namespace Chester.Tests
         [Fact]
         public void EveryBulletTypeFliesHitsAndGoesAndEveryCharacterFiresItsOwnAtLevelsOneToFive()
         {
-            Start("level6");
+            g.EnterLevel("level6");
             Game1.enemies.Clear();
             Step(5);
             var cases = Regex.Matches(File.ReadAllText(Path.Combine(ProgramDir("002_ChesterClean"), "src", "CSDX_src", "Game1.cs")), "case (\\d+):").Select(m => int.Parse(m.Groups[1].Value)).ToList();
@@ -293,7 +280,7 @@ namespace Chester.Tests
         [Fact]
         public void ATriggerSpawnsItsEnemyWhenTheCharacterIsInsideItAtItsDelay()
         {
-            Start("level6");
+            g.EnterLevel("level6");
             EnemyTrigger trigger = Assert.Single(Game1.enemyTriggers);
             Assert.Equal(3f, trigger.SpawnDelay);
             Game1.enemies.Clear();

@@ -54,22 +54,10 @@ namespace Chester.Tests
         static void Press(Game1 game, Keys key) { Frames(game, 1, key); Frames(game, 1); }
         static Sprite LastEffect { get { return Game1.lstEffects[(Game1.iLastEffect + 199) % 200]; } }
 
-        // level1 loaded afresh from its start with Chester, as LevelTests.Enter does
-        void Enter()
-        {
-            Game1.SwitchCharacter(0, I("iCharacter"));
-            Get<Dictionary<string, Vector2>>(G, "dictCheckpoints").Remove("level1");
-            Set(G, "strLoadText", "First Steps");
-            Set(G, "strLastLevel", "");
-            Game1.StartLevel("level1");
-            Frames(g.Game, 9);
-            Assert.Equal(Game1.GameState.Level, g.State);
-        }
-
         [Fact]
         public void TheTriggersSwitchToTheNextUnlockedCharacterWhoTakesOverAndPlaysItsOwnWay()
         {
-            Enter();
+            g.EnterLevel("level1");
             Game1.lstCharacters[8].Locked = false;
             Game1.charActive.Life = 6;
             int last = Game1.iLastEffect;
@@ -89,7 +77,7 @@ namespace Chester.Tests
         [Fact]
         public void NoSwitchToALockedCharacterNorWhileDead()
         {
-            Enter();
+            g.EnterLevel("level1");
             Press(g.Game, Keys.RightControl);
             Press(g.Game, Keys.D);
             Assert.IsType<CharacterChester>(Game1.charActive);
@@ -103,7 +91,7 @@ namespace Chester.Tests
         public void TheBumpersCycleTheActiveStylesWhichSetTheirModifiers()
         {
             ActiveStyles.Add(3);
-            Enter();
+            g.EnterLevel("level1");
             Press(g.Game, Keys.RightShift);
             Assert.Equal(3, I("iStyle"));
             Assert.Equal("Lcd", Game1.bloom.Settings.Name);
@@ -123,7 +111,7 @@ namespace Chester.Tests
             ActiveStyles.AddRange(new[] { 5, 7 });
             Set(G, "bCheapSpecials", true);
             Set(G, "bDropRatePlus", true);
-            Enter();
+            g.EnterLevel("level1");
             Assert.Equal(1, I("iStyleSpecialCost"));         // PLAIN's 3, halved
             Press(g.Game, Keys.RightShift);
             Assert.Equal(.63f, F("fStyleDropRate"), 3);      // BLUEPRINT and Drop Rate++
@@ -139,7 +127,7 @@ namespace Chester.Tests
         [Fact]
         public void TheCharactersAuraAndStepsShowAsEffectsThatPlayOutAndGo()
         {
-            Enter();
+            g.EnterLevel("level1");
             Frames(g.Game, 8, Keys.Right);
             Sprite aura = Game1.lstEffects.Last(sp => sp != null && sp.CurrentRow >= 36);
             Assert.Equal(36 + Game1.charActive.ElementType, aura.CurrentRow);
@@ -151,7 +139,7 @@ namespace Chester.Tests
         [Fact]
         public void NumbersShowTheirDigitAndRiseUnusedCodesAddNothingAndTheRingWraps()
         {
-            Enter();
+            g.EnterLevel("level1");
             Vector2 v = new Vector2(640, 360) - Get<Vector2>(G, "levelOffset"); // mid-screen
             Game1.iLastEffect = 199;
             Game1.AddEffect(103, v);                        // damage 3
@@ -169,7 +157,7 @@ namespace Chester.Tests
         [Fact]
         public void ExpFillsTheXpBarAndALevelUpRaisesTheAmmoAndShowsItsBanner()
         {
-            Enter();
+            g.EnterLevel("level1");
             Character c = Game1.charActive;
             int exp = c.Exp;
             try
@@ -199,7 +187,7 @@ namespace Chester.Tests
         [Fact]
         public void QueuedInfoPanelsHoldTheLevelUntilAEachDismissesThem()
         {
-            Enter();
+            g.EnterLevel("level1");
             Game1.AddDrawInfo(7);                           // as Global.UnlockCharacter does the first time
             Game1.AddDrawInfo(2);
             Vector2 offset = Get<Vector2>(G, "levelOffset");

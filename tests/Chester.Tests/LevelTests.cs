@@ -20,21 +20,6 @@ namespace Chester.Tests
         static Vector2 Offset { get { return Get<Vector2>(G, "levelOffset"); } }
         static Dictionary<string, Vector2> Checkpoints { get { return Get<Dictionary<string, Vector2>>(G, "dictCheckpoints"); } }
 
-        // the map's A on level1 (Map.Update: strLoadText, then StartLevel), with or without a checkpoint, loaded afresh
-        void Enter(Vector2? checkpoint)
-        {
-            Game1.SwitchCharacter(0, Get<int>(G, "iCharacter"));
-            Get<List<int>>(typeof(Game1), "lstDrawInfo").Clear(); // info panels a first unlock in the shop queued would hold the level
-            Checkpoints.Remove("level1");
-            if (checkpoint != null)
-                Checkpoints.Add("level1", -checkpoint.Value);
-            Set(G, "strLoadText", "First Steps");
-            Set(G, "strLastLevel", "");
-            Game1.StartLevel("level1");
-            Frames(g.Game, 9);
-            Assert.Equal(Game1.GameState.Level, g.State);
-        }
-
         [Fact]
         public void StartLevelLoadsTheFileAStageAFrameThenStartsAtItsStartAndRestartsWithoutReloading()
         {
@@ -80,7 +65,7 @@ namespace Chester.Tests
         [Fact]
         public void WalkingPicksUpStampsAndScrollsJumpingRisesAndShotsFlyAndGo()
         {
-            Enter(null);
+            g.EnterLevel("level1");
             int cash = Get<int>(G, "iCash");
             Frames(g.Game, 45, Keys.Right);
             Assert.True(Get<int>(G, "iCash") > cash, "a stamp was picked up");
@@ -104,7 +89,7 @@ namespace Chester.Tests
         [Fact]
         public void CloudsKeepComingAfterOneHasGone()
         {
-            Enter(null);
+            g.EnterLevel("level1");
             for (int k = 1; k <= 2; k++)
             {
                 Game1.iCounter = 300 * k - 1;
@@ -117,7 +102,7 @@ namespace Chester.Tests
         [Fact]
         public void StartPausesTheLevelAndThePauseMenuResumesOrLeavesForTheMap()
         {
-            Enter(null);
+            g.EnterLevel("level1");
             Frames(g.Game, 3);
             Vector2 offset = Offset;
             try
@@ -151,7 +136,7 @@ namespace Chester.Tests
         [Fact]
         public void FallingInThePitKillsAndStartRestartsAtTheCheckpointWithFullLifeAndTheItemsBack()
         {
-            Enter(new Vector2(820, 450));
+            g.EnterLevel("level1", new Vector2(820, 450));
             Frames(g.Game, 20);
             Item health = Game1.items.Single(i => i.Type == 4);
             Assert.True(health.Pickup);
@@ -172,7 +157,7 @@ namespace Chester.Tests
         {
             Game1.mapMain.Load("map1", g.Game.Content);
             Game1.mapMain.SetSelection(0);
-            Enter(new Vector2(3700, 400));
+            g.EnterLevel("level1", new Vector2(3700, 400));
             Frames(g.Game, 40, Keys.Right);
             Assert.True(Game1.charActive.Winning);
             Assert.Contains(2, Get<List<int>>(G, "lstUnlockedLevels"));

@@ -200,5 +200,29 @@ namespace Chester.Tests
             Frames(g.Game, 5, Keys.Right);
             Assert.NotEqual(offset, Get<Vector2>(G, "levelOffset"));
         }
+
+        [Fact]
+        public void BackslashTurnsEachBoughtModeOnAndOffAndNoModeNotBought()
+        {
+            g.EnterLevel("level1");
+            try
+            {
+                Press(g.Game, Keys.OemPipe);
+                Assert.False(Sprite.bRave || Sprite.bCollisionMode || Character.bDeity);
+                Set(G, "bRaveUnlocked", true);                  // as the shop's Frosting-Rave Mode! and Deity Mode do
+                Set(G, "bDeityUnlocked", true);
+                Press(g.Game, Keys.OemPipe);
+                Assert.True(Sprite.bRave && Character.bDeity);
+                Assert.False(Sprite.bCollisionMode);
+                Press(g.Game, Keys.OemPipe);
+                Assert.False(Sprite.bRave || Character.bDeity);
+            }
+            finally
+            {
+                Set(G, "bRaveUnlocked", false);
+                Set(G, "bDeityUnlocked", false);
+                Sprite.bRave = Sprite.bCollisionMode = Character.bDeity = false;
+            }
+        }
     }
 }

@@ -818,7 +818,7 @@ namespace ChesterClean
             spriteBatch.DrawString(fontBig, Global.strLoadText, new Vector2(400, 480), Color.Black);
         }
 
-        bool bEditKey; // F1 held last frame
+        bool bEditKey, bModeKey; // F1, \ held last frame
         private void UpdateLevel(GameTime gameTime)
         {
             if (contInput.Press("Start", false) && !charActive.Dead && !charActive.Winning)
@@ -886,6 +886,14 @@ namespace ChesterClean
                 scrollY = -(int)Global.levelOffset.Y;
             }
             bEditKey = Keyboard.GetState().IsKeyDown(Keys.F1);
+            // \ turns each mode bought in the shop (rave, collision detection, deity) on and off
+            if (Keyboard.GetState().IsKeyDown(Keys.OemPipe) && !bModeKey)
+            {
+                Sprite.bRave = Global.bRaveUnlocked && !Sprite.bRave;
+                Sprite.bCollisionMode = Global.bCollisionUnlocked && !Sprite.bCollisionMode;
+                Character.bDeity = Global.bDeityUnlocked && !Character.bDeity;
+            }
+            bModeKey = Keyboard.GetState().IsKeyDown(Keys.OemPipe);
             if (bEdit)
                 Edits.MouseBuffer(charActive);
             UpdateEdit(Keyboard.GetState(), contInput.GamepadState, Mouse.GetState(), gameTime);
@@ -946,6 +954,9 @@ namespace ChesterClean
             foreach (Bullet bullet in bulletsUser.Concat(bulletsUserSpecial).Concat(bulletsEnemy))
                 bullet.Draw(spriteBatch);
             Global.levelOffset -= v2ShakeOffset;
+            // the palette item a click places, where UpdateEdit puts it (modes 2 to 4)
+            if (bEdit && iEdit >= 2 && iEdit <= 4)
+                new List<Sprite>[] { spriteTexts, enemyTexts, enemyTriggTexts }[iEdit - 2][iEditSelect].Draw(spriteBatch, Color.White);
 
             charActive.Draw(spriteBatch);
             DrawLife(spriteBatch);

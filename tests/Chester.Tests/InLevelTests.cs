@@ -204,6 +204,9 @@ namespace Chester.Tests
         [Fact]
         public void BackslashTurnsEachBoughtModeOnAndOffAndNoModeNotBought()
         {
+            string[] strModes = { "bRaveUnlocked", "bCollisionUnlocked", "bDeityUnlocked" };
+            foreach (string s in strModes)
+                Set(G, s, false);                               // nothing bought, whatever another test left
             g.EnterLevel("level1");
             try
             {
@@ -219,8 +222,8 @@ namespace Chester.Tests
             }
             finally
             {
-                Set(G, "bRaveUnlocked", false);
-                Set(G, "bDeityUnlocked", false);
+                foreach (string s in strModes)
+                    Set(G, s, false);
                 Sprite.bRave = Sprite.bCollisionMode = Character.bDeity = false;
             }
         }

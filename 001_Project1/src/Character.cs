@@ -130,7 +130,7 @@ namespace Chester2
                     facing = "left";
                 }
 
-                if (state.ThumbSticks.Left.Y == 0 && (direction == "ladderDown" || direction == "ladderUp"))
+                if (curState.IsKeyUp(Keys.Up) && curState.IsKeyUp(Keys.Down) && state.ThumbSticks.Left.Y == 0 && (direction == "ladderDown" || direction == "ladderUp"))
                 {
                     delay = STAND_DELAY;
                     animRow = 0;
@@ -773,6 +773,7 @@ namespace Chester2
 
         private void LadderMove()
         {
+            KeyboardState curState = Keyboard.GetState();
             GamePadState state = GamePad.GetState(PlayerIndex.One);
 
             jumpCount = 0;
@@ -788,6 +789,14 @@ namespace Chester2
                 x = (float)MAX_SPEED * state.ThumbSticks.Left.X;
             if (state.ThumbSticks.Left.Y != 0)
                 y = (float)MAX_SPEED * -state.ThumbSticks.Left.Y;
+            if (curState.IsKeyDown(Keys.Right))
+                x = MAX_SPEED;
+            if (curState.IsKeyDown(Keys.Left))
+                x = -MAX_SPEED;
+            if (curState.IsKeyDown(Keys.Up))
+                y = -MAX_SPEED;
+            if (curState.IsKeyDown(Keys.Down))
+                y = MAX_SPEED;
 
             nextLoc = new Vector2(location.X + (int)x, location.Y + (int)y);
 

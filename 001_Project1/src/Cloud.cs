@@ -105,6 +105,7 @@ namespace Chester2
 		{
 			PosX += (int)((3.0f * Scale) + 1);
 		}
+		public bool OffScreen { get { return PosX > 1280; } }
 	}
 
 }

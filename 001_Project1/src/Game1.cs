@@ -298,6 +298,7 @@ namespace Chester2
 				{
 					clouds[i].Update();
 				}
+				clouds.RemoveAll(c => c.OffScreen);
 
 			}
 			for (int i = 0; i < platforms.Count; i++)
@@ -308,7 +309,7 @@ namespace Chester2
 
 		void DrawLife(SpriteBatch spriteBatch, Texture2D lifeTxtr, int life)
 		{
-			if(life == 0 || (life <= 4 && (counter % 20 * (life + 1) == 0 || counter % (20 * (life + 1)) + 1 == 0 || counter % (20 * (life + 1)) + 2 == 0 || counter % (20 * (life + 1)) + 3 == 0 || counter % (20 * (life + 1)) + 4 == 0)))
+			if(life == 0 || (life <= 4 && (counter % (20 * (life + 1)) == 0 || counter % (20 * (life + 1)) == 1 || counter % (20 * (life + 1)) == 2 || counter % (20 * (life + 1)) == 3 || counter % (20 * (life + 1)) == 4)))
 				spriteBatch.Draw(lifeTxtr, new Vector2(60, 40), new Rectangle(0, 0, lifeTxtr.Width, 176), Color.Red, 0, Vector2.Zero, 1, SpriteEffects.None, 0.1f);
 			else
 				spriteBatch.Draw(lifeTxtr, new Vector2(60, 40), new Rectangle(0, 0, lifeTxtr.Width, 176), Color.White, 0, Vector2.Zero, 1, SpriteEffects.None, 0.1f);

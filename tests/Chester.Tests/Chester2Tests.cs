@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.IO;
+using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
@@ -78,9 +79,16 @@ namespace Chester.Tests
             Frames(g.Game, 6, Keys.Up);
             Assert.True(Chester2Character.Location.Y < y, "jumped");
             Frames(g.Game, 60);
-            Frames(g.Game, 60, Keys.Right);
+            for (int i = 0; i < 60 && !(bool)Call(Chester, "OnLadder"); i++)
+                Frames(g.Game, 1, Keys.Right);
+            Frames(g.Game, 1, Keys.Right);
             Assert.True((bool)Call(Chester, "OnLadder"));
             Assert.Equal("ladderRight", Call(Chester, "Direction"));
+            // on the ladder the arrow keys move Chester as the pad's stick does
+            Vector2 at = new Vector2(WorldX, Chester2Character.Location.Y);
+            Frames(g.Game, 3, Keys.Up);
+            Assert.Equal("ladderUp", Call(Chester, "Direction"));
+            Assert.True(Chester2Character.Location.Y < at.Y, "climbed with Up");
         }
 
         static float WorldX { get { return Chester2Character.Location.X - Chester2.Game1.scrollX; } }
@@ -91,7 +99,7 @@ namespace Chester.Tests
             ToHub();
             Platform p = Chester2.Game1.platforms.Find(q => q.Speed.X != 0);
             float min = 0, max = 0;
-            int clouds = Get<IList>(g.Game, "clouds").Count;
+            var clouds = Get<IList>(g.Game, "clouds").Cast<object>().ToList();
             for (int i = 0; i < 240; i++)
             {
                 Frames(g.Game, 1);
@@ -102,7 +110,7 @@ namespace Chester.Tests
             float range = Get<Vector2>(p, "Limits").X;
             Assert.Equal(-range, min, Math.Abs(p.Speed.X));
             Assert.Equal(range, max, Math.Abs(p.Speed.X));
-            Assert.True(Get<IList>(g.Game, "clouds").Count > clouds, "a new cloud came");
+            Assert.True(Get<IList>(g.Game, "clouds").Cast<object>().Except(clouds).Any(), "a new cloud came");
         }
 
         [Fact]

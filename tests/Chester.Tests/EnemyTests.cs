@@ -278,13 +278,122 @@ namespace Chester.Tests
         }
 
         [Fact]
+        public void EachEnemyVersionMovesByItsOwnRulesAndKeepsTheDifficultysSpeed()
+        {
+            g.EnterLevel("level6");
+            GameTime gt = new GameTime(TimeSpan.FromSeconds(10.5), TimeSpan.FromSeconds(1 / 60.0));
+            // the jellyfish (a homing enemy other than the squid) swims toward the character
+            Enemy jelly = new EnemyHoming(CharAt + new Vector2(300, 0), 0);
+            for (int i = 0; i < 20; i++)
+                jelly.SpecialUpdate(Game1.charActive, gt);
+            Assert.True(jelly.Image.Speed.X < 0, "the jellyfish homes in");
+            // the rock hopper shrugs off hits; the paper one doesn't
+            Assert.True(new EnemyHopper(CharAt, 1).Invincible);
+            Assert.False(new EnemyHopper(CharAt, 0).Invincible);
+            // a hopper falling with gravity to the right falls along x alone
+            EnemyWalkingHopper hopper = new EnemyWalkingHopper(new Vector2(-5000, -5000), 2);
+            Set(hopper, "iGravityDirection", 1);
+            hopper.SetState(2);
+            Set(hopper, "bFalling", true);
+            for (int i = 0; i < 30; i++)
+                hopper.SpecialUpdate(Game1.charActive, gt);
+            Assert.True(hopper.Image.Speed.X > 0 && hopper.Image.Speed.Y == 0, "fell along x: " + hopper.Image.Speed);
+            // a swooper's dive keeps the difficulty's enemy speed (Hard: 1.4)
+            int iDifficulty = Get<int>(G, "iDifficulty");
+            try
+            {
+                Call(G, "SetDifficulty", 2);
+                EnemyFlyingSwooper swooper = new EnemyFlyingSwooper(CharAt + new Vector2(50, -250), 0);
+                Set(swooper, "iCounter", 90);
+                swooper.SpecialUpdate(Game1.charActive, gt);
+                Assert.Equal(new Vector2(8, 10) * 1.4f, swooper.MaxSpeed);
+            }
+            finally
+            {
+                Call(G, "SetDifficulty", iDifficulty);
+            }
+        }
+
+        [Fact]
+        public void DrillsSwitchOnEveryCycleAtSixtyFramesAndRunnersAttackOnlyOnScreen()
+        {
+            g.EnterLevel("level6");
+            EnemyDrill drill = new EnemyDrill(CharAt, 0.33f);
+            float fPeriod = 2 * Get<float>(G, "fSpawnRate");
+            int iOn = 0;
+            for (int k = 0; k < 10 * fPeriod * 60; k++) // ten cycles of frames, 1/60 s each
+            {
+                bool bWasOn = drill.Image.Collide;
+                drill.SpecialUpdate(Game1.charActive, new GameTime(TimeSpan.FromTicks(k * TimeSpan.TicksPerSecond / 60), TimeSpan.FromTicks(TimeSpan.TicksPerSecond / 60)));
+                if (drill.Image.Collide && !bWasOn)
+                    iOn++;
+            }
+            Assert.Equal(10, iOn);
+
+            // a running enemy's attack comes at its attack delay, and only while it is on screen
+            GameTime gt = new GameTime(TimeSpan.FromSeconds(10.5), TimeSpan.FromSeconds(1 / 60.0));
+            foreach (bool bOnScreen in new[] { false, true })
+            {
+                EnemyRunning runner = new EnemyRunning(new Vector2(bOnScreen ? 800 : 3800, 300) - Offset); // on the screen or past its right edge, right of the character
+                runner.Image.OnScreenCheck();
+                Set(runner, "bFalling", false);
+                Assert.Equal(bOnScreen, runner.Image.OnScreen);
+                runner.State = 0;
+                Set(runner, "iCounter", 59);
+                runner.SpecialUpdate(Game1.charActive, gt);
+                Assert.Equal(bOnScreen ? 2 : 0, runner.State);
+            }
+        }
+
+        [Fact]
+        public void AWallSlidingLcdFiresAwayFromTheWallAndBouncesOffAMovingPlatformsSideTakeItsMotion()
+        {
+            g.EnterLevel("level6");
+            int was = Get<int>(G, "iCharacter");
+            try
+            {
+                Game1.SwitchCharacter(3, was);
+                Assert.IsType<CharacterLcd>(Game1.charActive);
+                Game1.bulletsUser.Clear();
+                Game1.charActive.Image.Effect = SpriteEffects.None; // facing right, sliding down a wall on the right
+                Set(typeof(Character), "iWallSlide", 1);
+                Game1.charActive.AttackCounter = 0;
+                Game1.charActive.Attack(Get<ContInput>(g.Game, "contInput"));
+                Assert.All(Game1.bulletsUser, b => Assert.True(b.Image.Speed.X < 0, "fired left, away from the wall"));
+            }
+            finally
+            {
+                Set(typeof(Character), "iWallSlide", 0);
+                Game1.SwitchCharacter(was, Get<int>(G, "iCharacter"));
+            }
+
+            // a bounce off either side of a platform moving down reverses x and takes on the platform's motion
+            Platform plat = new Platform(new Sprite(Game1.t2Enemies["enemy"], CharAt + new Vector2(300, -300), 200, 200, 0, 0, .5f),
+                0, 1, 99, 1, Vector2.Zero, 0, 0, 1, 0, false, false, false, true, false, 0, true);
+            plat.v2Movement = new Vector2(0, 2);
+            Game1.lstActivePlats.Clear();
+            Game1.lstActivePlats.Add(plat);
+            Rectangle rPlat = plat.Image.BoundBox();
+            foreach (float fSpeedX in new[] { 5f, -5f })
+            {
+                BulletBounce bullet = new BulletBounce(Vector2.Zero, Bullet.TYPE_CAT_BOUNCE1, new Vector2(1, 0), 1);
+                bullet.BulletLife = 5;
+                bullet.Image.Speed = new Vector2(fSpeedX, 0);
+                Rectangle rBullet = bullet.Image.BoundBox(); // its box just over the platform's left (or right) edge, within its height
+                bullet.Image.Location += new Vector2(fSpeedX > 0 ? rPlat.X + 5 - rBullet.Right : rPlat.Right - 5 - rBullet.X, rPlat.Y + 50 - rBullet.Y);
+                bullet.PlatCollision();
+                Assert.Equal(new Vector2(-fSpeedX, 2), bullet.Image.Speed);
+            }
+        }
+
+        [Fact]
         public void ATriggerSpawnsItsEnemyWhenTheCharacterIsInsideItAtItsDelay()
         {
             g.EnterLevel("level6");
             EnemyTrigger trigger = Assert.Single(Game1.enemyTriggers);
             Assert.Equal(3f, trigger.SpawnDelay);
             Game1.enemies.Clear();
-            GameTime atDelay = new GameTime(TimeSpan.FromSeconds(6), TimeSpan.Zero), between = new GameTime(TimeSpan.FromSeconds(7.5), TimeSpan.Zero);
+            GameTime atDelay = new GameTime(TimeSpan.FromSeconds(6), TimeSpan.FromSeconds(1 / 60.0)), between = new GameTime(TimeSpan.FromSeconds(7.5), TimeSpan.FromSeconds(1 / 60.0));
             Vector2 inside = new Vector2(trigger.Location.X + 50, trigger.Location.Y + 300);
 
             Game1.charActive.Image.Location = inside + Offset + new Vector2(1000, 0);

@@ -47,6 +47,37 @@ namespace Chester.Tests
         }
 
         [Fact]
+        public void APathPlatformCarriesItsSpritesStepForStepAndAnAlwaysUpdateSpriteMovesOutOfRange()
+        {
+            Set(G, "strLoadText", "level1");
+            Set(G, "strLastLevel", "");
+            Game1.StartLevel("level1");
+            Frames(g.Game, 9);
+            GameTime gt = new GameTime(TimeSpan.FromSeconds(10.5), TimeSpan.FromSeconds(1 / 60.0));
+            // a platform to and fro between two nodes 10 apart at speed 4: steps of 4, 4, then the last 2
+            Vector2 at = new Vector2(400, 300) - Offset;
+            Platform plat = new Platform(new Sprite(Game1.t2Enemies["enemy"], at, 100, 20, 0, 0, .5f),
+                0, 1, 99, 4 / Get<float>(G, "fStylePlatSpeed"), Vector2.Zero, 0, 0, 1, 0, false, false, false, true, false, 0, true);
+            plat.AddPathNode(at);
+            plat.AddPathNode(at + new Vector2(10, 0));
+            Sprite rider = new Sprite(Game1.t2Enemies["enemy"], at + new Vector2(30, -20), 10, 10, 0, 0, .5f);
+            plat.Sprites.Add(rider);
+            for (int i = 0; i < 12; i++)
+            {
+                plat.Update(gt, true);
+                Assert.Equal(new Vector2(30, -20), rider.Location - plat.Location);
+            }
+
+            // out of its active range a sprite stands still, unless it always updates
+            Sprite far = new Sprite(Game1.t2Enemies["enemy"], new Vector2(10000, 300) - Offset, 10, 10, 0, 0, .5f);
+            far.Speed = new Vector2(3, 0);
+            far.AlwaysUpdate = true;
+            far.Update();
+            Assert.False(far.Active);
+            Assert.Equal(new Vector2(10003, 300) - Offset, far.Location);
+        }
+
+        [Fact]
         public void EveryLevelOfTheShippedMapsLoadsAndRuns()
         {
             foreach (string level in new[] { "level1", "level2", "level3", "level4", "level5" })

@@ -111,6 +111,14 @@ namespace Chester.Tests
                 Press(Keys.X);                                // Hard
                 Assert.Equal(2, Get<int>(Global, "iDifficulty"));
                 Assert.Equal("Options", Game1.strActiveMenu);
+                // a first start is on Normal with what choosing Normal sets (Global as a new run has it, in a fresh load)
+                System.Type fresh = new System.Runtime.Loader.AssemblyLoadContext("fresh", true).LoadFromAssemblyPath(typeof(Game1).Assembly.Location).GetType("ChesterClean.Global");
+                Open("Difficulty");
+                Press(Keys.Down);
+                Press(Keys.X);                                // Normal
+                Assert.Equal(1, Get<int>(fresh, "iDifficulty"));
+                foreach (string str in new[] { "iDifficulty", "iExpMod", "fDamageMod", "fAttackMod", "fSpawnRate", "fEnemySpeed", "iReviveSetting" })
+                    Assert.True(Get<object>(Global, str).Equals(Get<object>(fresh, str)), str);
 
                 Menu m = Open("Controls");
                 Press(Keys.X);

@@ -54,6 +54,9 @@ namespace Chester.Tests
                 SoundMan.fSoundVolume = 3;
                 SoundMan.fMusicVolume = 9;
                 Game1.SaveData();
+                // volumes stored as fractions (as a float volume is written) read back whole
+                string strFile = Path.Combine(((PCSaveDevice)Get<object>(tGlobal, "SaveDevice")).RootDirectory, Get<string>(tGlobal, "containerName"), Get<string>(tGlobal, "fileName_options"));
+                File.WriteAllText(strFile, File.ReadAllText(strFile).Replace("<fSoundVolume>3<", "<fSoundVolume>3.5<"));
 
                 // closed: a new start has LoadContent's objects and Global's first values
                 Call(tGlobal, "SetDifficulty", 1);

@@ -177,7 +177,7 @@ namespace Chester.Tests
                     }
                     int iCash = Cash;
                     Press(shop.Update, Keys.X);
-                    bool bSold = i < 12 || i == 13 || i == 14; // the bestiary pages sell again
+                    bool bSold = i < 12 || i == 13; // an enemy page sells again (it may pick one you have); an other page no longer once all are had
                     Assert.True(bSold == (Cash < iCash), "item " + i % 12);
                     Assert.True(bSold == (Get<string>(shop, "strMessage") != ""), "item " + i % 12);
                     Press(shop.Update, Keys.X);

@@ -478,7 +478,7 @@ namespace ChesterClean
                         break;
                     case 26:
                          bulletsUser.Add(new BulletBounce(v2Location, (int)Bullet.TYPE_CAT_BOUNCE1, new Vector2(-0.4f, 0), iElementType));
-                         bulletsUser.Add(new BulletBounce(v2Location, (int)Bullet.TYPE_CAT_BOUNCE1, new Vector2(-0.4f, 0.4f), iElementType));
+                         bulletsUser.Add(new BulletBounce(v2Location, (int)Bullet.TYPE_CAT_BOUNCE1, new Vector2(-0.4f, -0.4f), iElementType));
                          bulletsUser.Add(new BulletBounce(v2Location, (int)Bullet.TYPE_CAT_BOUNCE1, new Vector2(0, -0.4f), iElementType));
                          bulletsUser.Add(new BulletBounce(v2Location, (int)Bullet.TYPE_CAT_BOUNCE1, new Vector2(0.4f, -0.4f), iElementType));
                          bulletsUser.Add(new BulletBounce(v2Location, (int)Bullet.TYPE_CAT_BOUNCE1, new Vector2(0.4f, 0), iElementType));

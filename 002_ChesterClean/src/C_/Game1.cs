@@ -258,7 +258,7 @@ namespace ChesterClean
             }
 
             if (bDepthScroll)
-                v2OnScreenCheckLocation.X = v2OnScreenCheckLocation.X + ((640 - v2OnScreenCheckLocation.X) / 10 * (fLayer * 100));
+                v2OnScreenCheckLocation.X = v2OnScreenCheckLocation.X + ((640 - v2OnScreenCheckLocation.X) / 10 * (fLayer * 175));
             else if (bQuickScroll)
             {
                 v2OnScreenCheckLocation.X = v2OnScreenCheckLocation.X - ((640 - v2OnScreenCheckLocation.X) * 2);
@@ -325,7 +325,7 @@ namespace ChesterClean
             {
                 OnScreenCheck();
 
-                if (bActive)
+                if (bActive || bAlwaysUpdate)
                 {
                     v2Speed += v2SpeedMod;
 
@@ -670,6 +670,7 @@ namespace ChesterClean
                 collideWidth = 40;
                 collideHeight = 40;
                 ElementType = 2;
+                fMaxSpeed = 6;
             }
             Image = new Sprite(Game1.t2Enemies["enemy"], v2Location, width, height, horInv, vertInv, 0.0025f);
             Image.Collide = true;

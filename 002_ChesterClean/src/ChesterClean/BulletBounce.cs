@@ -647,7 +647,7 @@ namespace ChesterClean
 										if (this.Image.Speed.X > 0)
 										{
 											bounceLocation = new Vector2(Image.Location.X + Image.Offset.X, Image.Location.Y + Image.Offset.Y + 10);
-											this.Image.Speed *= new Vector2(-1, 1) + plat.v2Movement;
+											this.Image.Speed = this.Image.Speed * new Vector2(-1, 1) + plat.v2Movement;
 											Game1.AddEffect(8, bounceLocation);
 											SoundMan.PlaySound(1, strBounceSound, (int)(bounceLocation.X + Global.levelOffset.X));
 										}
@@ -660,7 +660,7 @@ namespace ChesterClean
 										if (this.Image.Speed.X < 0)
 										{
 											bounceLocation = new Vector2(Image.Location.X + Image.Offset.X, Image.Location.Y + Image.Offset.Y + 10);
-											this.Image.Speed *= new Vector2(-1, 1) + plat.v2Movement;
+											this.Image.Speed = this.Image.Speed * new Vector2(-1, 1) + plat.v2Movement;
 											Game1.AddEffect(6, bounceLocation);
 											SoundMan.PlaySound(1, strBounceSound, (int)(bounceLocation.X + Global.levelOffset.X));
 										}

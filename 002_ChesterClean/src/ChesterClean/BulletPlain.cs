@@ -336,6 +336,7 @@ namespace ChesterClean
                     HitEnemy = true;
                     ttoBullet = Game1.t2BulletsUser;
                     fActiveDist = 0f;
+                    v2Origin = new Vector2(frame_width / 2, frame_height / 2);
                     break;
                 case 21: //Star
                     BulletPower = 5;

@@ -865,15 +865,15 @@ namespace ChesterClean
             else if (iDirection == 2)
             {
                 SetAnimation(3);
-                fXSpeed = this.fMaxSpeed * padState.ThumbSticks.Left.Y;
+                fXSpeed = -this.fMaxSpeed * padState.ThumbSticks.Left.Y;
                 if (keyState.IsKeyDown(Keys.Down)) fXSpeed = this.fMaxSpeed;
-                if (v2Speed.Y > fXSpeed) v2Speed.Y -= fYSpeed;
+                if (v2Speed.Y < fXSpeed) v2Speed.Y += fYSpeed;
             }
             else if (iDirection == 4)
             {
                 SetAnimation(3);
-                fXSpeed = this.fMaxSpeed * padState.ThumbSticks.Left.Y;
-                if (keyState.IsKeyDown(Keys.Up)) fXSpeed = this.fMaxSpeed;
+                fXSpeed = -this.fMaxSpeed * padState.ThumbSticks.Left.Y;
+                if (keyState.IsKeyDown(Keys.Up)) fXSpeed = -this.fMaxSpeed;
                 if (v2Speed.Y > fXSpeed) v2Speed.Y -= fYSpeed;
             }
             else
@@ -1645,7 +1645,7 @@ namespace ChesterClean
 
         public void UpdateHealth()
         {
-            if (iLife == 0)
+            if (iLife <= 0)
             {
                 GamePad.SetVibration(Global.contPlayer, 0, 0);
 

@@ -41,10 +41,10 @@ namespace ChesterClean
 			set { piContPlayer = value; } }
 
 		public bool InputDisable { get { return bInputDisable; }
-			set { bInputDisable = true; } }
+			set { bInputDisable = value; } }
 
 		public bool InputAttackDisable { get { return bInputAttackDisable; }
-			set { bInputAttackDisable = true; } }
+			set { bInputAttackDisable = value; } }
 
 		public bool ThumbDisable { get { return bThumbDisable; }
 			set { bThumbDisable = value; } }

@@ -20,13 +20,13 @@ namespace ChesterClean
 
         public virtual void UpdateHealthbar()
         {
-            spLifeBarFull.FrameHeight = 13 + (int)((float)Life * (176 / (float)iStartLife));
+            spLifeBarFull.FrameHeight = 13 + (int)((float)(Life > 0 ? Life : 0) * (176 / (float)iStartLife)); // empty once the last hit has taken it all
         }
 
         public override void Hit(int damage, Character chester, bool weakness, int iElementHitBy)
         {
-            UpdateHealthbar();
             base.Hit(damage, chester, weakness, iElementHitBy);
+            UpdateHealthbar();
         }
 
         public override void Reset()

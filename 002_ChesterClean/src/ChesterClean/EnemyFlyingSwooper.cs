@@ -106,15 +106,17 @@ namespace ChesterClean
                     HomingOffset = new Vector2(0, 0);
                     SoundMan.PlaySound(2, "enemy_flyLarge", (int)(Image.Location.X + Global.levelOffset.X));
                 }
+                MaxSpeed *= Global.fEnemySpeed;
+                Accel *= Global.fEnemySpeed;
             }
             Fly(chester);
             AnimationCheck();
             if (HomingOffset.Y == 0 && Image.Location.Y + Global.levelOffset.Y - 15 > chester.Image.Location.Y)
             {
-                Image.FrameFirst = 0;
-                Image.FrameLast = 1;
-                Accel = new Vector2(0.1f, 0.1f);
-                MaxSpeed = new Vector2(6, 3);
+                Image.FrameFirst = iVersion == 2 ? 2 : 0;
+                Image.FrameLast = iVersion == 2 ? 3 : 1;
+                Accel = new Vector2(0.1f, 0.1f) * Global.fEnemySpeed;
+                MaxSpeed = new Vector2(6, 3) * Global.fEnemySpeed;
                 HomingOffset = new Vector2(0, -250);
             }
             if (iCounter % 3 == 0)
@@ -148,6 +150,8 @@ namespace ChesterClean
                         HomingOffset = new Vector2(0, -250);
                         Game1.AddBullets(false, 10, 0, Image.Location + new Vector2(64, 0), Vector2.Zero, ElementType);
                     }
+                    MaxSpeed *= Global.fEnemySpeed;
+                    Accel *= Global.fEnemySpeed;
                     Game1.AddEffect(3, Image.Location + new Vector2(64, 128));
                     
                 }

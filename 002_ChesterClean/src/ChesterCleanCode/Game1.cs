@@ -19,7 +19,7 @@ namespace ChesterClean
         {
             string strTitle = "Blank";
             string strDisDoub = charActive.DisableDouble.ToString();
-            string strSpeed = charActive.MaxSpeed.ToString();
+            string strSpeed = charActive.MaxSpeed.ToString(CultureInfo.InvariantCulture);
             XDocument xmlSave = new XDocument(
     new XComment("Level Data"),
     new XElement("MapData",
@@ -87,8 +87,8 @@ namespace ChesterClean
                     {
                         var plats = new XElement(
                             "platMove", new XElement("pmX", p.LocSave.X), new XElement("pmY", p.LocSave.Y),
-                            new XElement("pmMoveX", p.Nodes.ToArray()[i].X.ToString()),
-                            new XElement("pmMoveY", p.Nodes.ToArray()[i].Y.ToString()),
+                            new XElement("pmMoveX", p.Nodes.ToArray()[i].X.ToString(CultureInfo.InvariantCulture)),
+                            new XElement("pmMoveY", p.Nodes.ToArray()[i].Y.ToString(CultureInfo.InvariantCulture)),
                             new XElement("pmGroup", p.Group.ToString()));
                         platxml.Add(plats);
                     }

@@ -37,7 +37,7 @@ namespace ChesterClean
 
         public override void SpecialUpdate(Character chester, GameTime gameTime)
         {
-            if (!Image.Collide && (gameTime.TotalGameTime.TotalSeconds + fTimeOffset) % (fActionTime * Global.fSpawnRate) <= .01 && Image.Active)
+            if (!Image.Collide && (gameTime.TotalGameTime.TotalSeconds + fTimeOffset) % (fActionTime * Global.fSpawnRate) < gameTime.ElapsedGameTime.TotalSeconds && Image.Active)
             {
                 Image.CurrentFrame = 0;
                 Image.CurrentRow = 8;

@@ -79,7 +79,7 @@ namespace ChesterClean
             if (rectLocationReal.Intersects(chester.Image.BoundBox()))
             {
                 double temp = gameTime.TotalGameTime.TotalSeconds % fSpawnDelay;
-                if (temp < 0.01)
+                if (temp < gameTime.ElapsedGameTime.TotalSeconds)
                 {
                     SpawnEnemy();
                 }

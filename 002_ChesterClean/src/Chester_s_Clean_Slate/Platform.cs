@@ -390,6 +390,7 @@ namespace ChesterClean
                             {
                                 if (v2Target == Image.Location)
                                 {
+                                    v2Change = Vector2.Zero;
                                     if (lstNodes.Count > 0)
                                     {
                                         if (iCurrentNode < lstNodes.Count() - 1)
@@ -417,6 +418,7 @@ namespace ChesterClean
                                 }
                                 else
                                 {
+                                    v2Change = v2Target - Image.Location;
                                     Image.Location = v2Target;
                                 }
                             }

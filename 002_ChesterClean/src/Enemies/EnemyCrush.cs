@@ -222,6 +222,7 @@ namespace ChesterClean
                     if (iLoc == 4 || (iLoc == 3 && plat.iSolid == 1) || (iLoc == 1 && plat.iSolid == 1) || (iLoc == 2 && plat.iSolid == 1))
                     {
                         EndCrush();
+                        break;
                     }
                 }
             }

@@ -59,7 +59,7 @@ namespace ChesterClean
             if (iDeathCounter == 0)
             {
                 strState = "Death";
-                SetSprite("ChargeForwardAttack");
+                SetSprite("ChargeHandAttack");
             }
             iDeathCounter++;
             if (iDeathCounter % 8 == 0)

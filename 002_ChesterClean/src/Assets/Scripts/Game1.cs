@@ -27,6 +27,7 @@ namespace ChesterClean
         /// <param name="v2Location">Location of enemy</param>
         public static void AddEnemy(string strType, Vector2 v2Location, float fTime, bool bSave)
         {
+            int iCount = enemies.Count;
             //Switch for type (hardcoded)
             switch (strType)
             {
@@ -633,6 +634,7 @@ namespace ChesterClean
 
             }
 
+            if (enemies.Count > iCount) //an unknown name adds nothing: the last enemy keeps its name and speed
             try
             {
                 enemies[enemies.Count() - 1].Type = strType; // the name Save writes

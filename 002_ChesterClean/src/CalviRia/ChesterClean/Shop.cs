@@ -101,7 +101,7 @@ namespace ChesterClean
                         bCanPurchase = true;
                         break;
                     case "'Other' Bestiary Entry":
-                        bCanPurchase = true;
+                        bCanPurchase = Game1.bst.getLstUnlocked()[2].Count() < Game1.bst.getNumberEntries(2);
                         break;
                     case "Spork-MANIA!":
                         if (Global.lstSporks.Count() == 0 && !Global.iUnlockedStyles.Contains(6))

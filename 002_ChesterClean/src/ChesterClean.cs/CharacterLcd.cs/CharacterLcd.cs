@@ -74,7 +74,7 @@ namespace ChesterClean
             else
                 iDir = 3;
             if (WallSlide != 0)
-                iDir *= -1;
+                iDir = 4 - iDir;
 
             int iType = 0;
             if (iCharge > 15)

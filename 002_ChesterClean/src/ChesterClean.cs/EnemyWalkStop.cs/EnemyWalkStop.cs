@@ -187,6 +187,7 @@ namespace ChesterClean
                 bRight = true;
             }
             iLife = iStartLife;
+            SetRaveColor();
         }
         public override void Reset()
         {

@@ -397,7 +397,7 @@ namespace ChesterClean
                 }
                 iStyleCounter--;
             }
-            else if (v2StyleBarOffset.Y <= 0)
+            else if (v2StyleBarOffset.Y < 0)
             {
                 v2StyleBarOffset.Y += 10;
                 b = true;
@@ -499,7 +499,7 @@ namespace ChesterClean
                         }
                         else
                         {
-                            spNoElement.Location = c1.Image.Location;
+                            spNoElement.Location = c1.SelectPrev.Location;
                             spNoElement.Draw(spriteBatch, Color.White, v2CharacterBarOffset + v);
                         }
                     }
@@ -1107,8 +1107,8 @@ namespace ChesterClean
             Global.UnlockedCharsLoad(xLoad.Element("unlockedChars").Value);
             Global.UnlockedStylesLoad(xLoad.Element("unlockedStyles").Value);
             Global.iCash = (int)xLoad.Element("iCash");
-            SoundMan.fSoundVolume = (int)xLoad.Element("fSoundVolume");
-            SoundMan.fMusicVolume = (int)xLoad.Element("fMusicVolume");
+            SoundMan.fSoundVolume = (int)(float)xLoad.Element("fSoundVolume");
+            SoundMan.fMusicVolume = (int)(float)xLoad.Element("fMusicVolume");
             foreach (string str in strSaveFlags)
                 typeof(Global).GetField(str).SetValue(null, (bool)xLoad.Element(str));
             // what the shop's Cheap Specials and Drop Rate++ do when bought

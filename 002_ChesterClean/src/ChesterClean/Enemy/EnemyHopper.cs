@@ -83,7 +83,7 @@ namespace ChesterClean{
             Image.CenterCol = true;
             Image.Speed = new Vector2(0, 0);
 
-            Invincible = false;
+            Invincible = version == 1;
             Image.ActiveDist = 0;
 
             iLife = iStartLife;

@@ -245,11 +245,11 @@ namespace ChesterClean{
                 if (iGravityDirection == 0)
                     Image.Speed += new Vector2(0, -fFallSpeed);
                 else if (iGravityDirection == 1)
-                    Image.Speed += new Vector2(fFallSpeed, 0.1f);
+                    Image.Speed += new Vector2(fFallSpeed, 0);
                 else if (iGravityDirection == 2)
                     Image.Speed += new Vector2(0, fFallSpeed + 0.1f);
                 else if (iGravityDirection == 3)
-                    Image.Speed += new Vector2(-fFallSpeed, 0.1f);
+                    Image.Speed += new Vector2(-fFallSpeed, 0);
                 CheckPlatforms(true, chester);
             }
         }

@@ -66,7 +66,7 @@ namespace ChesterClean {
 					(Image.Speed.X > 0f && Image.Location.X + Global.levelOffset.X > chester.Image.Location.X)) {
 					SetState(1);
 				}
-				else if (Image.OnScreen && (iCounter % iAttackDelay == 0) || (iCounter % iAttackDelay * 2 == 0)) {
+				else if (Image.OnScreen && ((iCounter % iAttackDelay == 0) || (iCounter % (iAttackDelay * 2) == 0))) {
 					SetState(2);
 				}
 

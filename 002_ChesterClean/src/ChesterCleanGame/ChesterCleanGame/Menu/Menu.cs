@@ -164,17 +164,16 @@ namespace ChesterClean
                             SoundMan.PlaySound(1, "sound_pauseOff");
                     }
                     strState = lstOptions[iSelection].DestState;
-                }
-                else
-                {
-                    SoundMan.PlaySound(1, "invincible");
-                }
 
                     if (lstOptions[iSelection].Name.Equals("Back"))
                         SoundMan.PlaySound(1, "sound_pauseOff");
                     else if (!lstOptions[iSelection].Name.Equals("PlaySound"))
                         SoundMan.PlaySound(1, "sound_pauseOn");
-                
+                }
+                else
+                {
+                    SoundMan.PlaySound(1, "invincible");
+                }
             }
 
             if (!strState.Equals(""))

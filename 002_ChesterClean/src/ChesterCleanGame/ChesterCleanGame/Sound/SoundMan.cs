@@ -151,7 +151,8 @@ namespace ChesterClean
         {
             try
             {
-                soundsVariant[strSound][0].Pause();
+                foreach (SoundFX sfx in soundsVariant[strSound])
+                    sfx.Pause();
             }
             catch
             {

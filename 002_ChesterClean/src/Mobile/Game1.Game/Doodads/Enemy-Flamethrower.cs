@@ -66,7 +66,7 @@ namespace ChesterClean
         {
             Vector2 v2Direction;
 
-            if ((gameTime.TotalGameTime.TotalSeconds + fTimeOffset) % (fActionTime * Global.fSpawnRate) <= 0.01)
+            if ((gameTime.TotalGameTime.TotalSeconds + fTimeOffset) % (fActionTime * Global.fSpawnRate) < gameTime.ElapsedGameTime.TotalSeconds)
             {
 
                 if (iDirection == 3) v2Direction = new Vector2(-1, 0);

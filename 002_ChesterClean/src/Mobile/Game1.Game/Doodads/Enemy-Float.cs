@@ -263,7 +263,7 @@ namespace ChesterClean
 
         public override void Draw(SpriteBatch spriteBatch, Color cOverlay)
         {
-            if (Image.OnScreen)
+            if (Image.OnScreen && Game1.bEdit)
                 spriteBatch.DrawString(Game1.fontBig, Image.ActiveDist.ToString(), Vector2.Zero, Color.Red);
 
             base.Draw(spriteBatch, cOverlay);

@@ -101,7 +101,7 @@ namespace ChesterClean
                     if (Math.Abs(v2Direction.X) > Math.Abs(v2Direction.Y)) v2Direction /= Math.Abs(v2Direction.X); else v2Direction /= Math.Abs(v2Direction.Y);
                     Game1.AddBullets(false, iAttack, 0, Image.Location + new Vector2(32, 32), v2Direction, ElementType);
                     Game1.AddEffect(14, Image.Location + new Vector2(64, 74));
-                    if (iCounter == 90)
+                    if (iCounter == (int)((float)iActionBase * Global.fStyleFiringRate))
                     {
                         iCounter = 0;
                     }

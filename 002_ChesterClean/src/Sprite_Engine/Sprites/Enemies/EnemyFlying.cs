@@ -71,13 +71,13 @@ namespace ChesterClean
         public virtual void Fly(Character chester)
         {
             Vector2 v2Cur = Image.Speed + v2SpeedMod;
-            if (Image.Speed.X > v2MaxSpeed.X)
+            if (v2Cur.X > v2MaxSpeed.X)
                 v2Cur.X = v2MaxSpeed.X;
-            else if (Image.Speed.X < -v2MaxSpeed.X)
+            else if (v2Cur.X < -v2MaxSpeed.X)
                 v2Cur.X = -v2MaxSpeed.X;
-            if (Image.Speed.Y > v2MaxSpeed.Y)
+            if (v2Cur.Y > v2MaxSpeed.Y)
                 v2Cur.Y = v2MaxSpeed.Y;
-            else if (Image.Speed.Y < -v2MaxSpeed.Y)
+            else if (v2Cur.Y < -v2MaxSpeed.Y)
                 v2Cur.Y = -v2MaxSpeed.Y;
             Image.Speed = v2Cur;
             if (Image.Location.X + Global.levelOffset.X - 20 < chester.Image.Location.X + v2HomingOffset.X)

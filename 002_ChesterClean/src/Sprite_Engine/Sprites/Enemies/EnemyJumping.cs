@@ -6,7 +6,7 @@ namespace ChesterClean
 {
     public class EnemyJumping : Enemy
     {
-        private static string strSound = "";
+        private string strSound = "";
         private bool bTurning;
         private int iCounter = 0;
         private int iPlatId = 0;
@@ -268,7 +268,7 @@ namespace ChesterClean
                 }
                 else
                     Image.Speed = new Vector2(fDirection, -iJump);
-                SoundMan.PlaySound(2, "enemy_amamiroo", (int)(Image.Location.X + Global.levelOffset.X));
+                SoundMan.PlaySound(2, strSound, (int)(Image.Location.X + Global.levelOffset.X));
                 SetState(JUMPING_FALLING);
                 iPlatId = 0;
                 PlatformOn = -1;

@@ -50,11 +50,11 @@ namespace ChesterClean
         public static int iDifficulty = 1;
         public enum Difficulty { Easy, Medium, Hard, Expert } //values of iDifficulty
         public static int iExpMod = 0;
-        public static float fDamageMod = 2f;
+        public static float fDamageMod = 1f;
         public static float fSpawnRate = 1f;
         public static float fEnemySpeed = 1f;
         public static float fAttackMod = 1f;
-        public static int iReviveSetting = 600;
+        public static int iReviveSetting = 360;
         public static bool bWeakBullets = false;
         public static bool bStrongBullets = false;
         public static bool bNoFall = false;

@@ -85,10 +85,10 @@ namespace Chester.Tests
             Assert.True((bool)Call(Chester, "OnLadder"));
             Assert.Equal("ladderRight", Call(Chester, "Direction"));
             // on the ladder the arrow keys move Chester as the pad's stick does
-            Vector2 at = new Vector2(WorldX, Chester2Character.Location.Y);
+            y = Chester2Character.Location.Y;
             Frames(g.Game, 3, Keys.Up);
             Assert.Equal("ladderUp", Call(Chester, "Direction"));
-            Assert.True(Chester2Character.Location.Y < at.Y, "climbed with Up");
+            Assert.True(Chester2Character.Location.Y < y, "climbed with Up");
         }
 
         static float WorldX { get { return Chester2Character.Location.X - Chester2.Game1.scrollX; } }

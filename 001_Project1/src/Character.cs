@@ -18,7 +18,7 @@ namespace Chester2
         int animLast = 0;
         int frameCounter = 0;
         const int FEET_WIDTH = 25;
-        const int FREAME_WIDTH = 150;
+        const int FRAME_WIDTH = 150;
         const int FRAME_HEIGHT = 150;
         const int START_X = 600;
         const int START_Y = 0;
@@ -26,14 +26,14 @@ namespace Chester2
         const int STAND_DELAY = 5;
         const int RUN_DELAY = 3;
         int delayCounter = 0;
-        int JUMP_DELAY = 4;
+        int jumpDelay = 4;
         int life = 10;
         int ouch = 0;
         int downCounter = 0;
         int ignorePlatDrop = 999999;
         int ignorePlatJump = 999999;
         Vector2 nextLoc = new Vector2(0, 0);
-        Rectangle srcBounds = new Rectangle(0, 0, FREAME_WIDTH, FRAME_HEIGHT);
+        Rectangle srcBounds = new Rectangle(0, 0, FRAME_WIDTH, FRAME_HEIGHT);
         string direction = "stand";
         string facing = "right";
         float scale = 0.7f;
@@ -107,7 +107,7 @@ namespace Chester2
 
                 if (!jumpDisable && state.Buttons.A == ButtonState.Pressed)
                 {
-                    delay = JUMP_DELAY;
+                    delay = jumpDelay;
                     direction = "up";
                     animRow = 2;
                     jumpDisable = true;
@@ -158,7 +158,7 @@ namespace Chester2
 
                 if (!jumpDisable && (curState.IsKeyDown(Keys.Up) || state.Buttons.A == ButtonState.Pressed))
                 {
-                    delay = JUMP_DELAY;
+                    delay = jumpDelay;
                     direction = "up";
                     animRow = 2;
                     jumpDisable = true;
@@ -413,7 +413,7 @@ namespace Chester2
         {
             if (frameCounter >= animLast)
                 frameCounter = animFirst;
-            srcBounds.X = frameCounter * FREAME_WIDTH;
+            srcBounds.X = frameCounter * FRAME_WIDTH;
             srcBounds.Y = animRow * FRAME_HEIGHT;
         }
 
@@ -422,9 +422,9 @@ namespace Chester2
             for (int n = 0; n < i; n++)
             {
                 if (speed < 0)
-                    speed += ((float)0.2);
+                    speed += 0.2f;
                 else if (speed > 0)
-                    speed -= ((float)0.2);
+                    speed -= 0.2f;
             }
         }
 
@@ -473,7 +473,7 @@ namespace Chester2
                     ignorePlatJump = 999999;
                     jumpPeak = true;
                     frameCounter = 3;
-                    JUMP_DELAY = 1;
+                    jumpDelay = 1;
                 }
             }
 
@@ -519,7 +519,7 @@ namespace Chester2
                     jumpHeight = 10;
                     jumpPeak = false;
                     jumpDouble = false;
-                    JUMP_DELAY = 4;
+                    jumpDelay = 4;
                 }
             }
             else if (!Grounded(nextLoc))
@@ -538,7 +538,7 @@ namespace Chester2
                 jumpHeight = 10;
                 jumpPeak = false;
                 jumpDouble = false;
-                JUMP_DELAY = 4;
+                jumpDelay = 4;
             }
             else Gravity();
         }
@@ -550,16 +550,16 @@ namespace Chester2
             int i = 0;
             for (int n = 0; n < platforms.Count; n++)
             {
-                Vector2 characterFeet = new Vector2(location.X + (scale * FREAME_WIDTH - FEET_WIDTH) / 2, location.Y + scale * FRAME_HEIGHT + 5);
-                Vector2 characterFeetRight = new Vector2(location.X + (scale * FREAME_WIDTH / 2 + (scale * FREAME_WIDTH - FEET_WIDTH) / 2), characterFeet.Y + 5);
-                Vector2 platformBoundsLoc = new Vector2(platforms[n].Location.X, platforms[n].Location.Y);
-                Vector2 platformBoundsDir = new Vector2(platforms[n].Location.X + platforms[n].Size.X, platforms[n].Location.Y);
-                Vector2 platformBoundsDown = new Vector2(platforms[n].Location.X, platforms[n].Location.Y + platforms[n].Size.Y);
-                Vector2 platformBoundsRotateRight = new Vector2(platformBoundsDir.X, platformBoundsDown.Y);
+                Vector2 characterFeet = new Vector2(location.X + (scale * FRAME_WIDTH - FEET_WIDTH) / 2, location.Y + scale * FRAME_HEIGHT + 5);
+                Vector2 characterFeetRight = new Vector2(location.X + (scale * FRAME_WIDTH / 2 + (scale * FRAME_WIDTH - FEET_WIDTH) / 2), characterFeet.Y + 5);
+                Vector2 platformTopLeft = new Vector2(platforms[n].Location.X, platforms[n].Location.Y);
+                Vector2 platformTopRight = new Vector2(platforms[n].Location.X + platforms[n].Size.X, platforms[n].Location.Y);
+                Vector2 platformBottomLeft = new Vector2(platforms[n].Location.X, platforms[n].Location.Y + platforms[n].Size.Y);
+                Vector2 platformBottomRight = new Vector2(platformTopRight.X, platformBottomLeft.Y);
 
-                if ((characterFeet.X > platformBoundsLoc.X && characterFeet.X < platformBoundsDir.X && characterFeet.Y > platformBoundsLoc.Y && characterFeet.Y < platformBoundsDown.Y) || // feet
-                (characterFeetRight.X > platformBoundsLoc.X && characterFeetRight.X < platformBoundsDir.X && characterFeetRight.Y > platformBoundsLoc.Y && characterFeetRight.Y < platformBoundsRotateRight.Y) || // character crouched or current platform too small to touch feet
-                (characterFeet.X < platformBoundsLoc.X && characterFeetRight.X > platformBoundsDir.X && characterFeet.Y > platformBoundsLoc.Y && characterFeet.Y < platformBoundsDown.Y)) // character is bigger than current platform
+                if ((characterFeet.X > platformTopLeft.X && characterFeet.X < platformTopRight.X && characterFeet.Y > platformTopLeft.Y && characterFeet.Y < platformBottomLeft.Y) || // feet
+                (characterFeetRight.X > platformTopLeft.X && characterFeetRight.X < platformTopRight.X && characterFeetRight.Y > platformTopLeft.Y && characterFeetRight.Y < platformBottomRight.Y) || // character crouched or current platform too small to touch feet
+                (characterFeet.X < platformTopLeft.X && characterFeetRight.X > platformTopRight.X && characterFeet.Y > platformTopLeft.Y && characterFeet.Y < platformBottomLeft.Y)) // character is bigger than current platform
                 {
                     group = platforms[n].Group;
                     i = n;
@@ -581,16 +581,16 @@ namespace Chester2
 
             for (int n = 0; n < platforms.Count; n++)
             {
-                Vector2 characterFeet = new Vector2(location.X + (scale * FREAME_WIDTH - FEET_WIDTH) / 2, location.Y + scale * FRAME_HEIGHT + 5);
-                Vector2 characterFeetRight = new Vector2(location.X + (scale * FREAME_WIDTH / 2 + (scale * FREAME_WIDTH - FEET_WIDTH) / 2), characterFeet.Y + 5);
-                Vector2 platformBoundsLoc = new Vector2(platforms[n].Location.X, platforms[n].Location.Y);
-                Vector2 platformBoundsDir = new Vector2(platforms[n].Location.X + platforms[n].Size.X, platforms[n].Location.Y);
-                Vector2 platformBoundsDown = new Vector2(platforms[n].Location.X, platforms[n].Location.Y + platforms[n].Size.Y);
-                Vector2 platformBoundsRotateRight = new Vector2(platformBoundsDir.X, platformBoundsDown.Y);
+                Vector2 characterFeet = new Vector2(location.X + (scale * FRAME_WIDTH - FEET_WIDTH) / 2, location.Y + scale * FRAME_HEIGHT + 5);
+                Vector2 characterFeetRight = new Vector2(location.X + (scale * FRAME_WIDTH / 2 + (scale * FRAME_WIDTH - FEET_WIDTH) / 2), characterFeet.Y + 5);
+                Vector2 platformTopLeft = new Vector2(platforms[n].Location.X, platforms[n].Location.Y);
+                Vector2 platformTopRight = new Vector2(platforms[n].Location.X + platforms[n].Size.X, platforms[n].Location.Y);
+                Vector2 platformBottomLeft = new Vector2(platforms[n].Location.X, platforms[n].Location.Y + platforms[n].Size.Y);
+                Vector2 platformBottomRight = new Vector2(platformTopRight.X, platformBottomLeft.Y);
 
-                if ((characterFeet.X > platformBoundsLoc.X && characterFeet.X < platformBoundsDir.X && characterFeet.Y > platformBoundsLoc.Y && characterFeet.Y < platformBoundsDown.Y) || // feet
-                (characterFeetRight.X > platformBoundsLoc.X && characterFeetRight.X < platformBoundsDir.X && characterFeetRight.Y > platformBoundsLoc.Y && characterFeetRight.Y < platformBoundsRotateRight.Y) || // character crouched or current platform too small to touch feet
-                (characterFeet.X < platformBoundsLoc.X && characterFeetRight.X > platformBoundsDir.X && characterFeet.Y > platformBoundsLoc.Y && characterFeet.Y < platformBoundsDown.Y)) // character is bigger than current platform
+                if ((characterFeet.X > platformTopLeft.X && characterFeet.X < platformTopRight.X && characterFeet.Y > platformTopLeft.Y && characterFeet.Y < platformBottomLeft.Y) || // feet
+                (characterFeetRight.X > platformTopLeft.X && characterFeetRight.X < platformTopRight.X && characterFeetRight.Y > platformTopLeft.Y && characterFeetRight.Y < platformBottomRight.Y) || // character crouched or current platform too small to touch feet
+                (characterFeet.X < platformTopLeft.X && characterFeetRight.X > platformTopRight.X && characterFeet.Y > platformTopLeft.Y && characterFeet.Y < platformBottomLeft.Y)) // character is bigger than current platform
                 {
                     group = platforms[n].Group;
                     j = n;
@@ -619,17 +619,17 @@ namespace Chester2
 
             for (int n = 0; n < platforms.Count; n++)
             {
-                Vector2 characterFeet = new Vector2(location.X + (scale * FREAME_WIDTH - FEET_WIDTH) / 2, location.Y + scale * FRAME_HEIGHT + 5);
-                Vector2 characterFeetRight = new Vector2(location.X + (scale * FREAME_WIDTH / 2 + (scale * FREAME_WIDTH - FEET_WIDTH) / 2), characterFeet.Y + 5);
-                Vector2 platformBoundsLoc = new Vector2(platforms[n].Location.X, platforms[n].Location.Y);
-                Vector2 platformBoundsDir = new Vector2(platforms[n].Location.X + platforms[n].Size.X, platforms[n].Location.Y);
-                Vector2 platformBoundsDown = new Vector2(platforms[n].Location.X, platforms[n].Location.Y + platforms[n].Size.Y);
-                Vector2 platformBoundsRotateRight = new Vector2(platformBoundsDir.X, platformBoundsDown.Y);
+                Vector2 characterFeet = new Vector2(location.X + (scale * FRAME_WIDTH - FEET_WIDTH) / 2, location.Y + scale * FRAME_HEIGHT + 5);
+                Vector2 characterFeetRight = new Vector2(location.X + (scale * FRAME_WIDTH / 2 + (scale * FRAME_WIDTH - FEET_WIDTH) / 2), characterFeet.Y + 5);
+                Vector2 platformTopLeft = new Vector2(platforms[n].Location.X, platforms[n].Location.Y);
+                Vector2 platformTopRight = new Vector2(platforms[n].Location.X + platforms[n].Size.X, platforms[n].Location.Y);
+                Vector2 platformBottomLeft = new Vector2(platforms[n].Location.X, platforms[n].Location.Y + platforms[n].Size.Y);
+                Vector2 platformBottomRight = new Vector2(platformTopRight.X, platformBottomLeft.Y);
 
                 // if character is touching a ladder
-                if ((characterFeet.X > platformBoundsLoc.X && characterFeet.X < platformBoundsDir.X && characterFeet.Y > platformBoundsLoc.Y && characterFeet.Y < platformBoundsDown.Y) || // feet
-                (characterFeetRight.X > platformBoundsLoc.X && characterFeetRight.X < platformBoundsDir.X && characterFeetRight.Y > platformBoundsLoc.Y && characterFeetRight.Y < platformBoundsRotateRight.Y) || // character crouched or current platform too small to touch feet
-                (characterFeet.X < platformBoundsLoc.X && characterFeetRight.X > platformBoundsDir.X && characterFeet.Y > platformBoundsLoc.Y && characterFeet.Y < platformBoundsDown.Y)) // character is bigger than current platform
+                if ((characterFeet.X > platformTopLeft.X && characterFeet.X < platformTopRight.X && characterFeet.Y > platformTopLeft.Y && characterFeet.Y < platformBottomLeft.Y) || // feet
+                (characterFeetRight.X > platformTopLeft.X && characterFeetRight.X < platformTopRight.X && characterFeetRight.Y > platformTopLeft.Y && characterFeetRight.Y < platformBottomRight.Y) || // character crouched or current platform too small to touch feet
+                (characterFeet.X < platformTopLeft.X && characterFeetRight.X > platformTopRight.X && characterFeet.Y > platformTopLeft.Y && characterFeet.Y < platformBottomLeft.Y)) // character is bigger than current platform
                 {
                     if (platforms[n].Solid == 2)
                     {
@@ -659,30 +659,30 @@ namespace Chester2
                 // Ignore platform the character just jumped off (if jumping and the character is still on the platform)
                 if (platforms[n].Solid == 1 && platforms[n].Group != ignorePlatJump) 
                 {
-                    Vector2 characterBounds = new Vector2(nextLoc.X + (scale * FREAME_WIDTH - FEET_WIDTH) / 2, nextLoc.Y);
-                    Vector2 characterBoundsDir = new Vector2(characterBounds.X + FEET_WIDTH, characterBounds.Y);
-                    Vector2 characterBoundsDown = new Vector2(characterBounds.X, nextLoc.Y + scale * FRAME_HEIGHT);
-                    Vector2 characterBoundsRotateRight = new Vector2(characterBounds.X + FEET_WIDTH, characterBoundsDown.Y);
+                    Vector2 characterTopLeft = new Vector2(nextLoc.X + (scale * FRAME_WIDTH - FEET_WIDTH) / 2, nextLoc.Y);
+                    Vector2 characterTopRight = new Vector2(characterTopLeft.X + FEET_WIDTH, characterTopLeft.Y);
+                    Vector2 characterBottomLeft = new Vector2(characterTopLeft.X, nextLoc.Y + scale * FRAME_HEIGHT);
+                    Vector2 characterBottomRight = new Vector2(characterTopLeft.X + FEET_WIDTH, characterBottomLeft.Y);
 
-                    Vector2 platformBoundsLoc = new Vector2(platforms[n].Location.X, platforms[n].Location.Y);
-                    Vector2 platformBoundsDir = new Vector2(platforms[n].Location.X + platforms[n].Size.X, platforms[n].Location.Y);
-                    Vector2 platformBoundsDown = new Vector2(platforms[n].Location.X, platforms[n].Location.Y + platforms[n].Size.Y);
-                    Vector2 platformBoundsRotateRight = new Vector2(platformBoundsDir.X, platformBoundsDown.Y);
+                    Vector2 platformTopLeft = new Vector2(platforms[n].Location.X, platforms[n].Location.Y);
+                    Vector2 platformTopRight = new Vector2(platforms[n].Location.X + platforms[n].Size.X, platforms[n].Location.Y);
+                    Vector2 platformBottomLeft = new Vector2(platforms[n].Location.X, platforms[n].Location.Y + platforms[n].Size.Y);
+                    Vector2 platformBottomRight = new Vector2(platformTopRight.X, platformBottomLeft.Y);
 
-                    if ((characterBoundsDown.X > platformBoundsLoc.X && characterBoundsDown.X < platformBoundsDir.X && characterBoundsDown.Y > platformBoundsLoc.Y && characterBoundsDown.Y < platformBoundsDown.Y) || // feet
-                    (characterBoundsRotateRight.X > platformBoundsLoc.X && characterBoundsRotateRight.X < platformBoundsDir.X && characterBoundsRotateRight.Y > platformBoundsLoc.Y && characterBoundsRotateRight.Y < platformBoundsRotateRight.Y) || // character crouched or current platform too small to touch feet
-                    (characterBoundsDown.X < platformBoundsLoc.X && characterBoundsRotateRight.X > platformBoundsDir.X && characterBoundsDown.Y > platformBoundsLoc.Y && characterBoundsDown.Y < platformBoundsDown.Y) || // character is bigger than current platform
-                    (characterBounds.Y < platformBoundsLoc.Y && characterBounds.Y < platformBoundsDown.Y && characterBounds.X > platformBoundsDown.X && characterBounds.X < platformBoundsRotateRight.X) || // top bounds hit platform on left side
-                    (characterBoundsDir.Y < platformBoundsLoc.Y && characterBoundsDir.Y < platformBoundsDown.Y && characterBoundsDir.X > platformBoundsDown.X && characterBoundsDir.X < platformBoundsRotateRight.X) || // top bounds hit platform on right side
-                    (characterBounds.X < platformBoundsDown.X && characterBoundsDir.X > platformBoundsRotateRight.X && characterBounds.Y > platformBoundsLoc.Y && characterBounds.Y < platformBoundsDown.Y)) // top bounds wider than current platform
+                    if ((characterBottomLeft.X > platformTopLeft.X && characterBottomLeft.X < platformTopRight.X && characterBottomLeft.Y > platformTopLeft.Y && characterBottomLeft.Y < platformBottomLeft.Y) || // feet
+                    (characterBottomRight.X > platformTopLeft.X && characterBottomRight.X < platformTopRight.X && characterBottomRight.Y > platformTopLeft.Y && characterBottomRight.Y < platformBottomRight.Y) || // character crouched or current platform too small to touch feet
+                    (characterBottomLeft.X < platformTopLeft.X && characterBottomRight.X > platformTopRight.X && characterBottomLeft.Y > platformTopLeft.Y && characterBottomLeft.Y < platformBottomLeft.Y) || // character is bigger than current platform
+                    (characterTopLeft.Y < platformTopLeft.Y && characterTopLeft.Y < platformBottomLeft.Y && characterTopLeft.X > platformBottomLeft.X && characterTopLeft.X < platformBottomRight.X) || // top bounds hit platform on left side
+                    (characterTopRight.Y < platformTopLeft.Y && characterTopRight.Y < platformBottomLeft.Y && characterTopRight.X > platformBottomLeft.X && characterTopRight.X < platformBottomRight.X) || // top bounds hit platform on right side
+                    (characterTopLeft.X < platformBottomLeft.X && characterTopRight.X > platformBottomRight.X && characterTopLeft.Y > platformTopLeft.Y && characterTopLeft.Y < platformBottomLeft.Y)) // top bounds wider than current platform
                     {
-                        if (characterBoundsDown.Y > platformBoundsLoc.Y + 20)
+                        if (characterBottomLeft.Y > platformTopLeft.Y + 20)
                         {
-                            if (characterBoundsDown.X > platformBoundsDown.X && characterBoundsDown.X < platformBoundsRotateRight.X && characterBoundsRotateRight.X > platformBoundsDown.X && characterBoundsRotateRight.X < platformBoundsRotateRight.X)
+                            if (characterBottomLeft.X > platformBottomLeft.X && characterBottomLeft.X < platformBottomRight.X && characterBottomRight.X > platformBottomLeft.X && characterBottomRight.X < platformBottomRight.X)
                                 full = 1;
-                            else if (characterBoundsDown.X > platformBoundsDown.X && characterBoundsDown.X < platformBoundsRotateRight.X)
+                            else if (characterBottomLeft.X > platformBottomLeft.X && characterBottomLeft.X < platformBottomRight.X)
                                 left = 1;
-                            else if (characterBoundsRotateRight.X > platformBoundsDown.X && characterBoundsRotateRight.X < platformBoundsRotateRight.X)
+                            else if (characterBottomRight.X > platformBottomLeft.X && characterBottomRight.X < platformBottomRight.X)
                                 right = 1;
                         }
                     }
@@ -710,25 +710,25 @@ namespace Chester2
             {
                 if (platforms[n].Group != ignorePlatDrop && platforms[n].Group != ignorePlatJump)
                 {
-                    Vector2 characterBounds = new Vector2(nextLoc.X + (scale * FREAME_WIDTH - FEET_WIDTH) / 2, nextLoc.Y);
-                    Vector2 characterBoundsDir = new Vector2(characterBounds.X + FEET_WIDTH, characterBounds.Y);
-                    Vector2 characterBoundsDown = new Vector2(characterBounds.X, nextLoc.Y + scale * FRAME_HEIGHT);
-                    Vector2 characterBoundsRotateRight = new Vector2(characterBounds.X + FEET_WIDTH, characterBoundsDown.Y);
-                    Vector2 platformBoundsLoc = new Vector2(platforms[n].Location.X, platforms[n].Location.Y);
-                    Vector2 platformBoundsDir = new Vector2(platforms[n].Location.X + platforms[n].Size.X, platforms[n].Location.Y);
-                    Vector2 platformBoundsDown = new Vector2(platforms[n].Location.X, platforms[n].Location.Y + platforms[n].Size.Y);
-                    Vector2 platformBoundsRotateRight = new Vector2(platformBoundsDir.X, platformBoundsDown.Y);
+                    Vector2 characterTopLeft = new Vector2(nextLoc.X + (scale * FRAME_WIDTH - FEET_WIDTH) / 2, nextLoc.Y);
+                    Vector2 characterTopRight = new Vector2(characterTopLeft.X + FEET_WIDTH, characterTopLeft.Y);
+                    Vector2 characterBottomLeft = new Vector2(characterTopLeft.X, nextLoc.Y + scale * FRAME_HEIGHT);
+                    Vector2 characterBottomRight = new Vector2(characterTopLeft.X + FEET_WIDTH, characterBottomLeft.Y);
+                    Vector2 platformTopLeft = new Vector2(platforms[n].Location.X, platforms[n].Location.Y);
+                    Vector2 platformTopRight = new Vector2(platforms[n].Location.X + platforms[n].Size.X, platforms[n].Location.Y);
+                    Vector2 platformBottomLeft = new Vector2(platforms[n].Location.X, platforms[n].Location.Y + platforms[n].Size.Y);
+                    Vector2 platformBottomRight = new Vector2(platformTopRight.X, platformBottomLeft.Y);
 
-                    if ((characterBoundsDown.X > platformBoundsLoc.X && characterBoundsDown.X < platformBoundsDir.X && characterBoundsDown.Y > platformBoundsLoc.Y && characterBoundsDown.Y < platformBoundsDown.Y) || // feet
-                    (characterBoundsRotateRight.X > platformBoundsLoc.X && characterBoundsRotateRight.X < platformBoundsDir.X && characterBoundsRotateRight.Y > platformBoundsLoc.Y && characterBoundsRotateRight.Y < platformBoundsRotateRight.Y) || // character crouched or current platform too small to touch feet
-                    (characterBoundsDown.X < platformBoundsLoc.X && characterBoundsRotateRight.X > platformBoundsDir.X && characterBoundsDown.Y > platformBoundsLoc.Y && characterBoundsDown.Y < platformBoundsDown.Y)) // character is bigger than current platform
+                    if ((characterBottomLeft.X > platformTopLeft.X && characterBottomLeft.X < platformTopRight.X && characterBottomLeft.Y > platformTopLeft.Y && characterBottomLeft.Y < platformBottomLeft.Y) || // feet
+                    (characterBottomRight.X > platformTopLeft.X && characterBottomRight.X < platformTopRight.X && characterBottomRight.Y > platformTopLeft.Y && characterBottomRight.Y < platformBottomRight.Y) || // character crouched or current platform too small to touch feet
+                    (characterBottomLeft.X < platformTopLeft.X && characterBottomRight.X > platformTopRight.X && characterBottomLeft.Y > platformTopLeft.Y && characterBottomLeft.Y < platformBottomLeft.Y)) // character is bigger than current platform
                     {
                         if (jumpCount == 0)
                         {
-                            if (characterBoundsDown.Y < platformBoundsLoc.Y + 20)
+                            if (characterBottomLeft.Y < platformTopLeft.Y + 20)
                             {
                                 n = platforms.Count;
-                                location.Y = platformBoundsLoc.Y - (scale * FRAME_HEIGHT);
+                                location.Y = platformTopLeft.Y - (scale * FRAME_HEIGHT);
                                 ground = true;
                             }
                         }
@@ -736,10 +736,10 @@ namespace Chester2
                         {
                             if (jumpPeak)
                             {
-                                if (characterBoundsDown.Y < platformBoundsLoc.Y + 20)
+                                if (characterBottomLeft.Y < platformTopLeft.Y + 20)
                                 {
                                     n = platforms.Count;
-                                    location.Y = platformBoundsLoc.Y - (scale * FRAME_HEIGHT); // this is support platform for chracter
+                                    location.Y = platformTopLeft.Y - (scale * FRAME_HEIGHT); // this is support platform for chracter
                                     ground = true;
                                 }
                             }
@@ -766,7 +766,7 @@ namespace Chester2
             jumpHeight = 10;
             jumpPeak = false;
             jumpDouble = false;
-            JUMP_DELAY = 4;
+            jumpDelay = 4;
 
             Gravity();
         }
@@ -781,14 +781,14 @@ namespace Chester2
             jumpHeight = 10;
             jumpPeak = false;
             jumpDouble = false;
-            JUMP_DELAY = 4;
+            jumpDelay = 4;
             float x = 0f;
             float y = 0f;
 
             if (state.ThumbSticks.Left.X != 0)
-                x = (float)MAX_SPEED * state.ThumbSticks.Left.X;
+                x = MAX_SPEED * state.ThumbSticks.Left.X;
             if (state.ThumbSticks.Left.Y != 0)
-                y = (float)MAX_SPEED * -state.ThumbSticks.Left.Y;
+                y = MAX_SPEED * -state.ThumbSticks.Left.Y;
             if (curState.IsKeyDown(Keys.Right))
                 x = MAX_SPEED;
             if (curState.IsKeyDown(Keys.Left))
@@ -918,7 +918,7 @@ namespace Chester2
             return fallJump;
         }
 
-        public Vector2 Location()
+        public Vector2 NextLocation()
         {
             return nextLoc;
         }

@@ -126,8 +126,8 @@ namespace Chester2
 
 			for(int i = 0; i < 5; i ++)
 			{
-				int dePos = rand.Next(1080);
-				clouds.Add(new Cloud(Content, dePos));
+				int posX = rand.Next(1080);
+				clouds.Add(new Cloud(Content, posX));
 			}
 
 			currentState = GameState.Intro;

@@ -23,8 +23,7 @@ namespace Chester2
 
         private bool Visible;
 
-        private Texture2D b;
-        private Texture2D Img { get { return b; } set { b = value; } }
+        private Texture2D Img { get; set; }
 
         //Konstruktor
         public Platform(Vector2 location, Vector2 size, int solid, int group)
@@ -34,7 +33,7 @@ namespace Chester2
             Size = size;
             Solid = solid;
             Group = group;
-            Speed = Vector2.Zero; ;
+            Speed = Vector2.Zero;
             Limits = Vector2.Zero;
             StartLocation = Vector2.Zero;
             Visible = false;
@@ -51,7 +50,7 @@ namespace Chester2
             Visible = true;
             Img = img;
 
-            Speed = Vector2.Zero; ;
+            Speed = Vector2.Zero;
             Limits = Vector2.Zero;
             StartLocation = Vector2.Zero;
         }

@@ -79,7 +79,7 @@ namespace Chester.Tests
                 "EnemyFloatAttack", "EnemyCrush", "EnemyTeleport", "EnemyTrapPlat", "EnemySquidSpawn", "EnemyTheBadGuy" };
             Assert.Empty(families.Except(Game1.enemies.Select(e => e.GetType().Name)));
 
-            string src = File.ReadAllText(Path.Combine(ProgramDir("002_ChesterClean"), "src", "Game1.AddEnemy.cs"));
+            string src = File.ReadAllText(Path.Combine(ProgramDir("ChesterClean"), "src", "Game1.AddEnemy.cs"));
             List<string> names = Regex.Matches(src, "case \"(\\w+)\"").Select(m => m.Groups[1].Value).ToList();
             Assert.True(names.Count > 100);
             var idle = new List<string>();
@@ -215,7 +215,7 @@ namespace Chester.Tests
             g.EnterLevel("level6");
             Game1.enemies.Clear();
             Step(5);
-            var cases = Regex.Matches(File.ReadAllText(Path.Combine(ProgramDir("002_ChesterClean"), "src", "Game1.AddBullets.cs")), "case (\\d+):").Select(m => int.Parse(m.Groups[1].Value)).ToList();
+            var cases = Regex.Matches(File.ReadAllText(Path.Combine(ProgramDir("ChesterClean"), "src", "Game1.AddBullets.cs")), "case (\\d+):").Select(m => int.Parse(m.Groups[1].Value)).ToList();
             int split = cases.IndexOf(0, 1); // the user switch, then the enemy one
             foreach (bool user in new[] { true, false })
                 foreach (int type in user ? cases.Take(split) : cases.Skip(split))

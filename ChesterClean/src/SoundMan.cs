@@ -1,0 +1,176 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Xml.Linq;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Audio;
+
+namespace ChesterClean
+{
+    public class SoundMan
+    {
+        static AudioEngine aeSongs;
+        static WaveBank wbSongs;
+        static SoundBank sbSongs;
+
+        static AudioCategory acSongs;
+        private static Dictionary<string, SoundFX> sounds = new Dictionary<string, SoundFX>();
+        private static Dictionary<string, SoundFX[]> soundsVariant = new Dictionary<string, SoundFX[]>();
+
+        public static float fPitchMod = 0;
+
+        public static int fSoundVolume = 6;
+        public static int fMusicVolume = 6;
+        public const int SOUND_PLAYER = 1, SOUND_ENEMY = 2; //iType of PlaySound: 0 song, 1 player sound, 2 enemy sound
+
+        public static void LoadSounds(ContentManager Content)
+        {
+            XDocument sfx = XDocument.Load("Content/Sound/SoundData.xml");
+
+            var soundData = from e in sfx.Descendants("Sound")
+                                  select new
+                                  {
+                                      cue = e.Element("Cue").Value,
+                                      file = e.Element("File").Value,
+                                      versions = e.Element("Versions").Value,
+                                      pitch = e.Element("Pitch").Value,
+                                      volume = e.Element("Volume").Value,
+                                      limit = e.Element("Limit").Value
+                                  };
+
+            foreach (var sound in soundData)
+            {
+                string cue;
+                if (sound.cue.Equals(""))
+                    cue = sound.file;
+                else
+                    cue = sound.cue;
+
+                int index = 0;
+                int numVersions = int.Parse(sound.versions);
+                SoundFX[] sfxs = new SoundFX[numVersions];
+
+                while (index < numVersions)
+                {
+                    sfxs[index] = new SoundFX(Content.Load<SoundEffect>("Sound\\xact\\" + sound.file + (index + 1).ToString()), float.Parse(sound.pitch, System.Globalization.CultureInfo.InvariantCulture), float.Parse(sound.volume, System.Globalization.CultureInfo.InvariantCulture), bool.Parse(sound.limit));
+
+                    index++;
+                }
+
+                soundsVariant.Add(cue, sfxs);
+            }
+
+            aeSongs = new AudioEngine("Content\\Sound\\xact\\songs.xgs");
+            wbSongs = new WaveBank(aeSongs, "Content\\Sound\\xact\\wbSongs.xwb");
+            sbSongs = new SoundBank(aeSongs, "Content\\Sound\\xact\\sbSongs.xsb");
+            acSongs = aeSongs.GetCategory("Music");
+
+            acSongs.SetVolume(0.6f);
+        }
+        public static void SetSongVolume(float fVol)
+        {
+            acSongs.SetVolume(fVol);
+        }
+        public static void SetSongVolume()
+        {
+            acSongs.SetVolume((float)fMusicVolume / 10f);
+
+            for (int i = 0; i < soundsVariant.Count(); i++)
+            {
+                soundsVariant.ElementAt(i).Value[0].SetVolume((float)fSoundVolume / 10f);
+            }
+        }
+        public static void AdjustVolume(string strType, int adjust)
+        {
+            if (strType.Equals("Sound"))
+            {
+                if (adjust == 0 && fSoundVolume > 0)
+                    fSoundVolume--;
+                else if (adjust == 1 & fSoundVolume < 10)
+                    fSoundVolume++;
+
+                for (int i = 0; i < soundsVariant.Count(); i++)
+                {
+                    soundsVariant.ElementAt(i).Value[0].SetVolume((float)fSoundVolume / 10f);
+                }
+            }
+            else if (strType.Equals("Music"))
+            {
+                if (adjust == 0 && fMusicVolume > 0)
+                    fMusicVolume--;
+                else if (adjust == 1 & fMusicVolume < 10)
+                    fMusicVolume++;
+
+                acSongs.SetVolume((float)fMusicVolume / 10f);
+            }
+        }
+
+        public static void PlaySound(int iSound)
+        {
+            Random rnd = new Random();
+
+            string strCue = soundsVariant.ElementAt(iSound).Key;
+            if (!soundsVariant[strCue][0].Limit)
+                soundsVariant[strCue][rnd.Next(0, soundsVariant[strCue].Length)].Play(fSoundVolume, 0, true);
+        }
+        public static int NumberSounds()
+        {
+            return soundsVariant.Count();
+        }
+        public static string SoundName(int iSound)
+        {
+            return soundsVariant.ElementAt(iSound).Key;
+        }
+        public static void PlaySound(int iType, string strSound, int xLoc)
+        {
+            switch (iType)
+            {
+                case 0: //songs
+                    sbSongs.PlayCue(strSound);
+                    break;
+                case 1:
+                case 2: //sound w panning
+                    try
+                    {
+                        float fPan = DeterminePan(xLoc);
+                        Random rnd = new Random();
+
+                        if (xLoc < -20 || xLoc > 1300)
+                            soundsVariant[strSound][rnd.Next(0, soundsVariant[strSound].Length)].Play(fSoundVolume, fPan, false);
+                        else
+                            soundsVariant[strSound][rnd.Next(0, soundsVariant[strSound].Length)].Play(fSoundVolume, fPan, true);
+                    }
+                    catch
+                    {
+                    }
+                    break;
+            }
+        }
+        public static void StopSound(string strSound)
+        {
+            try
+            {
+                foreach (SoundFX sfx in soundsVariant[strSound])
+                    sfx.Pause();
+            }
+            catch
+            {
+            }
+        }
+        public static void PlaySound(int iType, string strSound)
+        {
+            PlaySound(iType, strSound, 640);
+        }
+        private static float DeterminePan(int xLoc)
+        {
+            if (xLoc < 0)
+                xLoc = 0;
+            else if (xLoc > 1280)
+                xLoc = 1280;
+
+            float fPan = xLoc * 0.0015625f - 1f;
+
+            return fPan;
+        }
+    }
+}

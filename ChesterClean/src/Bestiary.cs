@@ -339,7 +339,7 @@ namespace ChesterClean
                 spriteBatch.DrawString(fontDesc, bst.getUnlockDesc(), new Vector2(430, 350), new Color(0, 0, 0, 235));
             }
 
-            spriteBatch.DrawString(fontDesc, "Page " + (iActiveEntry[iActiveBst] + 1) + "/" + (lstEntries[iActiveBst].Count) + " (" + Math.Round(((double)(lstUnlocked[iActiveBst].Count) / (double)(lstEntries[iActiveBst].Count) * 100), 0) + "% complete)", new Vector2(460, 560), new Color(0, 0, 0, 235));
+            spriteBatch.DrawString(fontDesc, "Page " + (iActiveEntry[iActiveBst] + 1) + "/" + (lstEntries[iActiveBst].Count) + " (" + Math.Round(((double)lstUnlocked[iActiveBst].Count / lstEntries[iActiveBst].Count * 100), 0) + "% complete)", new Vector2(460, 560), new Color(0, 0, 0, 235));
 
             int iPlus;
             if (iActiveEntry[iActiveBst] < lstEntries[iActiveBst].Count() - 1)

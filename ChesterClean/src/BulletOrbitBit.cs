@@ -113,7 +113,7 @@ namespace ChesterClean
                     iFacing = 3;
                 Game1.AddBullets(true, iBulletType, iFacing, Image.Location + Image.Offset, Vector2.Zero, ElementType);
                 iAmmo--;
-                spAmmo.FrameWidth = (int)((float)iAmmo / (float)iAmmoMax * 27 + 20);
+                spAmmo.FrameWidth = (int)((float)iAmmo / iAmmoMax * 27 + 20);
             }
             else if (!chester.Attacked) bDisable = false;
 
@@ -122,7 +122,7 @@ namespace ChesterClean
             {
                 iAmmo++;
                 SoundMan.PlaySound(Global.SFX, "ammoUp");
-                spAmmo.FrameWidth = (int)((float)iAmmo / (float)iAmmoMax * 27 + 20);
+                spAmmo.FrameWidth = (int)((float)iAmmo / iAmmoMax * 27 + 20);
             }
 
             base.SpecialUpdate(chester);

@@ -26,7 +26,7 @@ namespace ChesterClean
             : base(t2Texture, 0)
         {
             Locked = true;
-            CharId = (int)iType;
+            CharId = iType;
 
             bstPage = 11;
             v2ChangeOffset = new Vector2(64, 64);
@@ -64,7 +64,7 @@ namespace ChesterClean
             strJumpDoubleSound = "chaguru_jump";
             strStepSound = "chaguru_step";
 
-            SelectPrev = new Sprite(t2Texture, new Vector2((int)iType * 90 + 75, -100), 128, 128, 0, 0, 0.00000112f);
+            SelectPrev = new Sprite(t2Texture, new Vector2(iType * 90 + 75, -100), 128, 128, 0, 0, 0.00000112f);
             SelectPrev.Scrolling = false;
 
             Image = new Sprite(t2Texture, Vector2.Zero, 128, 128, 0, 0, .0025f);

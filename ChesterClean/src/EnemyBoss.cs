@@ -20,7 +20,7 @@ namespace ChesterClean
 
         public virtual void UpdateHealthbar()
         {
-            spLifeBarFull.FrameHeight = 13 + (int)((float)(Life > 0 ? Life : 0) * (176 / (float)iStartLife)); // empty once the last hit has taken it all
+            spLifeBarFull.FrameHeight = 13 + (int)((Life > 0 ? Life : 0) * (176 / (float)iStartLife)); // empty once the last hit has taken it all
         }
 
         public override void Hit(int damage, Character chester, bool weakness, int iElementHitBy)

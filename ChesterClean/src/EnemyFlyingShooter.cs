@@ -95,13 +95,13 @@ namespace ChesterClean
             iCounter++;
             foreach (int iTime in lstActionTime)
             {
-                if (iCounter % (int)((float)iActionBase * Global.fStyleFiringRate) == (int)((float)iTime * Global.fStyleFiringRate))
+                if (iCounter % (int)(iActionBase * Global.fStyleFiringRate) == (int)(iTime * Global.fStyleFiringRate))
                 {
                     Vector2 v2Direction = chester.Image.Location - (Image.Location + Global.levelOffset);
                     if (Math.Abs(v2Direction.X) > Math.Abs(v2Direction.Y)) v2Direction /= Math.Abs(v2Direction.X); else v2Direction /= Math.Abs(v2Direction.Y);
                     Game1.AddBullets(false, iAttack, 0, Image.Location + new Vector2(32, 32), v2Direction, ElementType);
                     Game1.AddEffect(14, Image.Location + new Vector2(64, 74));
-                    if (iCounter == (int)((float)iActionBase * Global.fStyleFiringRate))
+                    if (iCounter == (int)(iActionBase * Global.fStyleFiringRate))
                     {
                         iCounter = 0;
                     }

@@ -22,7 +22,7 @@ namespace ChesterClean {
 			iElementType = 1;
 			Save = bSave;
 
-			Image = new Sprite((Texture2D)Game1.t2Enemies["punk"], v2Location, 128, 128, 0, 0, 0.0025f);
+			Image = new Sprite(Game1.t2Enemies["punk"], v2Location, 128, 128, 0, 0, 0.0025f);
 			Image.Collide = true;
 			Image.CollideHeight = 75;
 			Image.CollideWidth = 50;
@@ -37,7 +37,7 @@ namespace ChesterClean {
 
 			Image.ActiveDist = 0.40f;
 
-			spWeakness = new Sprite((Texture2D)Game1.t2Enemies["punk"], v2Location, 64, 64, 0, 4, 0.0025f);
+			spWeakness = new Sprite(Game1.t2Enemies["punk"], v2Location, 64, 64, 0, 4, 0.0025f);
 			spWeakness.Collide = true;
 			spWeakness.CollideWidth = 30;
 			spWeakness.CollideHeight = 30;

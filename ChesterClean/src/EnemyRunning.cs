@@ -31,7 +31,7 @@ namespace ChesterClean {
 
 			Type = "running";
 
-			Image = new Sprite((Texture2D)Game1.t2Enemies["punk"], v2Location, 128, 128, 4, 5, 0.0025f);
+			Image = new Sprite(Game1.t2Enemies["punk"], v2Location, 128, 128, 4, 5, 0.0025f);
 			Image.Collide = true;
 			Image.CollideHeight = 75;
 			Image.CollideWidth = 50;

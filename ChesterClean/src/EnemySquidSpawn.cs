@@ -37,7 +37,7 @@ namespace ChesterClean
         public override void SpecialUpdate(Character chester, GameTime gameTime)
         {
             iCounter++;
-            if (iCounter % (int)((float)90 * Global.fSpawnRate) == 0 && Game1.iActiveEnemies <= 5) //Only spawn while few enemies are active
+            if (iCounter % (int)(90 * Global.fSpawnRate) == 0 && Game1.iActiveEnemies <= 5) //Only spawn while few enemies are active
             {
                 Game1.enemies.Add(new EnemyHoming(Image.Location, 1)); //School
                 if(Image.OnScreen)

@@ -27,12 +27,12 @@ namespace ChesterClean
             Type = "theBadGuyV3";
             ElementType = 0;
             
-            iActionDelay = (int)((float)(15) * Global.fSpawnRate);
+            iActionDelay = (int)(15f * Global.fSpawnRate);
 
             Image.FrameLast = 2;
             Image.FrameDelay = 5;
 
-            iSpeed = (int)((float)(15) * Global.fEnemySpeed);
+            iSpeed = (int)(15f * Global.fEnemySpeed);
             iMovementBase = 20;
             iStartLife = 72;
 
@@ -66,14 +66,14 @@ namespace ChesterClean
             {
                 int ixOff = Global.random.Next(256) - 128;
                 int iyOff = Global.random.Next(256) - 128;
-                Game1.AddEffect(3, new Vector2((float)((int)spImage.Location.X + (int)spImage.Offset.X + 128 + ixOff), (float)((int)spImage.Location.Y + (int)spImage.Offset.Y + 128 + iyOff)));
+                Game1.AddEffect(3, new Vector2((int)spImage.Location.X + (int)spImage.Offset.X + 128 + ixOff, (int)spImage.Location.Y + (int)spImage.Offset.Y + 128 + iyOff));
                 ixOff = Global.random.Next(256) - 128;
                 iyOff = Global.random.Next(256) - 128;
-                Game1.AddEffect(3, new Vector2((float)((int)spImage.Location.X + (int)spImage.Offset.X + 128 + ixOff), (float)((int)spImage.Location.Y + (int)spImage.Offset.Y + 128 + iyOff)));
+                Game1.AddEffect(3, new Vector2((int)spImage.Location.X + (int)spImage.Offset.X + 128 + ixOff, (int)spImage.Location.Y + (int)spImage.Offset.Y + 128 + iyOff));
             }
             if (iDeathCounter == 240)
             {
-                Game1.AddItem(5, 0, new Vector2((float)((int)spImage.Location.X + (int)spImage.Offset.X + 128), (float)((int)spImage.Location.Y + (int)spImage.Offset.Y + 128)));
+                Game1.AddItem(5, 0, new Vector2((int)spImage.Location.X + (int)spImage.Offset.X + 128, (int)spImage.Location.Y + (int)spImage.Offset.Y + 128));
                 base.Die(chester);
             }
         }
@@ -177,7 +177,7 @@ namespace ChesterClean
                     switch(iActionCounter)
                     {
                         case 19:
-                            Image.Speed = new Vector2(0f, (float)-40);
+                            Image.Speed = new Vector2(0f, -40f);
                             break;
                         case 27:
                             Image.Speed = Vector2.Zero;
@@ -216,7 +216,7 @@ namespace ChesterClean
         {
             if (bFalling)
             {
-                Image.Location += new Vector2(0f, (float)40); CheckPlatforms();
+                Image.Location += new Vector2(0f, 40f); CheckPlatforms();
             }
         }
 
@@ -234,7 +234,7 @@ namespace ChesterClean
                         bFalling = false;
                         iPlatStart = (int)(pPlatform.Location.X - 5f);
                         iPlatEnd = (int)(pPlatform.Location.X + pPlatform.Size.X + 5f);
-                        Image.Location = new Vector2(Image.Location.X, pPlatform.Location.Y - (float)174);
+                        Image.Location = new Vector2(Image.Location.X, pPlatform.Location.Y - 174f);
                         if (strState.Equals("Falling"))
                         {
                             SetSprite("Idle");
@@ -386,16 +386,16 @@ namespace ChesterClean
                 bMoving = true;
                 iMovementLength = iMovementBase + Global.random.Next(iMovementBase);
 
-                if (Image.Location.X + (float)(Image.FrameWidth / 2) > chester.Image.Location.X - Global.levelOffset.X)
+                if (Image.Location.X + Image.FrameWidth / 2 > chester.Image.Location.X - Global.levelOffset.X)
                 {
                     iDirection = 3;
-                    Image.Speed = new Vector2((float)-iSpeed, 0f);
+                    Image.Speed = new Vector2(-iSpeed, 0f);
                     Image.Effect = SpriteEffects.None;
                 }
                 else
                 {
                     iDirection = 1;
-                    Image.Speed = new Vector2((float)iSpeed, 0f);
+                    Image.Speed = new Vector2(iSpeed, 0f);
                     Image.Effect = SpriteEffects.FlipHorizontally;
                 }
             }
@@ -427,13 +427,13 @@ namespace ChesterClean
         private void CheckTurn()
         {
             int ixOfs = (Image.FrameWidth - Image.CollideWidth) / 2;
-            if (Image.Location.X + (float)ixOfs < (float)iPlatStart && iDirection == 3)
+            if (Image.Location.X + ixOfs < iPlatStart && iDirection == 3)
             {
                 iDirection = 1;
                 Image.Speed *= new Vector2(-1f, 1f);
                 Image.Effect = SpriteEffects.FlipHorizontally;
             }
-            else if (Image.Location.X + (float)ixOfs + (float)Image.CollideWidth >(float) iPlatEnd && iDirection == 1)
+            else if (Image.Location.X + ixOfs + Image.CollideWidth > iPlatEnd && iDirection == 1)
             {
                 iDirection = 3;
                 Image.Speed *= new Vector2(-1f, 1f);
@@ -471,7 +471,7 @@ namespace ChesterClean
 
         private void FaceCharacter(Character chester)
         {
-            if (Image.Location.X + (float)(Image.FrameWidth / 2) > chester.Image.Location.X - Global.levelOffset.X)
+            if (Image.Location.X + Image.FrameWidth / 2 > chester.Image.Location.X - Global.levelOffset.X)
                 Image.Effect = SpriteEffects.None;
             else
                 Image.Effect = SpriteEffects.FlipHorizontally;

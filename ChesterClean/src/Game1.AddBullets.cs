@@ -34,7 +34,7 @@ namespace ChesterClean
                                 move = new Vector2(1, 0);
                             }
 
-                            bulletsUser.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_DOG_NORMAL, move, iElementType));
+                            bulletsUser.Add(new BulletPlain(v2Location, Bullet.TYPE_DOG_NORMAL, move, iElementType));
                             SoundMan.PlaySound(SoundMan.SOUND_PLAYER, "chester_normFire");
                         }
                         else
@@ -50,7 +50,7 @@ namespace ChesterClean
                                 move = new Vector2(1, 0);
 
                             v2Location += new Vector2(10, 14);
-                            bulletsUser.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_DOG_CLAW, move, iElementType));
+                            bulletsUser.Add(new BulletPlain(v2Location, Bullet.TYPE_DOG_CLAW, move, iElementType));
                             SoundMan.PlaySound(SoundMan.SOUND_PLAYER, "chester_bitLazer");
                         }
                         else
@@ -72,7 +72,7 @@ namespace ChesterClean
                             v2Location += new Vector2(25, 17+11);
                         }
 
-                        bulletsUserSpecial.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_DOG_TAIL, move, iElementType));
+                        bulletsUserSpecial.Add(new BulletPlain(v2Location, Bullet.TYPE_DOG_TAIL, move, iElementType));
                         break;
                     case 4:
                         if (bulletsUser.Count() < 3)
@@ -89,24 +89,24 @@ namespace ChesterClean
                             }
 
                             if (iBulletLevel == 0)
-                                bulletsUser.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_DOG_BEAM1, move, iElementType));
+                                bulletsUser.Add(new BulletPlain(v2Location, Bullet.TYPE_DOG_BEAM1, move, iElementType));
                             else if (iBulletLevel == 1)
                             {
                                 AddEffect((int)Effect.TYPE_DOG_BEAM1, v2Location);
-                                bulletsUser.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_DOG_BEAM2, move, iElementType));
+                                bulletsUser.Add(new BulletPlain(v2Location, Bullet.TYPE_DOG_BEAM2, move, iElementType));
                             }
                             else if (iBulletLevel == 2)
                             {
                                 AddEffect((int)Effect.TYPE_DOG_BEAM1, v2Location);
                                 AddEffect((int)Effect.TYPE_DOG_BEAM1, v2Location);
                                 v2Shake = new Vector2(5, 5);
-                                bulletsUser.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_DOG_BEAM3, move, iElementType));
+                                bulletsUser.Add(new BulletPlain(v2Location, Bullet.TYPE_DOG_BEAM3, move, iElementType));
                             }
                             else if (iBulletLevel == 3)
                             {
                                 AddEffect((int)Effect.TYPE_DOG_BEAM2, v2Location);
                                 v2Shake = new Vector2(15, 15);
-                                bulletsUser.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_DOG_BEAM4, move, iElementType));
+                                bulletsUser.Add(new BulletPlain(v2Location, Bullet.TYPE_DOG_BEAM4, move, iElementType));
                             }
 
                             SoundMan.PlaySound(SoundMan.SOUND_PLAYER, "fire");
@@ -143,7 +143,7 @@ namespace ChesterClean
                                 move = new Vector2(1, 0);
 
                             v2Location += new Vector2(20, 25);
-                            bulletsUser.Add(new BulletBounce(v2Location, (int)Bullet.TYPE_CAT_LAZER, move, iElementType));
+                            bulletsUser.Add(new BulletBounce(v2Location, Bullet.TYPE_CAT_LAZER, move, iElementType));
                             SoundMan.PlaySound(SoundMan.SOUND_ENEMY, "chegami_attack");
                         }
                         else
@@ -215,11 +215,11 @@ namespace ChesterClean
                                 move = new Vector2(1, -0.75f);
                             }
 
-                            iNum = (int)Bullet.TYPE_MIME_ATTACK;
+                            iNum = Bullet.TYPE_MIME_ATTACK;
                             if (iBulletLevel == 3)
-                                iNum = (int)Bullet.TYPE_MIME_BLOCK;
+                                iNum = Bullet.TYPE_MIME_BLOCK;
                             else if (iBulletLevel >= 4)
-                                iNum = (int)Bullet.TYPE_MIME_CLONE;
+                                iNum = Bullet.TYPE_MIME_CLONE;
 
                             bulletsUser.Add(new BulletBounce(v2Location, iNum, move, iElementType));
                             SoundMan.PlaySound(SoundMan.SOUND_PLAYER, "mime_attack");
@@ -236,7 +236,7 @@ namespace ChesterClean
                                 move = new Vector2(1, 0);
 
                             v2Location += new Vector2(15, 18);
-                            bulletsUser.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_MIME_SPECIAL, move, iElementType));
+                            bulletsUser.Add(new BulletPlain(v2Location, Bullet.TYPE_MIME_SPECIAL, move, iElementType));
                         }
                         else
                             bShoot = false;
@@ -255,11 +255,11 @@ namespace ChesterClean
                                 move = new Vector2(1, 0);
                             }
 
-                            iNum = (int)Bullet.TYPE_LCD_ATTACK;
+                            iNum = Bullet.TYPE_LCD_ATTACK;
                             if (iBulletLevel == 1 || iBulletLevel == 2)
-                                iNum = (int)Bullet.TYPE_LCD_ATTACK2;
+                                iNum = Bullet.TYPE_LCD_ATTACK2;
                             else if (iBulletLevel == 3)
-                                iNum = (int)Bullet.TYPE_LCD_ATTACK3;
+                                iNum = Bullet.TYPE_LCD_ATTACK3;
 
                             bulletsUser.Add(new BulletBounce(v2Location, iNum, move, iElementType));
                             SoundMan.PlaySound(SoundMan.SOUND_PLAYER, "chester_lcdAttack");
@@ -281,7 +281,7 @@ namespace ChesterClean
                                 move = new Vector2(1, 0);
                             }
 
-                            bulletsUser.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_DOG_21LAZER, move, iElementType));
+                            bulletsUser.Add(new BulletPlain(v2Location, Bullet.TYPE_DOG_21LAZER, move, iElementType));
                             SoundMan.PlaySound(SoundMan.SOUND_PLAYER, "chester_normFire");
                         }
                         else
@@ -292,7 +292,7 @@ namespace ChesterClean
                         if (bulletsUser.Count() < 3)
                         {
                             SoundMan.PlaySound(SoundMan.SOUND_PLAYER, "ship_bombDrop");
-                            bulletsUser.Add(new BulletBomb(v2Location, (int)Bullet.TYPE_SHIP_MINE_BOMB, v2BulletDirection, iElementType));
+                            bulletsUser.Add(new BulletBomb(v2Location, Bullet.TYPE_SHIP_MINE_BOMB, v2BulletDirection, iElementType));
                         }
                         else
                             bShoot = false;
@@ -351,7 +351,7 @@ namespace ChesterClean
                         SoundMan.PlaySound(SoundMan.SOUND_PLAYER, "chester_lcdGearSummon");
                         break;
                     case 16://tank
-                        bulletsUser.Add(new BulletPlain(v2Location + new Vector2(Global.random.Next(-5, 5), Global.random.Next(-5, 5)), (int)Bullet.TYPE_TANK_NORMAL, v2BulletDirection, iElementType));
+                        bulletsUser.Add(new BulletPlain(v2Location + new Vector2(Global.random.Next(-5, 5), Global.random.Next(-5, 5)), Bullet.TYPE_TANK_NORMAL, v2BulletDirection, iElementType));
                         bulletsUser[bulletsUser.Count() - 1].SpeedMod = new Vector2(Global.random.Next(-1, 1) / 25.0f, Global.random.Next(0, 2) / 25.0f);
                         if (iBulletLevel == 3)
                             bulletsUser[bulletsUser.Count() - 1].BulletPower = 3;
@@ -361,7 +361,7 @@ namespace ChesterClean
                         SoundMan.PlaySound(SoundMan.SOUND_PLAYER, "chester_tankShell");
                         break;
                     case 17://tank
-                        bulletsUser.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_TANK_SPECIAL, v2BulletDirection, iElementType));
+                        bulletsUser.Add(new BulletPlain(v2Location, Bullet.TYPE_TANK_SPECIAL, v2BulletDirection, iElementType));
                         if (iBulletLevel == 2)
                             bulletsUser[bulletsUser.Count() - 1].BulletPower = 7;
                         else if (iBulletLevel == 3)
@@ -370,7 +370,7 @@ namespace ChesterClean
                         AddEffect((int)Effect.TYPE_TANK_SPECIAL, v2Location);
                         break;
                     case 18://tank
-                        bulletsUser.Add(new BulletBomb(v2Location, (int)Bullet.TYPE_TANK_CANCEL, v2BulletDirection, iElementType));
+                        bulletsUser.Add(new BulletBomb(v2Location, Bullet.TYPE_TANK_CANCEL, v2BulletDirection, iElementType));
                         if (iBulletLevel == 2)
                             bulletsUser[bulletsUser.Count() - 1].BulletPower = 6;
                         else if (iBulletLevel == 3)
@@ -380,10 +380,10 @@ namespace ChesterClean
                         break;
                     case 19://tank
                         v2Shake = new Vector2(20, 20);
-                        bulletsUser.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_TANK_BIG1, new Vector2(1, 0), iElementType));
-                        bulletsUser.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_TANK_BIG1, new Vector2(-1, 0), iElementType));
-                        bulletsUser.Add(new BulletPlain(v2Location + new Vector2(-30, 32), (int)Bullet.TYPE_TANK_BIG2, new Vector2(1, 0), iElementType));
-                        bulletsUser.Add(new BulletPlain(v2Location + new Vector2(50, 32), (int)Bullet.TYPE_TANK_BIG2, new Vector2(-1, 0), iElementType));
+                        bulletsUser.Add(new BulletPlain(v2Location, Bullet.TYPE_TANK_BIG1, new Vector2(1, 0), iElementType));
+                        bulletsUser.Add(new BulletPlain(v2Location, Bullet.TYPE_TANK_BIG1, new Vector2(-1, 0), iElementType));
+                        bulletsUser.Add(new BulletPlain(v2Location + new Vector2(-30, 32), Bullet.TYPE_TANK_BIG2, new Vector2(1, 0), iElementType));
+                        bulletsUser.Add(new BulletPlain(v2Location + new Vector2(50, 32), Bullet.TYPE_TANK_BIG2, new Vector2(-1, 0), iElementType));
                         break;
                     case 20:// Bit call in
                         foreach (Bullet item in bulletsUserSpecial)
@@ -406,7 +406,7 @@ namespace ChesterClean
                             v2Location += new Vector2(34, 17 + 11);
                         }
 
-                        bulletsUserSpecial.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_CAT_LITTER, move, iElementType));
+                        bulletsUserSpecial.Add(new BulletPlain(v2Location, Bullet.TYPE_CAT_LITTER, move, iElementType));
                         break;
                     case 22:
                         if (iDirection == (int)CharacterBody.DIRECTION_LEFT)
@@ -420,7 +420,7 @@ namespace ChesterClean
                             v2Location += new Vector2(34, 17 + 11);
                         }
 
-                        bulletsUserSpecial.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_CAT_CALL, move, iElementType));
+                        bulletsUserSpecial.Add(new BulletPlain(v2Location, Bullet.TYPE_CAT_CALL, move, iElementType));
                         break;
                     case 23:
                         if (iDirection == (int)CharacterBody.DIRECTION_LEFT)
@@ -434,7 +434,7 @@ namespace ChesterClean
                             v2Location += new Vector2(41, 17 + 11);
                         }
 
-                        bulletsUserSpecial.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_CAT_STAFF, move, iElementType));
+                        bulletsUserSpecial.Add(new BulletPlain(v2Location, Bullet.TYPE_CAT_STAFF, move, iElementType));
                         break;
                     case 24:
                         if (iDirection == (int)CharacterBody.DIRECTION_LEFT)
@@ -448,7 +448,7 @@ namespace ChesterClean
                             v2Location += new Vector2(34, 17 + 11);
                         }
 
-                        bulletsUserSpecial.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_CAT_MIRROR, move, iElementType));
+                        bulletsUserSpecial.Add(new BulletPlain(v2Location, Bullet.TYPE_CAT_MIRROR, move, iElementType));
                         break;
                     case 25:
                         if (bulletsUser.Count() < 3)
@@ -463,25 +463,25 @@ namespace ChesterClean
                             v2Location += new Vector2(20, 25);
 
                             if (iBulletLevel == 1)
-                                bulletsUserSpecial.Add(new BulletBomb(v2Location, (int)Bullet.TYPE_CAT_CIRCLE1, move, iElementType));
+                                bulletsUserSpecial.Add(new BulletBomb(v2Location, Bullet.TYPE_CAT_CIRCLE1, move, iElementType));
                             else if (iBulletLevel == 2)
-                                bulletsUserSpecial.Add(new BulletBomb(v2Location, (int)Bullet.TYPE_CAT_CIRCLE3, move, iElementType));
+                                bulletsUserSpecial.Add(new BulletBomb(v2Location, Bullet.TYPE_CAT_CIRCLE3, move, iElementType));
                             else if (iBulletLevel == 3)
-                                bulletsUserSpecial.Add(new BulletBomb(v2Location, (int)Bullet.TYPE_CAT_CIRCLE4, move, iElementType));
+                                bulletsUserSpecial.Add(new BulletBomb(v2Location, Bullet.TYPE_CAT_CIRCLE4, move, iElementType));
                             else if (iBulletLevel == 4)
-                                bulletsUserSpecial.Add(new BulletBomb(v2Location, (int)Bullet.TYPE_CAT_CIRCLE5, move, iElementType));
+                                bulletsUserSpecial.Add(new BulletBomb(v2Location, Bullet.TYPE_CAT_CIRCLE5, move, iElementType));
                             else if (iBulletLevel == 5)
-                                bulletsUserSpecial.Add(new BulletBomb(v2Location, (int)Bullet.TYPE_CAT_CIRCLE6, move, iElementType));
+                                bulletsUserSpecial.Add(new BulletBomb(v2Location, Bullet.TYPE_CAT_CIRCLE6, move, iElementType));
                         }
                         else
                             bShoot = false;
                         break;
                     case 26:
-                         bulletsUser.Add(new BulletBounce(v2Location, (int)Bullet.TYPE_CAT_BOUNCE1, new Vector2(-0.4f, 0), iElementType));
-                         bulletsUser.Add(new BulletBounce(v2Location, (int)Bullet.TYPE_CAT_BOUNCE1, new Vector2(-0.4f, -0.4f), iElementType));
-                         bulletsUser.Add(new BulletBounce(v2Location, (int)Bullet.TYPE_CAT_BOUNCE1, new Vector2(0, -0.4f), iElementType));
-                         bulletsUser.Add(new BulletBounce(v2Location, (int)Bullet.TYPE_CAT_BOUNCE1, new Vector2(0.4f, -0.4f), iElementType));
-                         bulletsUser.Add(new BulletBounce(v2Location, (int)Bullet.TYPE_CAT_BOUNCE1, new Vector2(0.4f, 0), iElementType));
+                         bulletsUser.Add(new BulletBounce(v2Location, Bullet.TYPE_CAT_BOUNCE1, new Vector2(-0.4f, 0), iElementType));
+                         bulletsUser.Add(new BulletBounce(v2Location, Bullet.TYPE_CAT_BOUNCE1, new Vector2(-0.4f, -0.4f), iElementType));
+                         bulletsUser.Add(new BulletBounce(v2Location, Bullet.TYPE_CAT_BOUNCE1, new Vector2(0, -0.4f), iElementType));
+                         bulletsUser.Add(new BulletBounce(v2Location, Bullet.TYPE_CAT_BOUNCE1, new Vector2(0.4f, -0.4f), iElementType));
+                         bulletsUser.Add(new BulletBounce(v2Location, Bullet.TYPE_CAT_BOUNCE1, new Vector2(0.4f, 0), iElementType));
                         break;
                     case 27:
                         if (iDirection == (int)CharacterBody.DIRECTION_UP)
@@ -492,24 +492,24 @@ namespace ChesterClean
                             move = new Vector2(0, 1);
                         else
                             move = new Vector2(-1, 0);
-                        bulletsUser.Add(new BulletBomb(v2Location, (int)Bullet.TYPE_CAT_BOMB2, move, iElementType));
+                        bulletsUser.Add(new BulletBomb(v2Location, Bullet.TYPE_CAT_BOMB2, move, iElementType));
                         break;
                     case 28:
-                        bulletsUser.Add(new BulletBounce(v2Location, (int)Bullet.TYPE_CAT_BOUNCE1, new Vector2(-0.4f, -0.4f), iElementType));
-                        bulletsUser.Add(new BulletBounce(v2Location, (int)Bullet.TYPE_CAT_BOUNCE1, new Vector2(0.4f, -0.4f), iElementType));
+                        bulletsUser.Add(new BulletBounce(v2Location, Bullet.TYPE_CAT_BOUNCE1, new Vector2(-0.4f, -0.4f), iElementType));
+                        bulletsUser.Add(new BulletBounce(v2Location, Bullet.TYPE_CAT_BOUNCE1, new Vector2(0.4f, -0.4f), iElementType));
                         break;
                     case 29:
                         if (bulletsUser.Count() < 3)
                         {
                             iNum = 5;
                             if (iBulletLevel == 2)
-                                iNum = (int)Bullet.TYPE_TANK_NORMAL2;
+                                iNum = Bullet.TYPE_TANK_NORMAL2;
                             else if (iBulletLevel == 3)
-                                iNum = (int)Bullet.TYPE_TANK_NORMAL3;
+                                iNum = Bullet.TYPE_TANK_NORMAL3;
                             else if (iBulletLevel == 4)
-                                iNum = (int)Bullet.TYPE_TANK_NORMAL4;
+                                iNum = Bullet.TYPE_TANK_NORMAL4;
                             else if (iBulletLevel == 5)
-                                iNum = (int)Bullet.TYPE_TANK_NORMAL5;
+                                iNum = Bullet.TYPE_TANK_NORMAL5;
 
                             v2Location += new Vector2(-22, -32);
                             bulletsUser.Add(new BulletBounce(v2Location, iNum, v2BulletDirection, iElementType));
@@ -525,13 +525,13 @@ namespace ChesterClean
                         {
                             iNum = 5;
                             if (iBulletLevel == 2)
-                                iNum = (int)Bullet.TYPE_TANK_NORMAL2;
+                                iNum = Bullet.TYPE_TANK_NORMAL2;
                             else if (iBulletLevel == 3)
-                                iNum = (int)Bullet.TYPE_TANK_NORMAL3;
+                                iNum = Bullet.TYPE_TANK_NORMAL3;
                             else if (iBulletLevel == 4)
-                                iNum = (int)Bullet.TYPE_TANK_NORMAL4;
+                                iNum = Bullet.TYPE_TANK_NORMAL4;
                             else if (iBulletLevel == 5)
-                                iNum = (int)Bullet.TYPE_TANK_NORMAL5;
+                                iNum = Bullet.TYPE_TANK_NORMAL5;
 
                             v2Location += new Vector2(-22, -32);
 
@@ -557,13 +557,13 @@ namespace ChesterClean
                         {
                             iNum = 0;
                             if (iBulletLevel == 2)
-                                iNum = (int)Bullet.TYPE_DOG_CLAW2;
+                                iNum = Bullet.TYPE_DOG_CLAW2;
                             else if (iBulletLevel == 3)
-                                iNum = (int)Bullet.TYPE_DOG_CLAW3;
+                                iNum = Bullet.TYPE_DOG_CLAW3;
                             else if (iBulletLevel == 4)
-                                iNum = (int)Bullet.TYPE_DOG_CLAW4;
+                                iNum = Bullet.TYPE_DOG_CLAW4;
                             else if (iBulletLevel == 5)
-                                iNum = (int)Bullet.TYPE_DOG_CLAW5;
+                                iNum = Bullet.TYPE_DOG_CLAW5;
 
                             v2Location += new Vector2(-22, -32);
 
@@ -593,13 +593,13 @@ namespace ChesterClean
                         {
                             iNum = 0;
                             if (iBulletLevel == 2)
-                                iNum = (int)Bullet.TYPE_GENT_ATTACK2;
+                                iNum = Bullet.TYPE_GENT_ATTACK2;
                             else if (iBulletLevel == 3)
-                                iNum = (int)Bullet.TYPE_GENT_ATTACK3;
+                                iNum = Bullet.TYPE_GENT_ATTACK3;
                             else if (iBulletLevel == 4)
-                                iNum = (int)Bullet.TYPE_GENT_ATTACK4;
+                                iNum = Bullet.TYPE_GENT_ATTACK4;
                             else if (iBulletLevel == 5)
-                                iNum = (int)Bullet.TYPE_GENT_ATTACK5;
+                                iNum = Bullet.TYPE_GENT_ATTACK5;
 
                             v2Location += new Vector2(-22, -32);
 
@@ -621,11 +621,11 @@ namespace ChesterClean
                     case 33:
                         if (bulletsUser.Count() < 3)
                         {
-                            iNum = (int)Bullet.TYPE_LCD_MINE;
+                            iNum = Bullet.TYPE_LCD_MINE;
                             if (iBulletLevel == 1 || iBulletLevel == 2)
-                                iNum = (int)Bullet.TYPE_LCD_MINE_BOMB;
+                                iNum = Bullet.TYPE_LCD_MINE_BOMB;
                             else if (iBulletLevel == 3)
-                                iNum = (int)Bullet.TYPE_LCD_MINE_BOX;
+                                iNum = Bullet.TYPE_LCD_MINE_BOX;
 
                             bulletsUser.Add(new BulletBomb(v2Location, iNum, new Vector2(-1.0f, 0), iElementType));
 
@@ -639,11 +639,11 @@ namespace ChesterClean
                         break;
                     case 34://LCD bump effect
                         v2Location -= new Vector2(32, 32);
-                        iNum = (int)Bullet.TYPE_LCD_ATTACK;
+                        iNum = Bullet.TYPE_LCD_ATTACK;
                         if (iBulletLevel == 1 || iBulletLevel == 2)
-                            iNum = (int)Bullet.TYPE_LCD_ATTACK2;
+                            iNum = Bullet.TYPE_LCD_ATTACK2;
                         else if (iBulletLevel == 3)
-                            iNum = (int)Bullet.TYPE_LCD_ATTACK3;
+                            iNum = Bullet.TYPE_LCD_ATTACK3;
 
                         bulletsUser.Add(new BulletBounce(v2Location, iNum, new Vector2(-1.0f, 0), iElementType));
                         bulletsUser.Add(new BulletBounce(v2Location, iNum, new Vector2(0, -1), iElementType));
@@ -680,33 +680,33 @@ namespace ChesterClean
                             move = new Vector2(0, -1);
                         }
 
-                        bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_LAZER_NORMAL, move, iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_LAZER_NORMAL, move, iElementType));
 
                         break;
                     case 1://spread shot
                         if (iDirection == (int)CharacterBody.DIRECTION_UP)
                         {
-                            bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_LAZER_SPREAD, new Vector2(-1, -1), iElementType));
-                            bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_LAZER_SPREAD, new Vector2(0, -1), iElementType));
-                            bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_LAZER_SPREAD, new Vector2(1, -1), iElementType));
+                            bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_LAZER_SPREAD, new Vector2(-1, -1), iElementType));
+                            bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_LAZER_SPREAD, new Vector2(0, -1), iElementType));
+                            bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_LAZER_SPREAD, new Vector2(1, -1), iElementType));
                         }
                         else if (iDirection == (int)CharacterBody.DIRECTION_RIGHT)
                         {
-                            bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_LAZER_SPREAD, new Vector2(1, -1), iElementType));
-                            bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_LAZER_SPREAD, new Vector2(1, 0), iElementType));
-                            bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_LAZER_SPREAD, new Vector2(1, 1), iElementType));
+                            bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_LAZER_SPREAD, new Vector2(1, -1), iElementType));
+                            bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_LAZER_SPREAD, new Vector2(1, 0), iElementType));
+                            bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_LAZER_SPREAD, new Vector2(1, 1), iElementType));
                         }
                         else if (iDirection == (int)CharacterBody.DIRECTION_DOWN)
                         {
-                            bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_LAZER_SPREAD, new Vector2(-1, 1), iElementType));
-                            bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_LAZER_SPREAD, new Vector2(0, 1), iElementType));
-                            bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_LAZER_SPREAD, new Vector2(1, 1), iElementType));
+                            bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_LAZER_SPREAD, new Vector2(-1, 1), iElementType));
+                            bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_LAZER_SPREAD, new Vector2(0, 1), iElementType));
+                            bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_LAZER_SPREAD, new Vector2(1, 1), iElementType));
                         }
                         else
                         {
-                            bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_LAZER_SPREAD, new Vector2(-1, -1), iElementType));
-                            bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_LAZER_SPREAD, new Vector2(-1, 0), iElementType));
-                            bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_LAZER_SPREAD, new Vector2(-1, 1), iElementType));
+                            bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_LAZER_SPREAD, new Vector2(-1, -1), iElementType));
+                            bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_LAZER_SPREAD, new Vector2(-1, 0), iElementType));
+                            bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_LAZER_SPREAD, new Vector2(-1, 1), iElementType));
                         }
                         SoundMan.PlaySound(SoundMan.SOUND_ENEMY, "enemy_mally", (int)(v2Location.X + Global.levelOffset.X));
                         break;
@@ -729,16 +729,16 @@ namespace ChesterClean
                             move = new Vector2(-1, 0);
                         else
                             move = new Vector2(1, 0);
-                        bulletsEnemy.Add(new BulletHoming(v2Location, (int)Bullet.TYPE_LAZER_HOMING, move, iElementType));
+                        bulletsEnemy.Add(new BulletHoming(v2Location, Bullet.TYPE_LAZER_HOMING, move, iElementType));
                         break;
                     case 5:
-                        bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_LAZER_EIGHT_NUMBER, new Vector2(-0.75f, -0.75f), iElementType));
-                        bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_LAZER_EIGHT_NUMBER, new Vector2(-1, 0), iElementType));
-                        bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_LAZER_EIGHT_NUMBER, new Vector2(-0.75f, 0.75f), iElementType));
-                        bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_LAZER_EIGHT_NUMBER, new Vector2(0, 1), iElementType));
-                        bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_LAZER_EIGHT_NUMBER, new Vector2(0.75f, -0.75f), iElementType));
-                        bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_LAZER_EIGHT_NUMBER, new Vector2(1, 0), iElementType));
-                        bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_LAZER_EIGHT_NUMBER, new Vector2(0.75f, 0.75f), iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_LAZER_EIGHT_NUMBER, new Vector2(-0.75f, -0.75f), iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_LAZER_EIGHT_NUMBER, new Vector2(-1, 0), iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_LAZER_EIGHT_NUMBER, new Vector2(-0.75f, 0.75f), iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_LAZER_EIGHT_NUMBER, new Vector2(0, 1), iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_LAZER_EIGHT_NUMBER, new Vector2(0.75f, -0.75f), iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_LAZER_EIGHT_NUMBER, new Vector2(1, 0), iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_LAZER_EIGHT_NUMBER, new Vector2(0.75f, 0.75f), iElementType));
                         break;
                     case 6:
                         if (iDirection == (int)CharacterBody.DIRECTION_LEFT)
@@ -749,7 +749,7 @@ namespace ChesterClean
                             move = new Vector2(0, 2);
                         else
                             move = new Vector2(0, -2);
-                        bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_SPIRIT_BULLET, move, iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_SPIRIT_BULLET, move, iElementType));
                         SoundMan.PlaySound(SoundMan.SOUND_ENEMY, "enemy_amamiroo", (int)(v2Location.X + Global.levelOffset.X));
                         break;
                     case 7:
@@ -761,7 +761,7 @@ namespace ChesterClean
                             move = new Vector2(0, 1);
                         else
                             move = new Vector2(0, -1);
-                        bulletsEnemy.Add(new BulletHoming(v2Location, (int)Bullet.TYPE_LAZER_HOMING_SLOW, move, iElementType));
+                        bulletsEnemy.Add(new BulletHoming(v2Location, Bullet.TYPE_LAZER_HOMING_SLOW, move, iElementType));
                         SoundMan.PlaySound(SoundMan.SOUND_ENEMY, "enemy_greenHopper", (int)(v2Location.X + Global.levelOffset.X));
                         break;
                     case 8:
@@ -773,20 +773,20 @@ namespace ChesterClean
                             move = new Vector2(0, 1);
                         else
                             move = new Vector2(0, -1);
-                        bulletsEnemy.Add(new BulletHoming(v2Location, (int)Bullet.TYPE_LAZER_HOMING_80, move, iElementType));
+                        bulletsEnemy.Add(new BulletHoming(v2Location, Bullet.TYPE_LAZER_HOMING_80, move, iElementType));
                         break;
                     case 9:
-                        bulletsEnemy.Add(new BulletPlain(v2Location + new Vector2(0, 32), (int)Bullet.TYPE_CLAW_NORMAL, new Vector2(1, 0), iElementType));
-                        bulletsEnemy.Add(new BulletPlain(v2Location + new Vector2(0, 32), (int)Bullet.TYPE_CLAW_NORMAL, new Vector2(-1, 0), iElementType));
-                        bulletsEnemy.Add(new BulletPlain(v2Location + new Vector2(-30, 64), (int)Bullet.TYPE_CLAW_BIG, new Vector2(1, 0), iElementType));
-                        bulletsEnemy.Add(new BulletPlain(v2Location + new Vector2(50, 64), (int)Bullet.TYPE_CLAW_BIG, new Vector2(-1, 0), iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location + new Vector2(0, 32), Bullet.TYPE_CLAW_NORMAL, new Vector2(1, 0), iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location + new Vector2(0, 32), Bullet.TYPE_CLAW_NORMAL, new Vector2(-1, 0), iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location + new Vector2(-30, 64), Bullet.TYPE_CLAW_BIG, new Vector2(1, 0), iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location + new Vector2(50, 64), Bullet.TYPE_CLAW_BIG, new Vector2(-1, 0), iElementType));
                         v2Shake = new Vector2(10, 10);
                         AddEffect((int)Effect.TYPE_DOG_BEAM1, v2Location);
                         SoundMan.PlaySound(SoundMan.SOUND_PLAYER, "enemy_shockwave", (int)(v2Location.X + Global.levelOffset.X));
 
                         break;
                     case 10:
-                        bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_SPIRIT_BULLET, v2BulletDirection, iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_SPIRIT_BULLET, v2BulletDirection, iElementType));
                         break;
                     case 11:
                         if (iDirection == (int)CharacterBody.DIRECTION_LEFT)
@@ -811,7 +811,7 @@ namespace ChesterClean
                         }
                         iRand = (Global.random.Next(500) - 250) / 1000.0f;
                         move += new Vector2(iRand, iRand);
-                        bulletsEnemy.Add(new BulletBounce(v2Location, (int)Bullet.TYPE_LAZER_BOUNCE, move, iElementType));
+                        bulletsEnemy.Add(new BulletBounce(v2Location, Bullet.TYPE_LAZER_BOUNCE, move, iElementType));
                         break;
                     case 12:// ship
                         if (iDirection == (int)CharacterBody.DIRECTION_LEFT)
@@ -819,8 +819,8 @@ namespace ChesterClean
                             v2Location += new Vector2(-210, 105 + 10);
                             move = new Vector2(0, 0);
                             AddEffect((int)Effect.TYPE_DOG_BEAM1, v2Location);
-                            bulletsEnemy.Add(new BulletBomb(v2Location, (int)Bullet.TYPE_SHIP_BEAM_BOMB, move, iElementType));
-                            bulletsEnemy.Add(new BulletBomb(v2Location + new Vector2(-512, 0), (int)Bullet.TYPE_SHIP_BEAM_BOMB, move, iElementType));
+                            bulletsEnemy.Add(new BulletBomb(v2Location, Bullet.TYPE_SHIP_BEAM_BOMB, move, iElementType));
+                            bulletsEnemy.Add(new BulletBomb(v2Location + new Vector2(-512, 0), Bullet.TYPE_SHIP_BEAM_BOMB, move, iElementType));
 
                         }
                         else
@@ -828,8 +828,8 @@ namespace ChesterClean
                             v2Location += new Vector2(270, 105+10);
                             move = new Vector2(0, 0);
                             AddEffect((int)Effect.TYPE_DOG_BEAM1, v2Location);
-                            bulletsEnemy.Add(new BulletBomb(v2Location, (int)Bullet.TYPE_SHIP_BEAM_BOMB, move, iElementType));
-                            bulletsEnemy.Add(new BulletBomb(v2Location + new Vector2(512, 0), (int)Bullet.TYPE_SHIP_BEAM_BOMB, move, iElementType));
+                            bulletsEnemy.Add(new BulletBomb(v2Location, Bullet.TYPE_SHIP_BEAM_BOMB, move, iElementType));
+                            bulletsEnemy.Add(new BulletBomb(v2Location + new Vector2(512, 0), Bullet.TYPE_SHIP_BEAM_BOMB, move, iElementType));
                         }
                         break;
                     case 13:// ship
@@ -846,7 +846,7 @@ namespace ChesterClean
                         AddEffect((int)Effect.TYPE_DOG_BEAM1, v2Location);
                         move.Y += (Global.random.Next(10) - 5) / 25.0f;
                         move.X += (Global.random.Next(10) - 5) / 10.0f;
-                        bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_SHIP_BEAM_BULLET, move, iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_SHIP_BEAM_BULLET, move, iElementType));
 
                         break;
                     case 14:
@@ -883,7 +883,7 @@ namespace ChesterClean
                                 move /= Math.Abs(move.X);
                             else
                                 move /= Math.Abs(move.Y);
-                            bulletsEnemy.Add(new BulletBounce(v2Location, (int)Bullet.TYPE_MOTH_LAZER, move, iElementType));
+                            bulletsEnemy.Add(new BulletBounce(v2Location, Bullet.TYPE_MOTH_LAZER, move, iElementType));
                         }
 
                         break;
@@ -896,7 +896,7 @@ namespace ChesterClean
                             move = new Vector2(0, 2);
                         else
                             move = new Vector2(0, -2);
-                        bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_SPIRIT_BULLET2, move, iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_SPIRIT_BULLET2, move, iElementType));
                         SoundMan.PlaySound(SoundMan.SOUND_ENEMY, "enemy_amamiroo", (int)(v2Location.X + Global.levelOffset.X));
                         break;
                     case 16:// Rat
@@ -905,7 +905,7 @@ namespace ChesterClean
                             move /= Math.Abs(move.X);
                         else
                             move /= Math.Abs(move.Y);
-                        bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_RAT_NORMAL, move, iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_RAT_NORMAL, move, iElementType));
                         SoundMan.PlaySound(SoundMan.SOUND_ENEMY, "enemy_amamiroo", (int)(v2Location.X + Global.levelOffset.X));
                         break;
                     case 17://Rodent 3
@@ -914,7 +914,7 @@ namespace ChesterClean
                             move /= Math.Abs(move.X);
                         else
                             move /= Math.Abs(move.Y);
-                        bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_RATCHET_NORMAL, move, iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_RATCHET_NORMAL, move, iElementType));
                         SoundMan.PlaySound(SoundMan.SOUND_ENEMY, "enemy_amamiroo", (int)(v2Location.X + Global.levelOffset.X));
                         break;
                     case 18://Moth 3
@@ -923,7 +923,7 @@ namespace ChesterClean
                             move /= Math.Abs(move.X);
                         else
                             move /= Math.Abs(move.Y);
-                        bulletsEnemy.Add(new BulletBounce(v2Location, (int)Bullet.TYPE_MOTH_LAZER2, move, iElementType));
+                        bulletsEnemy.Add(new BulletBounce(v2Location, Bullet.TYPE_MOTH_LAZER2, move, iElementType));
                         SoundMan.PlaySound(SoundMan.SOUND_ENEMY, "enemy_amamiroo", (int)(v2Location.X + Global.levelOffset.X));
                         break;
                     case 19://Rodent 4
@@ -932,12 +932,12 @@ namespace ChesterClean
                             move /= Math.Abs(move.X);
                         else
                             move /= Math.Abs(move.Y);
-                        bulletsEnemy.Add(new BulletBounce(v2Location, (int)Bullet.TYPE_RATCHET_NORMAL2, move, iElementType));
+                        bulletsEnemy.Add(new BulletBounce(v2Location, Bullet.TYPE_RATCHET_NORMAL2, move, iElementType));
                         SoundMan.PlaySound(SoundMan.SOUND_ENEMY, "enemy_amamiroo", (int)(v2Location.X + Global.levelOffset.X));
                         break;
                     case 20:
-                        bulletsEnemy.Add(new BulletPlain(v2Location + new Vector2(0, 32), (int)Bullet.TYPE_CLAW_NORMAL2, new Vector2(1, 0), iElementType));
-                        bulletsEnemy.Add(new BulletPlain(v2Location + new Vector2(0, 32), (int)Bullet.TYPE_CLAW_NORMAL2, new Vector2(-1, 0), iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location + new Vector2(0, 32), Bullet.TYPE_CLAW_NORMAL2, new Vector2(1, 0), iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location + new Vector2(0, 32), Bullet.TYPE_CLAW_NORMAL2, new Vector2(-1, 0), iElementType));
                         v2Shake = new Vector2(10, 10);
                         AddEffect((int)Effect.TYPE_DOG_BEAM1, v2Location);
                         SoundMan.PlaySound(SoundMan.SOUND_PLAYER, "enemy_shockwave", (int)(v2Location.X + Global.levelOffset.X));
@@ -949,17 +949,17 @@ namespace ChesterClean
                         else
                             move = new Vector2(-1.0f, -1.5f);
                         move += new Vector2((Global.random.Next(0, 10) - 5) / 50.0f, (Global.random.Next(0, 10) - 5) / 50.0f);
-                        bulletsEnemy.Add(new BulletBomb(v2Location, (int)Bullet.TYPE_SHIP_BOMB, move, iElementType));
+                        bulletsEnemy.Add(new BulletBomb(v2Location, Bullet.TYPE_SHIP_BOMB, move, iElementType));
                         break;
                     case 22:
-                        bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_KEY_NORMAL, new Vector2(-0.75f, 0.1f), iElementType));
-                        bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_KEY_NORMAL, new Vector2(0.75f, -0.1f), iElementType));
-                        bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_KEY_NORMAL, new Vector2(0, 0.15f), iElementType));
-                        bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_KEY_NORMAL, new Vector2(-0.4f, 0.0f), iElementType));
-                        bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_KEY_NORMAL, new Vector2(0.4f, -0.15f), iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_KEY_NORMAL, new Vector2(-0.75f, 0.1f), iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_KEY_NORMAL, new Vector2(0.75f, -0.1f), iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_KEY_NORMAL, new Vector2(0, 0.15f), iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_KEY_NORMAL, new Vector2(-0.4f, 0.0f), iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_KEY_NORMAL, new Vector2(0.4f, -0.15f), iElementType));
                         break;
                     case 23:
-                        bulletsEnemy.Add(new BulletBounce(v2Location, (int)Bullet.TYPE_KEY_BULLET, new Vector2(-0.75f, 0.1f), iElementType));
+                        bulletsEnemy.Add(new BulletBounce(v2Location, Bullet.TYPE_KEY_BULLET, new Vector2(-0.75f, 0.1f), iElementType));
                         break;
                     case 24://ship
                         if (iDirection == (int)CharacterBody.DIRECTION_UP)
@@ -971,38 +971,38 @@ namespace ChesterClean
                         else
                             move = new Vector2(-0.75f, 0);
                         move += new Vector2((Global.random.Next(0, 10) - 5) / 50.0f, (Global.random.Next(0, 10) - 5) / 50.0f);
-                        bulletsEnemy.Add(new BulletBomb(v2Location, (int)Bullet.TYPE_SHIP_NUKE_BOMB, move, iElementType));
+                        bulletsEnemy.Add(new BulletBomb(v2Location, Bullet.TYPE_SHIP_NUKE_BOMB, move, iElementType));
                         break;
                     case 25://Keytar 2
-                        bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_KEY_NORMAL, new Vector2(-0.75f, 0.1f), iElementType));
-                        bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_KEY_NORMAL, new Vector2(0.75f, -0.1f), iElementType));
-                        bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_KEY_NORMAL, new Vector2(0, 0.75f), iElementType));
-                        bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_KEY_NORMAL, new Vector2(0, -0.75f), iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_KEY_NORMAL, new Vector2(-0.75f, 0.1f), iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_KEY_NORMAL, new Vector2(0.75f, -0.1f), iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_KEY_NORMAL, new Vector2(0, 0.75f), iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_KEY_NORMAL, new Vector2(0, -0.75f), iElementType));
                         break;
                     case 26://Rat 2
-                        bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_RAT_NORMAL2, new Vector2(-0.75f, -0.75f), iElementType));
-                        bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_RAT_NORMAL2, new Vector2(-1, 0), iElementType));
-                        bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_RAT_NORMAL2, new Vector2(-0.75f, 0.75f), iElementType));
-                        bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_RAT_NORMAL2, new Vector2(0, 1), iElementType));
-                        bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_RAT_NORMAL2, new Vector2(0.75f, -0.75f), iElementType));
-                        bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_RAT_NORMAL2, new Vector2(1, 0), iElementType));
-                        bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_RAT_NORMAL2, new Vector2(0.75f, 0.75f), iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_RAT_NORMAL2, new Vector2(-0.75f, -0.75f), iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_RAT_NORMAL2, new Vector2(-1, 0), iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_RAT_NORMAL2, new Vector2(-0.75f, 0.75f), iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_RAT_NORMAL2, new Vector2(0, 1), iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_RAT_NORMAL2, new Vector2(0.75f, -0.75f), iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_RAT_NORMAL2, new Vector2(1, 0), iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_RAT_NORMAL2, new Vector2(0.75f, 0.75f), iElementType));
                         break;
                     case 27://Moth 2
-                        bulletsEnemy.Add(new BulletBounce(v2Location, (int)Bullet.TYPE_KEY_BULLET, new Vector2(0, -0.6f), iElementType));
-                        bulletsEnemy.Add(new BulletBounce(v2Location, (int)Bullet.TYPE_KEY_BULLET, new Vector2(0, 0.6f), iElementType));
+                        bulletsEnemy.Add(new BulletBounce(v2Location, Bullet.TYPE_KEY_BULLET, new Vector2(0, -0.6f), iElementType));
+                        bulletsEnemy.Add(new BulletBounce(v2Location, Bullet.TYPE_KEY_BULLET, new Vector2(0, 0.6f), iElementType));
                         break;
                     case 28://Ship 2
-                        bulletsEnemy.Add(new BulletBomb(v2Location, (int)Bullet.TYPE_SHIP_NUKE_BOMB2, new Vector2(0, 0), iElementType));
+                        bulletsEnemy.Add(new BulletBomb(v2Location, Bullet.TYPE_SHIP_NUKE_BOMB2, new Vector2(0, 0), iElementType));
                         break;
                     case 29:
-                        bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_RAT_NORMAL3, new Vector2(-0.75f, -0.75f), iElementType));
-                        bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_RAT_NORMAL3, new Vector2(-1, 0), iElementType));
-                        bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_RAT_NORMAL3, new Vector2(-0.75f, 0.75f), iElementType));
-                        bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_RAT_NORMAL3, new Vector2(0, 1), iElementType));
-                        bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_RAT_NORMAL3, new Vector2(0.75f, -0.75f), iElementType));
-                        bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_RAT_NORMAL3, new Vector2(1, 0), iElementType));
-                        bulletsEnemy.Add(new BulletPlain(v2Location, (int)Bullet.TYPE_RAT_NORMAL3, new Vector2(0.75f, 0.75f), iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_RAT_NORMAL3, new Vector2(-0.75f, -0.75f), iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_RAT_NORMAL3, new Vector2(-1, 0), iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_RAT_NORMAL3, new Vector2(-0.75f, 0.75f), iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_RAT_NORMAL3, new Vector2(0, 1), iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_RAT_NORMAL3, new Vector2(0.75f, -0.75f), iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_RAT_NORMAL3, new Vector2(1, 0), iElementType));
+                        bulletsEnemy.Add(new BulletPlain(v2Location, Bullet.TYPE_RAT_NORMAL3, new Vector2(0.75f, 0.75f), iElementType));
                         break;
                     case 30:// Keytar 3
                         if (iDirection == (int)CharacterBody.DIRECTION_RIGHT)
@@ -1011,13 +1011,13 @@ namespace ChesterClean
                             iRand = -1.5f;
 
                         move = new Vector2(iRand * 1.15f, -0.9f);
-                        bulletsEnemy.Add(new BulletBounce(v2Location, (int)Bullet.TYPE_KEY_BULLET2, move, iElementType));
+                        bulletsEnemy.Add(new BulletBounce(v2Location, Bullet.TYPE_KEY_BULLET2, move, iElementType));
                         move = new Vector2(iRand * 0.7f, -1.2f);
-                        bulletsEnemy.Add(new BulletBounce(v2Location, (int)Bullet.TYPE_KEY_BULLET2, move, iElementType));
+                        bulletsEnemy.Add(new BulletBounce(v2Location, Bullet.TYPE_KEY_BULLET2, move, iElementType));
                         move = new Vector2(iRand * 0.5f, -1.3f);
-                        bulletsEnemy.Add(new BulletBounce(v2Location, (int)Bullet.TYPE_KEY_BULLET2, move, iElementType));
+                        bulletsEnemy.Add(new BulletBounce(v2Location, Bullet.TYPE_KEY_BULLET2, move, iElementType));
                         move = new Vector2(iRand * 1.3f, -0.7f);
-                        bulletsEnemy.Add(new BulletBounce(v2Location, (int)Bullet.TYPE_KEY_BULLET2, move, iElementType));
+                        bulletsEnemy.Add(new BulletBounce(v2Location, Bullet.TYPE_KEY_BULLET2, move, iElementType));
                         SoundMan.PlaySound(SoundMan.SOUND_ENEMY, "enemy_amamiroo", (int)(v2Location.X + Global.levelOffset.X));
                         break;
                     case 31:// Rey 3
@@ -1027,13 +1027,13 @@ namespace ChesterClean
                             iRand = -2.0f;
 
                         move = new Vector2(iRand, 0.1f);
-                        bulletsEnemy.Add(new BulletBounce(v2Location, (int)Bullet.TYPE_LAZER_EIGHT_NUMBER4, move, iElementType));
+                        bulletsEnemy.Add(new BulletBounce(v2Location, Bullet.TYPE_LAZER_EIGHT_NUMBER4, move, iElementType));
                         move = new Vector2(iRand * 0.9f, 0.1f);
-                        bulletsEnemy.Add(new BulletBounce(v2Location, (int)Bullet.TYPE_LAZER_EIGHT_NUMBER4, move, iElementType));
+                        bulletsEnemy.Add(new BulletBounce(v2Location, Bullet.TYPE_LAZER_EIGHT_NUMBER4, move, iElementType));
                         move = new Vector2(iRand * 1.1f, 0.1f);
-                        bulletsEnemy.Add(new BulletBounce(v2Location, (int)Bullet.TYPE_LAZER_EIGHT_NUMBER4, move, iElementType));
+                        bulletsEnemy.Add(new BulletBounce(v2Location, Bullet.TYPE_LAZER_EIGHT_NUMBER4, move, iElementType));
                         move = new Vector2(iRand * 1.05f, 0.1f);
-                        bulletsEnemy.Add(new BulletBounce(v2Location, (int)Bullet.TYPE_LAZER_EIGHT_NUMBER4, move, iElementType));
+                        bulletsEnemy.Add(new BulletBounce(v2Location, Bullet.TYPE_LAZER_EIGHT_NUMBER4, move, iElementType));
                         SoundMan.PlaySound(SoundMan.SOUND_ENEMY, "enemy_amamiroo", (int)(v2Location.X + Global.levelOffset.X));
                         break;
                     case 32:// Rey 4
@@ -1043,15 +1043,15 @@ namespace ChesterClean
                             iRand = -2.0f;
 
                         move = new Vector2(iRand, 0.2f);
-                        bulletsEnemy.Add(new BulletBounce(v2Location, (int)Bullet.TYPE_LAZER_EIGHT_NUMBER4, move, iElementType));
+                        bulletsEnemy.Add(new BulletBounce(v2Location, Bullet.TYPE_LAZER_EIGHT_NUMBER4, move, iElementType));
                         move = new Vector2(iRand * 0.9f, 0.2f);
-                        bulletsEnemy.Add(new BulletBounce(v2Location, (int)Bullet.TYPE_LAZER_EIGHT_NUMBER4, move, iElementType));
+                        bulletsEnemy.Add(new BulletBounce(v2Location, Bullet.TYPE_LAZER_EIGHT_NUMBER4, move, iElementType));
                         move = new Vector2(iRand * 1.1f, 0.2f);
-                        bulletsEnemy.Add(new BulletBounce(v2Location, (int)Bullet.TYPE_LAZER_EIGHT_NUMBER4, move, iElementType));
+                        bulletsEnemy.Add(new BulletBounce(v2Location, Bullet.TYPE_LAZER_EIGHT_NUMBER4, move, iElementType));
                         move = new Vector2(iRand * 1.05f, 0.2f);
-                        bulletsEnemy.Add(new BulletBounce(v2Location, (int)Bullet.TYPE_LAZER_EIGHT_NUMBER4, move, iElementType));
+                        bulletsEnemy.Add(new BulletBounce(v2Location, Bullet.TYPE_LAZER_EIGHT_NUMBER4, move, iElementType));
                         move = new Vector2(iRand * 0.05f, 1.0f);
-                        bulletsEnemy.Add(new BulletBounce(v2Location, (int)Bullet.TYPE_LAZER_EIGHT_NUMBER4, move, iElementType));
+                        bulletsEnemy.Add(new BulletBounce(v2Location, Bullet.TYPE_LAZER_EIGHT_NUMBER4, move, iElementType));
                         SoundMan.PlaySound(SoundMan.SOUND_ENEMY, "enemy_amamiroo", (int)(v2Location.X + Global.levelOffset.X));
                         break;
                     case 33://Mio 3
@@ -1066,7 +1066,7 @@ namespace ChesterClean
                             iRand -= Global.random.Next(20) / 10.0f;
                         }
                         move = new Vector2(iRand, 0);
-                        bulletsEnemy.Add(new BulletBounce(v2Location, (int)Bullet.TYPE_SPIRIT_BULLET3, move, iElementType));
+                        bulletsEnemy.Add(new BulletBounce(v2Location, Bullet.TYPE_SPIRIT_BULLET3, move, iElementType));
                         SoundMan.PlaySound(SoundMan.SOUND_ENEMY, "enemy_amamiroo", (int)(v2Location.X + Global.levelOffset.X));
                         break;
                 }

@@ -73,11 +73,11 @@ namespace ChesterClean
         }
         public static void SetSongVolume()
         {
-            acSongs.SetVolume((float)fMusicVolume / 10f);
+            acSongs.SetVolume(fMusicVolume / 10f);
 
             for (int i = 0; i < soundsVariant.Count(); i++)
             {
-                soundsVariant.ElementAt(i).Value[0].SetVolume((float)fSoundVolume / 10f);
+                soundsVariant.ElementAt(i).Value[0].SetVolume(fSoundVolume / 10f);
             }
         }
         public static void AdjustVolume(string strType, int adjust)
@@ -91,7 +91,7 @@ namespace ChesterClean
 
                 for (int i = 0; i < soundsVariant.Count(); i++)
                 {
-                    soundsVariant.ElementAt(i).Value[0].SetVolume((float)fSoundVolume / 10f);
+                    soundsVariant.ElementAt(i).Value[0].SetVolume(fSoundVolume / 10f);
                 }
             }
             else if (strType.Equals("Music"))
@@ -101,7 +101,7 @@ namespace ChesterClean
                 else if (adjust == 1 & fMusicVolume < 10)
                     fMusicVolume++;
 
-                acSongs.SetVolume((float)fMusicVolume / 10f);
+                acSongs.SetVolume(fMusicVolume / 10f);
             }
         }
 

@@ -234,7 +234,7 @@ namespace ChesterClean
 
         protected float fMaxSpeed = 6f; //this is the x-axis speed cap
 
-        private List<int> lstLevels = new List<int>() { 0, 15, 65, 200, 415 };
+        private List<int> lstLevelExp = new List<int>() { 0, 15, 65, 200, 415 };
         private float fHeightDif = 0f;
         private int[] heightMove = new int[10]; //this keeps track of our height movement over the last few frames
         private float HeightDifAvg() { float f = 0; foreach (int i in heightMove) { f += i; } return f / heightMove.Length; }
@@ -1493,19 +1493,19 @@ namespace ChesterClean
 
         public void FillAmmo()
         {
-            if (iExp < lstLevels[1])
+            if (iExp < lstLevelExp[1])
             {
                 iAmmo = 5;
             }
-            else if (iExp < lstLevels[2])
+            else if (iExp < lstLevelExp[2])
             {
                 iAmmo = 7;
             }
-            else if (iExp < lstLevels[3])
+            else if (iExp < lstLevelExp[3])
             {
                 iAmmo = 10;
             }
-            else if (iExp < lstLevels[4])
+            else if (iExp < lstLevelExp[4])
             {
                 iAmmo = 12;
             }
@@ -1665,19 +1665,19 @@ namespace ChesterClean
         private int GetLevel(int exp)
         {
             int level = 0;
-            if (exp < lstLevels[1])
+            if (exp < lstLevelExp[1])
             {
                 level = 1;
             }
-            else if (exp < lstLevels[2])
+            else if (exp < lstLevelExp[2])
             {
                 level = 2;
             }
-            else if (exp < lstLevels[3])
+            else if (exp < lstLevelExp[3])
             {
                 level = 3;
             }
-            else if (exp < lstLevels[4])
+            else if (exp < lstLevelExp[4])
             {
                 level = 4;
             }
@@ -1745,7 +1745,7 @@ namespace ChesterClean
 
             if (iCurrentLevel < 5)
             {
-                Game1.spXpFill.FrameWidth = (int)(((float)(iExp - lstLevels[iCurrentLevel - 1]) / (float)(lstLevels[iCurrentLevel] - lstLevels[iCurrentLevel-1])) * 121f) + 4;
+                Game1.spXpFill.FrameWidth = (int)(((float)(iExp - lstLevelExp[iCurrentLevel - 1]) / (float)(lstLevelExp[iCurrentLevel] - lstLevelExp[iCurrentLevel-1])) * 121f) + 4;
                 Game1.spXpFill.Tint = Color.White;
             }
             else

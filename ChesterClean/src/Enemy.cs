@@ -11,7 +11,7 @@ namespace ChesterClean
     public class Enemy
     {
         protected Sprite spImage;
-        protected int aa = 0;
+        protected int iUpdateCounter = 0;
         protected int iBstPage = 0;
 
         private bool bAura = true;
@@ -227,7 +227,7 @@ namespace ChesterClean
                 found = true;
                 if (bMove)
                     spImage.Update();
-                aa++;
+                iUpdateCounter++;
                 if (spImage.Collide & !bDead && spImage.OnScreen)
                     CollisionCheck(chester);
 
@@ -237,7 +237,7 @@ namespace ChesterClean
                     iOuch = 0;
                 if (spImage.Active && bMove)
                 {
-                    if (bAura && aa % 15 == 0)
+                    if (bAura && iUpdateCounter % 15 == 0)
                         Game1.AddEffect(500 + iElementType, Image.Location + new Vector2(Image.FrameWidth / 2, Image.FrameHeight / 2));
 
                     SpecialUpdate(chester, gameTime);

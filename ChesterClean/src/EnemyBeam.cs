@@ -302,14 +302,14 @@ namespace ChesterClean
             spEnd.Update();
             if (bActive)
             {
-                if (aa % 10 == 0)
+                if (iUpdateCounter % 10 == 0)
                 {
                     SetColor();
                     bOn = false;
                 }
                 if (!bOn && spImage.Active)
                     FindEnd();
-                if (aa % 5 == 0)
+                if (iUpdateCounter % 5 == 0)
                 {
                     if (bOn && spImage.Active)
                     {

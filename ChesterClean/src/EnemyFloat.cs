@@ -249,7 +249,7 @@ namespace ChesterClean
 
         public override void SpecialUpdate(Character chester, GameTime gameTime)
         {
-            if (aa % 5 == 0)
+            if (iUpdateCounter % 5 == 0)
             {
                 CollisionTurnCheck();
                 HomingTurnCheck(chester);

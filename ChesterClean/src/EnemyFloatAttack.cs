@@ -154,7 +154,7 @@ namespace ChesterClean
 
             CheckAttack();
 
-            if (aa % 5 == 0)
+            if (iUpdateCounter % 5 == 0)
             {
                 CollisionTurnCheck();
                 HomingTurnCheck(chester);

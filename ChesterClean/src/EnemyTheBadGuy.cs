@@ -78,7 +78,7 @@ namespace ChesterClean
         public override void Reset()
         {
             bInvincible = true;
-            aa = 0;
+            iUpdateCounter = 0;
             iActionCounter = 0;
             strState = "Intro";
             iNextAction = 0;
@@ -283,7 +283,7 @@ namespace ChesterClean
         {
             if (Life < iStartLife)
             {
-                if (aa%8 == 0)
+                if (iUpdateCounter%8 == 0)
                 {
                     Life += 2;
                     UpdateHealthbar();
@@ -295,7 +295,7 @@ namespace ChesterClean
                 Image.ActiveDist = 1;
                 Invincible = false;
                 strState = "Idle";
-                aa = 0;
+                iUpdateCounter = 0;
                 SetSprite("Idle");
             }
         }
@@ -475,7 +475,7 @@ namespace ChesterClean
                 bMoving = false;
                 Image.Speed = Vector2.Zero;
                 strState = "Idle";
-                aa = 0;
+                iUpdateCounter = 0;
                 iActionCounter = 0;
                 FaceCharacter(chester);
                 SetSprite("MoveStop");
@@ -523,7 +523,7 @@ namespace ChesterClean
         {
             if (Image.CurrentFrame == 0 && Image.CurrentRow == 1) SetSprite("Idle");
 
-            if (aa % 50 == 0)
+            if (iUpdateCounter % 50 == 0)
             {
                 iActionCounter = 0;
                 int r = Global.random.Next(2);

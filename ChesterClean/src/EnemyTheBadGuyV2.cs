@@ -106,7 +106,7 @@ namespace ChesterClean
         public override void Reset()
         {
             bInvincible = true;
-            aa = 0;
+            iUpdateCounter = 0;
             iActionCounter = 0;
             strState = "Intro";
             iNextAction = 0;
@@ -287,7 +287,7 @@ namespace ChesterClean
         {
             if (Life < iStartLife)
             {
-                if (aa % 8 == 0)
+                if (iUpdateCounter % 8 == 0)
                 {
                     Life += 4;
                     UpdateHealthbar();
@@ -299,7 +299,7 @@ namespace ChesterClean
                 Image.ActiveDist = 1;
                 Invincible = false;
                 strState = "Idle";
-                aa = 0;
+                iUpdateCounter = 0;
                 SetSprite("Idle");
             }
         }
@@ -415,7 +415,7 @@ namespace ChesterClean
                 bMoving = false;
                 Image.Speed = Vector2.Zero;
                 strState = "Idle";
-                aa = 0;
+                iUpdateCounter = 0;
                 iActionCounter = 0;
                 FaceCharacter(chester);
                 iMovementCounter = 0;
@@ -460,7 +460,7 @@ namespace ChesterClean
         /// <param name="chester">Chester, the player object.</param>
         private void Idle(Character chester)
         {
-            if (aa % 50 == 0)
+            if (iUpdateCounter % 50 == 0)
             {
                 iActionCounter = 0;
                 int iRand = Global.random.Next(2);

@@ -81,7 +81,7 @@ namespace ChesterClean
         public override void Reset()
         {
             bInvincible = true;
-            aa = 0;
+            iUpdateCounter = 0;
             iActionCounter = 0;
             strState = "Intro";
             iNextAction = 0;
@@ -249,12 +249,12 @@ namespace ChesterClean
         private void FillLife()
         {
             if (Life < iStartLife) {
-                if (aa % 8 == 0) { Life += 4; UpdateHealthbar(); SoundMan.PlaySound(Global.SFX, "tick", (int)(Image.Location.X + Global.levelOffset.X)); }
+                if (iUpdateCounter % 8 == 0) { Life += 4; UpdateHealthbar(); SoundMan.PlaySound(Global.SFX, "tick", (int)(Image.Location.X + Global.levelOffset.X)); }
             } else {
                 Image.ActiveDist = 1f;
                 Invincible = false;
                 strState = "Idle";
-                aa = 0;
+                iUpdateCounter = 0;
                 SetSprite("Idle");
             }
         }
@@ -409,7 +409,7 @@ namespace ChesterClean
                 bMoving = false;
                 Image.Speed = Vector2.Zero;
                 strState = "Idle";
-                aa = 0;
+                iUpdateCounter = 0;
                 iActionCounter = 0;
                 FaceCharacter(chester);
 
@@ -442,7 +442,7 @@ namespace ChesterClean
         }
 
         private void Idle(Character chester) {
-            if (aa % 50 == 0)
+            if (iUpdateCounter % 50 == 0)
             {
                 iActionCounter = 0;
                 int iSet = Global.random.Next(2);

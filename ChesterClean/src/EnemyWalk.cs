@@ -122,14 +122,14 @@ namespace ChesterClean
         }
         public override void SpecialUpdate(Character chester, GameTime gameTime)
         {
-            if (iBstPage == 1 && Image.OnScreen && aa % 15 == 0)
+            if (iBstPage == 1 && Image.OnScreen && iUpdateCounter % 15 == 0)
             {
                 SoundMan.PlaySound(Global.SFX, "enemy_frog");
             }
             if (bFalling)
                 Image.Speed += new Vector2(0, .2f);
             //check for platforms
-            if (aa % 5 == 0)
+            if (iUpdateCounter % 5 == 0)
             {
                 for (int i = 0; i < Game1.lstActivePlats.Count; i++)
                 {

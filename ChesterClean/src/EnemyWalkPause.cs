@@ -106,7 +106,7 @@ namespace ChesterClean
         }
         public override void SpecialUpdate(Character chester, GameTime gameTime)
         {
-            aa++;
+            iUpdateCounter++;
             if (bPause)
             {
                 UpdatePause();
@@ -115,7 +115,7 @@ namespace ChesterClean
             if (bFalling)
                 Image.Speed += new Vector2(0, .2f);
             //check for platforms
-            if (aa % 5 == 0)
+            if (iUpdateCounter % 5 == 0)
             {
                 CheckPlatforms();
             }           

@@ -125,16 +125,16 @@ namespace ChesterClean
                     Global.iStyle = int.Parse(strStyleOverride);
                     UpdateStyle(Global.iStyle);
                     bloom.Settings = BloomSettings.PresetSettings[Global.iStyle];
-                    strStyles = new List<string>();
+                    lstStyleNames = new List<string>();
                     //Add styles to list that player selected.
-                    if (Global.iActiveStyles.Contains(0) || strStyleOverride.Equals("0")) strStyles.Add("Norm");
-                    if (Global.iActiveStyles.Contains(1) || strStyleOverride.Equals("1")) strStyles.Add("Sketch");
-                    if (Global.iActiveStyles.Contains(2) || strStyleOverride.Equals("2")) strStyles.Add("Bit");
-                    if (Global.iActiveStyles.Contains(3) || strStyleOverride.Equals("3")) strStyles.Add("Lcd");
-                    if (Global.iActiveStyles.Contains(4) || strStyleOverride.Equals("4")) strStyles.Add("Block");
-                    if (Global.iActiveStyles.Contains(5) || strStyleOverride.Equals("5")) strStyles.Add("Blue");
-                    if (Global.iActiveStyles.Contains(6) || strStyleOverride.Equals("6")) strStyles.Add("Sprk");
-                    if (Global.iActiveStyles.Contains(7) || strStyleOverride.Equals("7")) strStyles.Add("End");
+                    if (Global.lstActiveStyles.Contains(0) || strStyleOverride.Equals("0")) lstStyleNames.Add("Norm");
+                    if (Global.lstActiveStyles.Contains(1) || strStyleOverride.Equals("1")) lstStyleNames.Add("Sketch");
+                    if (Global.lstActiveStyles.Contains(2) || strStyleOverride.Equals("2")) lstStyleNames.Add("Bit");
+                    if (Global.lstActiveStyles.Contains(3) || strStyleOverride.Equals("3")) lstStyleNames.Add("Lcd");
+                    if (Global.lstActiveStyles.Contains(4) || strStyleOverride.Equals("4")) lstStyleNames.Add("Block");
+                    if (Global.lstActiveStyles.Contains(5) || strStyleOverride.Equals("5")) lstStyleNames.Add("Blue");
+                    if (Global.lstActiveStyles.Contains(6) || strStyleOverride.Equals("6")) lstStyleNames.Add("Sprk");
+                    if (Global.lstActiveStyles.Contains(7) || strStyleOverride.Equals("7")) lstStyleNames.Add("End");
 
                     strBg = doc.Root.Element("bg").Value;
                     strSong = doc.Root.Element("song").Value;
@@ -143,7 +143,7 @@ namespace ChesterClean
                     //Load Clouds textures now since we needed root.
                     i = 0;
                     t2Clouds.Clear();
-                    foreach (string s in strStyles)
+                    foreach (string s in lstStyleNames)
                     {
                         if (System.IO.File.Exists("Content//Styles///" + s + "//Clouds//" + s + "_clouds_" + strLevelShade + ".xnb"))
                         {
@@ -161,7 +161,7 @@ namespace ChesterClean
                 //Load Bg and Filter Textures
                 case 2:  
                     i = 0;                 
-                    foreach (string s in strStyles)
+                    foreach (string s in lstStyleNames)
                     {
                         if (i == 0)
                         {
@@ -253,13 +253,13 @@ namespace ChesterClean
                                    };
 
                     //Load all textures in one list. Only once for each obj.
-                    foreach (string s in strStyles)
+                    foreach (string s in lstStyleNames)
                     {
-                        lstDictPlats.Add(s, new Dictionary<string, Texture2D>());
-                        lstDictPlats[s].Add("plats", t2Plats);
+                        dictPlats.Add(s, new Dictionary<string, Texture2D>());
+                        dictPlats[s].Add("plats", t2Plats);
                         foreach (var platform in xdocPlat)
                         {
-                            if (!lstDictPlats[s].ContainsKey(platform.pTxtr))
+                            if (!dictPlats[s].ContainsKey(platform.pTxtr))
                             {
                                 try
                                 {
@@ -274,7 +274,7 @@ namespace ChesterClean
                                 }
                                 catch { } //If all else fails keep the last loaded texture.
                                 t2Temp.Name = platform.pTxtr;
-                                lstDictPlats[s].Add(platform.pTxtr, t2Temp);
+                                dictPlats[s].Add(platform.pTxtr, t2Temp);
                             }
                         }
                     }
@@ -282,7 +282,7 @@ namespace ChesterClean
                     foreach (var platform in xdocPlat)
                     {
                         platforms.Add(new Platform(new Sprite(
-                            lstDictPlats[strStyles[0]][platform.pTxtr],
+                            dictPlats[lstStyleNames[0]][platform.pTxtr],
                             new Vector2(int.Parse(platform.pX), int.Parse(platform.pY)),
                             int.Parse(platform.pWidth),
                             int.Parse(platform.pHeight),
@@ -310,11 +310,11 @@ namespace ChesterClean
 
                         i = 0;
                         //Build additional styles sprite collection. 
-                        foreach (string s in strStyles)
+                        foreach (string s in lstStyleNames)
                         {
                             if (i > 0)
                             {
-                                platforms[platforms.Count() - 1].Image.Sheets.Add(dictStyleIds[s], lstDictPlats[strStyles[i]][platform.pTxtr]);
+                                platforms[platforms.Count() - 1].Image.Sheets.Add(dictStyleIds[s], dictPlats[lstStyleNames[i]][platform.pTxtr]);
                             }
                             i++;
                         }
@@ -377,13 +377,13 @@ namespace ChesterClean
                                        sSpeedY = (string)sprite.Element("speedY").Value
                                    };
                     //Check to not duplicate a file if style is same.
-                    foreach (string s in strStyles)
+                    foreach (string s in lstStyleNames)
                     {
-                        lstDictBgSprites.Add(s, new Dictionary<string, Texture2D>());
+                        dictBgSprites.Add(s, new Dictionary<string, Texture2D>());
                         foreach (var sprite in xdocBgSprite)
                         {
                             //Only Add Texture if we dont already have it loaded
-                            if (!lstDictBgSprites[s].ContainsKey(sprite.sTxtr))
+                            if (!dictBgSprites[s].ContainsKey(sprite.sTxtr))
                             {
                                 try
                                 {
@@ -404,7 +404,7 @@ namespace ChesterClean
                                 }
                                 catch { } //If all else fails keep the last loaded texture.
                                 t2Temp.Name = sprite.sTxtr;
-                                lstDictBgSprites[s].Add(sprite.sTxtr, t2Temp);
+                                dictBgSprites[s].Add(sprite.sTxtr, t2Temp);
                             }
                         }
                     }
@@ -439,7 +439,7 @@ namespace ChesterClean
                             effect = SpriteEffects.None;
 
                         sprites.Add(new Sprite(
-                                    lstDictBgSprites[strStyles[0]][sprite.sTxtr],//Load first style into image
+                                    dictBgSprites[lstStyleNames[0]][sprite.sTxtr],//Load first style into image
                                     v2Temp,
                                     width,
                                     height,
@@ -448,11 +448,11 @@ namespace ChesterClean
                         iLastSprite = (sprites.Count()) - 1;
                         //Load all styles.
                         i = 0;
-                        foreach (string s in strStyles)
+                        foreach (string s in lstStyleNames)
                         {
                             if (i > 0)
                             {
-                                sprites[iLastSprite].Sheets.Add(dictStyleIds[s], lstDictBgSprites[strStyles[i]][sprite.sTxtr]);
+                                sprites[iLastSprite].Sheets.Add(dictStyleIds[s], dictBgSprites[lstStyleNames[i]][sprite.sTxtr]);
                             }
                             i++;
                         }
@@ -505,14 +505,14 @@ namespace ChesterClean
                                      };
 
                     //Check to not duplicate a file if style is same. Only do once per texture type.
-                    foreach (string s in strStyles)
+                    foreach (string s in lstStyleNames)
                     {
-                        lstDictSprites.Add(s, new Dictionary<string, Texture2D>());
+                        dictSprites.Add(s, new Dictionary<string, Texture2D>());
                         foreach (var sprite in xdocSprite)
                         {
 
                             //Only Add Texture if we dont already have it loaded
-                            if (!lstDictSprites[s].ContainsKey(sprite.sTxtr))
+                            if (!dictSprites[s].ContainsKey(sprite.sTxtr))
                             {
                                 try
                                 {
@@ -527,7 +527,7 @@ namespace ChesterClean
                                 }
                                 catch { } //If all else fails keep the last loaded texture.
                                 t2Temp.Name = sprite.sTxtr;
-                                lstDictSprites[s].Add(sprite.sTxtr, t2Temp);
+                                dictSprites[s].Add(sprite.sTxtr, t2Temp);
                             }
                         }
                     }
@@ -573,7 +573,7 @@ namespace ChesterClean
                         if (!txtr.Equals("mountains"))
                         {
                             sprites.Add(new Sprite(
-                                        lstDictSprites[strStyles[0]][sprite.sTxtr],//Load first style into image
+                                        dictSprites[lstStyleNames[0]][sprite.sTxtr],//Load first style into image
                                         v2Temp,
                                         width,
                                         height,
@@ -584,11 +584,11 @@ namespace ChesterClean
                             iLastSprite = (sprites.Count()) - 1;
                             //Load Additional Styles
                             i = 0;
-                            foreach (string s in strStyles)
+                            foreach (string s in lstStyleNames)
                             {
                                 if (i > 0)
                                 {
-                                    sprites[iLastSprite].Sheets.Add(dictStyleIds[s], lstDictSprites[strStyles[i]][sprite.sTxtr]);
+                                    sprites[iLastSprite].Sheets.Add(dictStyleIds[s], dictSprites[lstStyleNames[i]][sprite.sTxtr]);
                                 }
                                 i++;
                             }
@@ -704,9 +704,9 @@ namespace ChesterClean
                     }
 
                     // Remove all previous Texture Data
-                    lstDictBgSprites.Clear();
-                    lstDictSprites.Clear();
-                    lstDictPlats.Clear();
+                    dictBgSprites.Clear();
+                    dictSprites.Clear();
+                    dictPlats.Clear();
 
 
                     iLoadStageCompleted = 8;

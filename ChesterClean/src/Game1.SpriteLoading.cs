@@ -179,7 +179,7 @@ namespace ChesterClean
 
                     enemyTexts.Add(spTemp);
 
-                    strEnemyTypes.Add(sType);
+                    lstEnemyTypes.Add(sType);
                 }
             }
         }

@@ -91,18 +91,18 @@ namespace ChesterClean
         string strLevelShade, strStyleOverride, strBg, strLoadStyle;
         public static string strSong, strAmb;
         public static Vector2 v2LevelStart;
-        List<string> strStyles = new List<string>();
+        List<string> lstStyleNames = new List<string>();
         Dictionary<string, int> dictStyleIds = new Dictionary<string, int>() { { "Norm", 0 }, { "Sketch", 1 }, { "Bit", 2 }, { "Lcd", 3 }, { "Block", 4 }, { "Blue", 5 }, { "Sprk", 6 }, { "End", 7 } };
-        Dictionary<string, Dictionary<string, Texture2D>> lstDictPlats = new Dictionary<string, Dictionary<string, Texture2D>>();
-        Dictionary<string, Dictionary<string, Texture2D>> lstDictBgSprites = new Dictionary<string, Dictionary<string, Texture2D>>();
-        Dictionary<string, Dictionary<string, Texture2D>> lstDictSprites = new Dictionary<string, Dictionary<string, Texture2D>>();
+        Dictionary<string, Dictionary<string, Texture2D>> dictPlats = new Dictionary<string, Dictionary<string, Texture2D>>();
+        Dictionary<string, Dictionary<string, Texture2D>> dictBgSprites = new Dictionary<string, Dictionary<string, Texture2D>>();
+        Dictionary<string, Dictionary<string, Texture2D>> dictSprites = new Dictionary<string, Dictionary<string, Texture2D>>();
 
         // level editor
         public static bool bEdit;
         public static int iEdit;
         int iEditSelect, iEditSpriteSelect, iSelectedPlat, iSelectedSprite, iSelectedItem, iSelectedEnemy, iSelectedEnemyTrigg, iLastEnemId;
         int iEditPlatDelay, iEditPlatLife, iEditPlatRadius, iEditSlideX, iEditSlideY, xDist, yDist;
-        bool bAttachPlat, bBackDisable, bClickDisable, bSpaceDisable;
+        bool bAttachPlat, bBackDisable, bClickDisable, bModeSwitchDisable;
         bool bEditPlatVanish, bEditPlatDestroyable, bEditPlatOrbit, bEditPlatActive, bEditPlatDeactivate, bEditPlatLoop;
         float fEditSlip, fPlatSpeed, fEditTime, fLastScroll;
         Rectangle mousePos = new Rectangle(0, 0, 25, 25);
@@ -111,7 +111,7 @@ namespace ChesterClean
         List<Sprite> spriteTexts = new List<Sprite>();
         List<Sprite> enemyTexts = new List<Sprite>();
         List<Sprite> enemyTriggTexts = new List<Sprite>();
-        List<string> strEnemyTypes = new List<string>();
+        List<string> lstEnemyTypes = new List<string>();
         List<string> lstGroundTypes = new List<string>();
 
         public Game1()
@@ -450,7 +450,7 @@ namespace ChesterClean
                     {
                         lstStyles[k].Draw(spriteBatch, Color.Red, v2StyleBarOffset);
                     }
-                    else if (Global.iActiveStyles.Contains(k))
+                    else if (Global.lstActiveStyles.Contains(k))
                         lstStyles[k].Draw(spriteBatch, co, v2StyleBarOffset);
                     else
                     {
@@ -843,7 +843,7 @@ namespace ChesterClean
             // the bumpers cycle the level's styles, the triggers the unlocked characters
             if ((contInput.Press("LeftShoulder", false) || contInput.Press("RightShoulder", false)) && !charActive.Dead && !charActive.Winning)
             {
-                List<int> lstStyleIds = Enumerable.Range(0, 8).Where(k => Global.iActiveStyles.Contains(k) || k == Global.iStyleOverride).ToList();
+                List<int> lstStyleIds = Enumerable.Range(0, 8).Where(k => Global.lstActiveStyles.Contains(k) || k == Global.iStyleOverride).ToList();
                 int d = contInput.Press("LeftShoulder", false) ? -1 : 1;
                 SwitchStyle(lstStyleIds[(lstStyleIds.IndexOf(Global.iStyle) + d + lstStyleIds.Count) % lstStyleIds.Count]);
                 iStyleCounter = 100;
@@ -1076,7 +1076,7 @@ namespace ChesterClean
                 new XElement("unlocksTwo", Global.UnlocksSaveTwo()), new XElement("unlocksThree", Global.UnlocksSaveThree()),
                 new XElement("unlockedChars", Global.UnlockedCharsSave()), new XElement("unlockedStyles", Global.UnlockedStylesSave()),
                 new XElement("iCash", Global.iCash), new XElement("iDifficulty", Global.iDifficulty),
-                new XElement("fSoundVolume", SoundMan.fSoundVolume), new XElement("fMusicVolume", SoundMan.fMusicVolume));
+                new XElement("fSoundVolume", SoundMan.iSoundVolume), new XElement("fMusicVolume", SoundMan.iMusicVolume));
             foreach (string str in strSaveKeys.Concat(strSaveCompLevels))
                 xSave.Add(new XElement(str, Global.SaveData(str)));
             foreach (string str in strSaveFlags)
@@ -1107,8 +1107,8 @@ namespace ChesterClean
             Global.UnlockedCharsLoad(xLoad.Element("unlockedChars").Value);
             Global.UnlockedStylesLoad(xLoad.Element("unlockedStyles").Value);
             Global.iCash = (int)xLoad.Element("iCash");
-            SoundMan.fSoundVolume = (int)(float)xLoad.Element("fSoundVolume");
-            SoundMan.fMusicVolume = (int)(float)xLoad.Element("fMusicVolume");
+            SoundMan.iSoundVolume = (int)(float)xLoad.Element("fSoundVolume");
+            SoundMan.iMusicVolume = (int)(float)xLoad.Element("fMusicVolume");
             foreach (string str in strSaveFlags)
                 typeof(Global).GetField(str).SetValue(null, (bool)xLoad.Element(str));
             // what the shop's Cheap Specials and Drop Rate++ do when bought

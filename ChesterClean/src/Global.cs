@@ -112,10 +112,10 @@ namespace ChesterClean
 
         // unlocked platform styles
         public static int iStyle = 0;
-        public static List<int> iUnlockedStyles = new List<int>(new int[] { 0 });
-        public static List<int> iActiveStyles = new List<int>(new int[] { 0 });
+        public static List<int> lstUnlockedStyles = new List<int>(new int[] { 0 });
+        public static List<int> lstActiveStyles = new List<int>(new int[] { 0 });
 
-        public static List<int> iKnockedCharacters = new List<int>();
+        public static List<int> lstKnockedCharacters = new List<int>();
 
         // shake offset
         public static Vector2 v2ShakeOffset = Vector2.Zero;
@@ -183,15 +183,15 @@ namespace ChesterClean
         public static void UnlockStyle(int iStyle)
         {
             strLastLevel = "";
-            if (!iActiveStyles.Contains(iStyle))
+            if (!lstActiveStyles.Contains(iStyle))
             {
                 if(iStyle != 6)
                     Game1.strPopup = "unlockStyle" + iStyle;
-                iActiveStyles.Add(iStyle);
+                lstActiveStyles.Add(iStyle);
             }
 
-            if (!iUnlockedStyles.Contains(iStyle))
-                iUnlockedStyles.Add(iStyle);
+            if (!lstUnlockedStyles.Contains(iStyle))
+                lstUnlockedStyles.Add(iStyle);
 
             #region beastiary unlocks
             switch (iStyle)
@@ -1016,7 +1016,7 @@ namespace ChesterClean
         {
             string strReturn = "";
 
-            foreach (int i in iUnlockedStyles)
+            foreach (int i in lstUnlockedStyles)
             {
                 strReturn += "|" + i.ToString();
             }
@@ -1118,15 +1118,15 @@ namespace ChesterClean
 
         public static void UnlockedStylesLoad(string strTemp)
         {
-            iUnlockedStyles.Clear();
-            iActiveStyles.Clear();
+            lstUnlockedStyles.Clear();
+            lstActiveStyles.Clear();
             string[] data = strTemp.Split('|');
             foreach (string str in data)
             {
                 if (str != "")
                 {
-                    iUnlockedStyles.Add(int.Parse(str));
-                    iActiveStyles.Add(int.Parse(str));
+                    lstUnlockedStyles.Add(int.Parse(str));
+                    lstActiveStyles.Add(int.Parse(str));
                 }
             }
         }

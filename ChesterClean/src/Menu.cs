@@ -12,7 +12,7 @@ namespace ChesterClean
 {
     public class Menu
     {
-        private int iCounter = 0;
+        private int iSoundTestIndex = 0;
         private int iSelection = 0;
 
         private Vector2 v2Offset = Vector2.Zero;
@@ -108,19 +108,19 @@ namespace ChesterClean
             {
                 if (contInput.Press("LeftShoulder", false) || contInput.Press("LeftTrigger", false))
                 {
-                    iCounter--;
+                    iSoundTestIndex--;
                 }
                 else if (contInput.Press("RightShoulder", false) || contInput.Press("RightTrigger", false))
                 {
-                    iCounter++;
+                    iSoundTestIndex++;
                 }
 
                 int iNumberSounds = SoundMan.NumberSounds();
 
-                if (iCounter < 0)
-                    iCounter = iNumberSounds - 1;
-                else if (iCounter >= iNumberSounds)
-                    iCounter = 0;
+                if (iSoundTestIndex < 0)
+                    iSoundTestIndex = iNumberSounds - 1;
+                else if (iSoundTestIndex >= iNumberSounds)
+                    iSoundTestIndex = 0;
             }
 
             if (contInput.Press("Back", false) || contInput.Press("B", false))
@@ -159,7 +159,7 @@ namespace ChesterClean
                     else if (lstOptions[iSelection].Name.Equals("PlaySound"))
                     {
                         if (Global.bSoundTestUnlocked == true)
-                            SoundMan.PlaySound(iCounter);
+                            SoundMan.PlaySound(iSoundTestIndex);
                         else
                             SoundMan.PlaySound(Global.SFX, "sound_pauseOff");
                     }
@@ -282,12 +282,12 @@ namespace ChesterClean
                         SoundMan.AdjustVolume("Music", 0);
                     else if (lstOptions[iSelection].Name.Equals("PlaySound"))
                     {
-                        iCounter--;
+                        iSoundTestIndex--;
 
                         int iNumberSounds = SoundMan.NumberSounds();
 
-                        if (iCounter < 0)
-                            iCounter = iNumberSounds - 1;
+                        if (iSoundTestIndex < 0)
+                            iSoundTestIndex = iNumberSounds - 1;
                     }
 
                     SoundMan.PlaySound(Global.SFX, "sound_menuTick");
@@ -312,12 +312,12 @@ namespace ChesterClean
                         SoundMan.AdjustVolume("Music", 1);
                     else if (lstOptions[iSelection].Name.Equals("PlaySound"))
                     {
-                        iCounter++;
+                        iSoundTestIndex++;
 
                         int iNumberSounds = SoundMan.NumberSounds();
 
-                        if (iCounter >= iNumberSounds)
-                            iCounter = 0;
+                        if (iSoundTestIndex >= iNumberSounds)
+                            iSoundTestIndex = 0;
                     }
 
                     SoundMan.PlaySound(Global.SFX, "sound_menuTick");
@@ -365,11 +365,11 @@ namespace ChesterClean
 
                         if (lstOptions[i].Name.Equals("SoundLevel"))
                         {
-                            v2Loc.X += 228 + (SoundMan.fSoundVolume * 35);
+                            v2Loc.X += 228 + (SoundMan.iSoundVolume * 35);
                         }
                         else if (lstOptions[i].Name.Equals("MusicLevel"))
                         {
-                            v2Loc.X += 228 + (SoundMan.fMusicVolume * 35);
+                            v2Loc.X += 228 + (SoundMan.iMusicVolume * 35);
                         }
 
                         spRedCircle.Draw(spriteBatch, Color.White, v2Loc);
@@ -385,7 +385,7 @@ namespace ChesterClean
             if (strTitle.Equals("SoundTest"))
             {
                 if (Global.bSoundTestUnlocked == true)
-                    spriteBatch.DrawString(Game1.fontSound, SoundMan.SoundName(iCounter), new Vector2(570, 440), Color.Black);
+                    spriteBatch.DrawString(Game1.fontSound, SoundMan.SoundName(iSoundTestIndex), new Vector2(570, 440), Color.Black);
                 else
                 {
                     spriteBatch.DrawString(Game1.fontSound, "-SOUNDTEST LOCKED-", new Vector2(570, 430), Color.Black);

@@ -104,7 +104,7 @@ namespace ChesterClean
                         bCanPurchase = Game1.bst.getLstUnlocked()[2].Count() < Game1.bst.getNumberEntries(2);
                         break;
                     case "Spork-MANIA!":
-                        if (Global.lstSporks.Count() == 0 && !Global.iUnlockedStyles.Contains(6))
+                        if (Global.lstSporks.Count() == 0 && !Global.lstUnlockedStyles.Contains(6))
                             bCanPurchase = true;
                         else
                             bCanPurchase = false;

@@ -19,8 +19,8 @@ namespace ChesterClean
 
         public static float fPitchMod = 0;
 
-        public static int fSoundVolume = 6;
-        public static int fMusicVolume = 6;
+        public static int iSoundVolume = 6;
+        public static int iMusicVolume = 6;
         public const int SOUND_PLAYER = 1, SOUND_ENEMY = 2; //iType of PlaySound: 0 song, 1 player sound, 2 enemy sound
 
         public static void LoadSounds(ContentManager Content)
@@ -73,35 +73,35 @@ namespace ChesterClean
         }
         public static void SetSongVolume()
         {
-            acSongs.SetVolume(fMusicVolume / 10f);
+            acSongs.SetVolume(iMusicVolume / 10f);
 
             for (int i = 0; i < soundsVariant.Count(); i++)
             {
-                soundsVariant.ElementAt(i).Value[0].SetVolume(fSoundVolume / 10f);
+                soundsVariant.ElementAt(i).Value[0].SetVolume(iSoundVolume / 10f);
             }
         }
         public static void AdjustVolume(string strType, int adjust)
         {
             if (strType.Equals("Sound"))
             {
-                if (adjust == 0 && fSoundVolume > 0)
-                    fSoundVolume--;
-                else if (adjust == 1 & fSoundVolume < 10)
-                    fSoundVolume++;
+                if (adjust == 0 && iSoundVolume > 0)
+                    iSoundVolume--;
+                else if (adjust == 1 & iSoundVolume < 10)
+                    iSoundVolume++;
 
                 for (int i = 0; i < soundsVariant.Count(); i++)
                 {
-                    soundsVariant.ElementAt(i).Value[0].SetVolume(fSoundVolume / 10f);
+                    soundsVariant.ElementAt(i).Value[0].SetVolume(iSoundVolume / 10f);
                 }
             }
             else if (strType.Equals("Music"))
             {
-                if (adjust == 0 && fMusicVolume > 0)
-                    fMusicVolume--;
-                else if (adjust == 1 & fMusicVolume < 10)
-                    fMusicVolume++;
+                if (adjust == 0 && iMusicVolume > 0)
+                    iMusicVolume--;
+                else if (adjust == 1 & iMusicVolume < 10)
+                    iMusicVolume++;
 
-                acSongs.SetVolume(fMusicVolume / 10f);
+                acSongs.SetVolume(iMusicVolume / 10f);
             }
         }
 
@@ -111,7 +111,7 @@ namespace ChesterClean
 
             string strCue = soundsVariant.ElementAt(iSound).Key;
             if (!soundsVariant[strCue][0].Limit)
-                soundsVariant[strCue][rnd.Next(0, soundsVariant[strCue].Length)].Play(fSoundVolume, 0, true);
+                soundsVariant[strCue][rnd.Next(0, soundsVariant[strCue].Length)].Play(iSoundVolume, 0, true);
         }
         public static int NumberSounds()
         {
@@ -136,9 +136,9 @@ namespace ChesterClean
                         Random rnd = new Random();
 
                         if (xLoc < -20 || xLoc > 1300)
-                            soundsVariant[strSound][rnd.Next(0, soundsVariant[strSound].Length)].Play(fSoundVolume, fPan, false);
+                            soundsVariant[strSound][rnd.Next(0, soundsVariant[strSound].Length)].Play(iSoundVolume, fPan, false);
                         else
-                            soundsVariant[strSound][rnd.Next(0, soundsVariant[strSound].Length)].Play(fSoundVolume, fPan, true);
+                            soundsVariant[strSound][rnd.Next(0, soundsVariant[strSound].Length)].Play(iSoundVolume, fPan, true);
                     }
                     catch
                     {

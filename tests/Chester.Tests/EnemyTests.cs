@@ -244,7 +244,7 @@ namespace Chester.Tests
                     Assert.True(any || !user && type == 2, (user ? "user " : "enemy ") + type + " makes bullets"); // enemy 2 makes none
                 }
 
-            List<int> levels = (List<int>)typeof(Character).GetField("lstLevels", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Game1.charActive);
+            List<int> levels = (List<int>)typeof(Character).GetField("lstLevelExp", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(Game1.charActive);
             int was = Get<int>(G, "iCharacter");
             try
             {

@@ -48,7 +48,7 @@ namespace Chester.Tests
 
         static List<int> Panels { get { return Get<List<int>>(typeof(Game1), "lstDrawInfo"); } }
 
-        static List<int> ActiveStyles { get { return Get<List<int>>(G, "iActiveStyles"); } }
+        static List<int> ActiveStyles { get { return Get<List<int>>(G, "lstActiveStyles"); } }
         static float F(string name) { return Get<float>(G, name); }
         static int I(string name) { return Get<int>(G, name); }
         static void Press(Game1 game, Keys key) { Frames(game, 1, key); Frames(game, 1); }

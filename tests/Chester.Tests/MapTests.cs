@@ -109,10 +109,10 @@ namespace Chester.Tests
             Assert.Equal(1, map.Selection.Index);
 
             OnMap("map2", 1);
-            Get<List<int>>(tGlobal, "iActiveStyles").Remove(1);
+            Get<List<int>>(tGlobal, "lstActiveStyles").Remove(1);
             map.Unlock();
             Assert.Contains(4, Get<List<int>>(tGlobal, "lstUnlockedLevels"));
-            Assert.Contains(1, Get<List<int>>(tGlobal, "iActiveStyles"));
+            Assert.Contains(1, Get<List<int>>(tGlobal, "lstActiveStyles"));
             Assert.Equal("unlockStyle1", Game1.strPopup);
         }
 

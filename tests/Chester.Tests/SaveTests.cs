@@ -51,8 +51,8 @@ namespace Chester.Tests
                 int iPrice = Game1.shop.iCurrentPrice;
                 Game1.bst.UnlockEntry(1, 2);
                 Call(tGlobal, "AddCheckpoint", "level1", new Vector2(-1234.5f, -678.25f));
-                SoundMan.fSoundVolume = 3;
-                SoundMan.fMusicVolume = 9;
+                SoundMan.iSoundVolume = 3;
+                SoundMan.iMusicVolume = 9;
                 Game1.SaveData();
                 // volumes stored as fractions (as a float volume is written) read back whole
                 string strFile = Path.Combine(((PCSaveDevice)Get<object>(tGlobal, "SaveDevice")).RootDirectory, Get<string>(tGlobal, "containerName"), Get<string>(tGlobal, "fileName_options"));
@@ -71,7 +71,7 @@ namespace Chester.Tests
                 Game1.shop.SetCharacterPrices();
                 Game1.bst.getLstUnlocked()[0].Remove(3);
                 Game1.bst.getLstUnlocked()[1].Remove(2);
-                SoundMan.fSoundVolume = SoundMan.fMusicVolume = 6;
+                SoundMan.iSoundVolume = SoundMan.iMusicVolume = 6;
 
                 Call(typeof(Game1), "LoadData", g.Game.Content);
 
@@ -86,8 +86,8 @@ namespace Chester.Tests
                 Assert.Contains(2, Game1.bst.getLstUnlocked()[1]);
                 Assert.Equal(new Vector2(-1234.5f, -678.25f), Get<Dictionary<string, Vector2>>(tGlobal, "dictCheckpoints")["level1"]);
                 Assert.Equal(2, Get<int>(tGlobal, "iDifficulty"));
-                Assert.Equal(3, SoundMan.fSoundVolume);
-                Assert.Equal(9, SoundMan.fMusicVolume);
+                Assert.Equal(3, SoundMan.iSoundVolume);
+                Assert.Equal(9, SoundMan.iMusicVolume);
             });
         }
 

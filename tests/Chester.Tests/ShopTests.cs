@@ -184,7 +184,7 @@ namespace Chester.Tests
                     Press(shop.Update, Keys.Right);
                     Frames(g.Game, 1);
                 }
-                Assert.True(Get<bool>(GLOBAL, "bDeityUnlocked") && Get<List<int>>(GLOBAL, "iUnlockedStyles").Contains(6));
+                Assert.True(Get<bool>(GLOBAL, "bDeityUnlocked") && Get<List<int>>(GLOBAL, "lstUnlockedStyles").Contains(6));
                 Assert.False(Game1.lstCharacters[10].Locked || Game1.lstCharacters[11].Locked);
             }
             finally

@@ -38,7 +38,7 @@ namespace Chester.Tests
         [Fact]
         public void EffectsPlayAVersionPannedAtTheSoundVolumeAndLimitSoundsLoopUntilStopped()
         {
-            SoundMan.fSoundVolume = 6;
+            SoundMan.iSoundVolume = 6;
             int n = Playing.Count;
             SoundMan.PlaySound(1, "chester_step", 0);
             SoundEffectInstance sei = (SoundEffectInstance)Playing[Playing.Count - 1];
@@ -74,22 +74,22 @@ namespace Chester.Tests
         {
             try
             {
-                SoundMan.fSoundVolume = 9;
+                SoundMan.iSoundVolume = 9;
                 Open("Sound", 0);   // SoundLevel
                 Press(Keys.Right);
-                Assert.Equal(10, SoundMan.fSoundVolume);
+                Assert.Equal(10, SoundMan.iSoundVolume);
                 Press(Keys.Right);
-                Assert.Equal(10, SoundMan.fSoundVolume);
+                Assert.Equal(10, SoundMan.iSoundVolume);
                 Assert.Equal(1f, Loop("sound_waterUnder").Volume);
 
-                SoundMan.fMusicVolume = 1;
+                SoundMan.iMusicVolume = 1;
                 Open("Sound", 1);   // MusicLevel
                 Press(Keys.Left);
                 Press(Keys.Left);
-                Assert.Equal(0, SoundMan.fMusicVolume);
+                Assert.Equal(0, SoundMan.iMusicVolume);
                 Assert.Equal(0f, Get<float[]>(Engine.GetCategory("Music"), "_volume")[0]);
 
-                SoundMan.fMusicVolume = 3;
+                SoundMan.iMusicVolume = 3;
                 Open("Options", 0);   // LevelSelect: on its way to the map the menu calls SetSongVolume
                 Press(Keys.X);
                 Assert.Equal(Game1.GameState.Map, g.State);
@@ -97,8 +97,8 @@ namespace Chester.Tests
             }
             finally
             {
-                SoundMan.fSoundVolume = 6;
-                SoundMan.fMusicVolume = 6;
+                SoundMan.iSoundVolume = 6;
+                SoundMan.iMusicVolume = 6;
                 SoundMan.SetSongVolume();
             }
         }
@@ -110,9 +110,9 @@ namespace Chester.Tests
             {
                 Set(Global, "bSoundTestUnlocked", true);
                 Menu m = Open("Sound", 2);   // PlaySound
-                Set(m, "iCounter", 0);
+                Set(m, "iSoundTestIndex", 0);
                 Press(Keys.Left);   // wraps to the last sound
-                Assert.Equal(SoundMan.NumberSounds() - 1, Get<int>(m, "iCounter"));
+                Assert.Equal(SoundMan.NumberSounds() - 1, Get<int>(m, "iSoundTestIndex"));
                 Press(Keys.Right);
                 Press(Keys.Right);
                 Frames(g.Game, 1, Keys.X);   // the pool lets go of finished sounds only on the next frame

@@ -97,9 +97,9 @@ namespace ChesterClean
             return bIsLoaded;
         }
 
-        public void addToLstUnlocked(int iList, int iTemp)
+        public void addToLstUnlocked(int iList, int iId)
         {
-            lstUnlocked[iList].Add(iTemp);
+            lstUnlocked[iList].Add(iId);
         }
 
         public Bestiary(ContentManager content)
@@ -316,53 +316,53 @@ namespace ChesterClean
         {
             int iKey = lstEntries[iActiveBst].ElementAt(iActiveEntry[iActiveBst]).Key;
 
-            BestiaryEntry bst = lstEntries[iActiveBst][iKey];
+            BestiaryEntry entry = lstEntries[iActiveBst][iKey];
 
             if (lstUnlocked[iActiveBst].Contains(iKey))
             {
-                spriteBatch.Draw(t2ImageSheets[bst.getImageSheet()], new Vector2(180, 270), new Rectangle(256 * bst.getSheetFrame(), 256 * bst.getSheetRow(), 256, 256), Color.White);
+                spriteBatch.Draw(t2ImageSheets[entry.getImageSheet()], new Vector2(180, 270), new Rectangle(256 * entry.getSheetFrame(), 256 * entry.getSheetRow(), 256, 256), Color.White);
 
-                spriteBatch.DrawString(fontName, bst.getName(), new Vector2(390, 230), new Color(0, 0, 0, 235));
+                spriteBatch.DrawString(fontName, entry.getName(), new Vector2(390, 230), new Color(0, 0, 0, 235));
 
-                int script = 0;
-                foreach (string desc in bst.getDesc())
+                int iLine = 0;
+                foreach (string desc in entry.getDesc())
                 {
-                    spriteBatch.DrawString(fontDesc, desc, new Vector2(430, 305 + script * 45), new Color(0, 0, 0, 235));
-                    script++;
+                    spriteBatch.DrawString(fontDesc, desc, new Vector2(430, 305 + iLine * 45), new Color(0, 0, 0, 235));
+                    iLine++;
                 }
             }
             else
             {
-                spriteBatch.Draw(t2ImageSheets[bst.getImageSheet()], new Vector2(180, 270), new Rectangle(256 * bst.getSheetFrame(), 256 * bst.getSheetRow(), 256, 256), new Color(0, 0, 0, 150));
+                spriteBatch.Draw(t2ImageSheets[entry.getImageSheet()], new Vector2(180, 270), new Rectangle(256 * entry.getSheetFrame(), 256 * entry.getSheetRow(), 256, 256), new Color(0, 0, 0, 150));
                 spriteBatch.DrawString(fontName, "-ENTRY LOCKED-", new Vector2(390, 230), new Color(0, 0, 0, 235));
 
-                spriteBatch.DrawString(fontDesc, bst.getUnlockDesc(), new Vector2(430, 350), new Color(0, 0, 0, 235));
+                spriteBatch.DrawString(fontDesc, entry.getUnlockDesc(), new Vector2(430, 350), new Color(0, 0, 0, 235));
             }
 
             spriteBatch.DrawString(fontDesc, "Page " + (iActiveEntry[iActiveBst] + 1) + "/" + (lstEntries[iActiveBst].Count) + " (" + Math.Round(((double)lstUnlocked[iActiveBst].Count / lstEntries[iActiveBst].Count * 100), 0) + "% complete)", new Vector2(460, 560), new Color(0, 0, 0, 235));
 
-            int iPlus;
+            int iNextPage;
             if (iActiveEntry[iActiveBst] < lstEntries[iActiveBst].Count() - 1)
             {
-                iPlus = iActiveEntry[iActiveBst] + 2;
+                iNextPage = iActiveEntry[iActiveBst] + 2;
             }
             else
             {
-                iPlus = 1;
+                iNextPage = 1;
             }
 
-            int iMin;
+            int iPrevPage;
             if (iActiveEntry[iActiveBst] > 0)
             {
-                iMin = iActiveEntry[iActiveBst];
+                iPrevPage = iActiveEntry[iActiveBst];
             }
             else
             {
-                iMin = lstEntries[iActiveBst].Count();
+                iPrevPage = lstEntries[iActiveBst].Count();
             }
 
-            spriteBatch.DrawString(fontDesc, (iMin).ToString(), new Vector2(310, 560), new Color(0, 0, 0, 235));
-            spriteBatch.DrawString(fontDesc, (iPlus).ToString(), new Vector2(960, 560), new Color(0, 0, 0, 235));
+            spriteBatch.DrawString(fontDesc, (iPrevPage).ToString(), new Vector2(310, 560), new Color(0, 0, 0, 235));
+            spriteBatch.DrawString(fontDesc, (iNextPage).ToString(), new Vector2(960, 560), new Color(0, 0, 0, 235));
         }
 
         //=================================================================================

@@ -15,9 +15,9 @@ namespace ChesterClean
 
         public BulletLcd(Vector2 location, int type, Vector2 v2Direction, int iElementType)
         {
-            int FrameHeight = 0;
-            int BulletWidth = 0;
-            int BulletHeight = 0;
+            int FrameEnd = 0;
+            int FrameStart = 0;
+            int Row = 0;
             int FrameDelay = 0;
             int DrawWidth = 0;
             int DrawHeight = 0;
@@ -35,9 +35,9 @@ namespace ChesterClean
             {
                 case 0: //Normal bullet
                     BulletPower = 5;
-                    BulletWidth = 13;
-                    FrameHeight = 13;
-                    BulletHeight = 0;
+                    FrameStart = 13;
+                    FrameEnd = 13;
+                    Row = 0;
                     FrameDelay = 4;
                     DrawWidth = 64;
                     DrawHeight = 64;
@@ -55,8 +55,8 @@ namespace ChesterClean
             }
 
             Image = new Sprite(tex, location,
-                DrawWidth, DrawHeight, BulletWidth, BulletHeight, .002511f);
-            Image.FrameLast = FrameHeight;
+                DrawWidth, DrawHeight, FrameStart, Row, .002511f);
+            Image.FrameLast = FrameEnd;
             Image.FrameDelay = FrameDelay;
             Image.CollideWidth = CollideWidth;
             Image.CollideHeight = CollideHeight;

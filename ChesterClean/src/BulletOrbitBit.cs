@@ -23,12 +23,12 @@ namespace ChesterClean
         public BulletOrbitBit(Vector2 location, int bulletLevel, int iElementType)
             : base(location)
         {
-            int iLaser;
-            int iSprite;
+            int iRow;
+            int iFrame;
             if (bulletLevel == 1)
             {
-                iLaser = 1;
-                iSprite = 13;
+                iRow = 1;
+                iFrame = 13;
                 iAmmo = 1;
                 iAmmoMax = 1;
                 iAmmoDelay = 180;
@@ -37,8 +37,8 @@ namespace ChesterClean
             }
             else if (bulletLevel == 2)
             {
-                iLaser = 1;
-                iSprite = 14;
+                iRow = 1;
+                iFrame = 14;
                 iAmmo = 3;
                 iAmmoMax = 3;
                 iAmmoDelay = 180;
@@ -47,8 +47,8 @@ namespace ChesterClean
             }
             else if (bulletLevel == 3)
             {
-                iLaser = 1;
-                iSprite = 15;
+                iRow = 1;
+                iFrame = 15;
                 iAmmo = 3;
                 iAmmoMax = 3;
                 iAmmoDelay = 120;
@@ -57,8 +57,8 @@ namespace ChesterClean
             }
             else if (bulletLevel == 4)
             {
-                iLaser = 2;
-                iSprite = 14;
+                iRow = 2;
+                iFrame = 14;
                 iAmmo = 4;
                 iAmmoMax = 4;
                 iAmmoDelay = 120;
@@ -67,8 +67,8 @@ namespace ChesterClean
             }
             else
             {
-                iLaser = 2;
-                iSprite = 13;
+                iRow = 2;
+                iFrame = 13;
                 iAmmo = 3;
                 iAmmoMax = 3;
                 iAmmoDelay = 30;
@@ -76,7 +76,7 @@ namespace ChesterClean
                 BulletLife = 4;
             }
             Image = new Sprite(Game1.t2BulletsUser, location,
-                64, 64, iSprite, iLaser, .002512f);
+                64, 64, iFrame, iRow, .002512f);
             Image.FrameLast = 2;
             Image.FrameDelay = 5;
             Image.CollideWidth = 20;

@@ -24,11 +24,11 @@ namespace ChesterClean
         /// <param name="iElementType">The current cache of the player element.</param>
         public BulletOrbitMime(Vector2 location, int level, int iElementType) : base(location)
         {
-            int iRows, iFirst, iLast;
+            int iRow, iFirst, iLast;
 
             if (level == 1)
             {
-                iRows = 3;
+                iRow = 3;
                 iFirst = 9;
                 iLast = 14;
                 iSlowdownValue = 2;
@@ -36,7 +36,7 @@ namespace ChesterClean
             }
             else if (level == 2)
             {
-                iRows = 2;
+                iRow = 2;
                 iFirst = 15;
                 iLast = 15;
                 iSlowdownValue = 2;
@@ -44,7 +44,7 @@ namespace ChesterClean
             }
             else if (level == 3)
             {
-                iRows = 4;
+                iRow = 4;
                 iFirst = 0;
                 iLast = 5;
                 iSlowdownValue = 2;
@@ -52,7 +52,7 @@ namespace ChesterClean
             }
             else if (level == 4)
             {
-                iRows = 3;
+                iRow = 3;
                 iFirst = 15;
                 iLast = 15;
                 iSlowdownValue = 3;
@@ -60,7 +60,7 @@ namespace ChesterClean
             }
             else
             {
-                iRows = 4;
+                iRow = 4;
                 iFirst = 6;
                 iLast = 11;
                 iSlowdownValue = 3;
@@ -69,7 +69,7 @@ namespace ChesterClean
 
             ElementType = iElementType;
 
-            Image = new Sprite(Game1.t2BulletsUser, location, 64, 64, iFirst, iRows, 0.002511f);
+            Image = new Sprite(Game1.t2BulletsUser, location, 64, 64, iFirst, iRow, 0.002511f);
 
             Image.FrameLast = iLast;
             Image.FrameDelay = 5;

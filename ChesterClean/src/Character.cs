@@ -230,7 +230,7 @@ namespace ChesterClean
         protected int iLevelCol = 0;
         protected static int iJumpCount = 0;
         protected int iJumpMax = 1;
-        private int check = 0;
+        private int iHitSide = 0;
 
         protected float fMaxSpeed = 6f; //this is the x-axis speed cap
 
@@ -824,8 +824,8 @@ namespace ChesterClean
         {
             GamePadState padState = contInput.GamepadState;
             KeyboardState keyState = Keyboard.GetState();
-            float fXSpeed = 0.3f;
-            float fYSpeed = 0.05f;
+            float fTargetSpeed = 0.3f;
+            float fAccelerate = 0.05f;
 
             if (contInput.PressDir("Right", true))
             {
@@ -851,30 +851,30 @@ namespace ChesterClean
             {
                 SetAnimation(3);
                 
-                fXSpeed = this.fMaxSpeed * padState.ThumbSticks.Left.X;
-                if (keyState.IsKeyDown(Keys.Right)) fXSpeed = this.fMaxSpeed;
-                if (v2Speed.X < fXSpeed) v2Speed.X += fYSpeed;
+                fTargetSpeed = this.fMaxSpeed * padState.ThumbSticks.Left.X;
+                if (keyState.IsKeyDown(Keys.Right)) fTargetSpeed = this.fMaxSpeed;
+                if (v2Speed.X < fTargetSpeed) v2Speed.X += fAccelerate;
             }
             else if (iDirection == 3)
             {
                 SetAnimation(3);
-                fXSpeed = this.fMaxSpeed * padState.ThumbSticks.Left.X;
-                if (keyState.IsKeyDown(Keys.Left)) fXSpeed = -this.fMaxSpeed;
-                if (v2Speed.X > fXSpeed) v2Speed.X -= fYSpeed;
+                fTargetSpeed = this.fMaxSpeed * padState.ThumbSticks.Left.X;
+                if (keyState.IsKeyDown(Keys.Left)) fTargetSpeed = -this.fMaxSpeed;
+                if (v2Speed.X > fTargetSpeed) v2Speed.X -= fAccelerate;
             }
             else if (iDirection == 2)
             {
                 SetAnimation(3);
-                fXSpeed = -this.fMaxSpeed * padState.ThumbSticks.Left.Y;
-                if (keyState.IsKeyDown(Keys.Down)) fXSpeed = this.fMaxSpeed;
-                if (v2Speed.Y < fXSpeed) v2Speed.Y += fYSpeed;
+                fTargetSpeed = -this.fMaxSpeed * padState.ThumbSticks.Left.Y;
+                if (keyState.IsKeyDown(Keys.Down)) fTargetSpeed = this.fMaxSpeed;
+                if (v2Speed.Y < fTargetSpeed) v2Speed.Y += fAccelerate;
             }
             else if (iDirection == 4)
             {
                 SetAnimation(3);
-                fXSpeed = -this.fMaxSpeed * padState.ThumbSticks.Left.Y;
-                if (keyState.IsKeyDown(Keys.Up)) fXSpeed = -this.fMaxSpeed;
-                if (v2Speed.Y > fXSpeed) v2Speed.Y -= fYSpeed;
+                fTargetSpeed = -this.fMaxSpeed * padState.ThumbSticks.Left.Y;
+                if (keyState.IsKeyDown(Keys.Up)) fTargetSpeed = -this.fMaxSpeed;
+                if (v2Speed.Y > fTargetSpeed) v2Speed.Y -= fAccelerate;
             }
             else
             {
@@ -937,12 +937,12 @@ namespace ChesterClean
 
         public virtual void CheckMovement(Vector2 nextLoc)
         {
-            int MovingPlat = 0;
+            int iTouchPlat = 0;
             int MovingPlat2 = 0;
             int NotMovingIntoPlat = 0;
             int NotMovingDown = 0;
             int iTop = 0;
-            check = 0;
+            iHitSide = 0;
 
             bool bLeft = false;
             bool bRight = false;
@@ -1020,9 +1020,9 @@ namespace ChesterClean
                     if (tempPlat.iGroup != this.iIgnorePlatGroup && tempPlat.ActivePlat())
                     {
                         rCheck2 = tempPlat.Image.BoundBox();
-                        check = Phys.Collide(rCheck1, rCheck2);
+                        iHitSide = Phys.Collide(rCheck1, rCheck2);
 
-                        if (check != 0)
+                        if (iHitSide != 0)
                         {
                             if (tempPlat.iSolid >= 5 && tempPlat.iSolid <= 12)
                             {
@@ -1066,22 +1066,22 @@ namespace ChesterClean
                             }
                             else
                             {
-                                if ((check == 1 || check == 2 || check == 5 || check == 6) && tempPlat.iSolid == 1)
+                                if ((iHitSide == 1 || iHitSide == 2 || iHitSide == 5 || iHitSide == 6) && tempPlat.iSolid == 1)
                                 {
                                     #region Hit From Side
-                                    if (check == 1 || check == 5)
+                                    if (iHitSide == 1 || iHitSide == 5)
                                     {
                                         bLeft = true;
-                                        MovingPlat = a;
+                                        iTouchPlat = a;
                                         iLeftHits++;
 
                                         Image.Location = new Vector2(rCheck2.X + rCheck2.Width - 33, Image.Location.Y) + Game1.platforms[a].v2Change;
                                         if (v2Speed.X < 0) v2Speed.X = 0;
                                     }
-                                    else if (check == 2 || check == 6)
+                                    else if (iHitSide == 2 || iHitSide == 6)
                                     {
                                         bRight = true;
-                                        MovingPlat = a;
+                                        iTouchPlat = a;
                                         iRightHits++;
 
                                         Image.Location = new Vector2(rCheck2.X - 70, Image.Location.Y) + Game1.platforms[a].v2Change;
@@ -1107,12 +1107,12 @@ namespace ChesterClean
                                     {
                                         Hit(999, 0);
                                     }
-                                    else if ((v2Speed.X >= 0 && (check == 2 || check == 6)) || (v2Speed.X <= 0 && (check == 1 || check == 5)))
+                                    else if ((v2Speed.X >= 0 && (iHitSide == 2 || iHitSide == 6)) || (v2Speed.X <= 0 && (iHitSide == 1 || iHitSide == 5)))
                                         NotMovingIntoPlat = 1;
                                         
                                 }
 
-                                if (check == 4 && v2Speed.Y >= 0) //collide top
+                                if (iHitSide == 4 && v2Speed.Y >= 0) //collide top
                                 {
                                     if (tempPlat.iSolid == 2) DeathPlat = a;  // death
                                     else
@@ -1122,7 +1122,7 @@ namespace ChesterClean
                                         {
                                             bBottom = true;
                                             NotMovingDown = 1;
-                                            MovingPlat = a;
+                                            iTouchPlat = a;
                                             iHitCount++;
                                             nextLoc.Y = iTop - ((Image.FrameHeight - Image.CollideHeight) / 2) - Image.CollideHeight + 5;
                                             rCheck1 = this.Image.BoundBox();
@@ -1131,7 +1131,7 @@ namespace ChesterClean
                                         }
                                     }
                                 }
-                                if (check == 3 && tempPlat.iSolid == 1) // collide bottom
+                                if (iHitSide == 3 && tempPlat.iSolid == 1) // collide bottom
                                 {
                                     bTop = true;
                                     if (!bBottom) nextLoc.Y = rCheck2.Y + rCheck2.Height - 10;
@@ -1197,7 +1197,7 @@ namespace ChesterClean
                 if (bSwim) iMode = 2;
                 else if (iMode != 1) iMode = 0;
 
-                tempPlat = Game1.platforms[MovingPlat];
+                tempPlat = Game1.platforms[iTouchPlat];
                 if (tempPlat.Slide.X != 0 || tempPlat.Slide.Y != 0)
                 {
                     v2SpeedMod = tempPlat.Slide;
@@ -1229,10 +1229,10 @@ namespace ChesterClean
             CheckBuffer(bScrollX, bScrollY, bInfiniteScroll);
             #endregion
 
-            if (MovingPlat != iOnPlatId) Game1.platforms[iOnPlatId].ResetPlat();
-            iOnPlatId = MovingPlat;
+            if (iTouchPlat != iOnPlatId) Game1.platforms[iOnPlatId].ResetPlat();
+            iOnPlatId = iTouchPlat;
         }
-        public virtual void Gravity(float divide)
+        public virtual void Gravity(float fMultiplier)
         {
             if (iCurrentGravity < iGravity) iCurrentGravity++;
 
@@ -1246,7 +1246,7 @@ namespace ChesterClean
                 v2Speed.Y *= 0.8f;
             }
 
-            v2Speed.Y *= divide;
+            v2Speed.Y *= fMultiplier;
         }
         public virtual void Land()
         {
@@ -1325,9 +1325,9 @@ namespace ChesterClean
             #endregion
         }
 
-        public virtual void SlowDown(float i)
+        public virtual void SlowDown(float fSteps)
         {
-            for (int a = 0; a < i; a++)
+            for (int a = 0; a < fSteps; a++)
             {
                 if (v2Speed.X < 0)
                     if (v2Speed.X > -0.1f) v2Speed.X = 0;

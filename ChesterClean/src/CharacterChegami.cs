@@ -74,21 +74,21 @@ namespace ChesterClean
         {
             bool bShotMade=false;
             Vector2 v2Off = Global.levelOffset;
-            int x;
+            int iDir;
 
             if (Image.Effect == SpriteEffects.None)//facing right
-                x = 1;
+                iDir = 1;
             else //facing left
-                x = 3;
+                iDir = 3;
 
             if (WallSlide != 0)
-                x *= -1;
+                iDir *= -1;
 
             int iSpecial = 0;
             if (iCharge > 15)
                 iSpecial = 1;
 
-            bShotMade = Game1.AddBullets(true, StandardBullet, iSpecial, x, new Vector2(Image.Location.X + 25 - v2Off.X, Image.Location.Y - v2Off.Y),Vector2.Zero,ElementType);
+            bShotMade = Game1.AddBullets(true, StandardBullet, iSpecial, iDir, new Vector2(Image.Location.X + 25 - v2Off.X, Image.Location.Y - v2Off.Y),Vector2.Zero,ElementType);
 
             if (bShotMade)
             {

@@ -184,7 +184,7 @@ namespace ChesterClean
             base.SetLevel(lev);
         }
 
-        public override void Gravity(float divide)
+        public override void Gravity(float fMultiplier)
         {
             if (iGravityDirection == 2 || bAir) v2Speed.Y += .5f;
         }
@@ -261,12 +261,12 @@ namespace ChesterClean
         {
         }
 
-        private void Launch(ContInput contInput, bool bOnGround)
+        private void Launch(ContInput contInput, bool bInAir)
         {
             SoundMan.PlaySound(Global.SFX, strJumpSound);
             SoundMan.StopSound("chaguru_jumpCharge");
             Game1.AddEffect(29, Image.Location - Global.levelOffset);
-            float fSpeedX = iChargeLevel + 5;
+            float fLaunchSpeed = iChargeLevel + 5;
 
             iInvincibleCounter = iChargeLevel;
             bInvincible = true;
@@ -281,45 +281,45 @@ namespace ChesterClean
             if (!bAir)
             {
                 if (iGravityDirection == 0)
-                    v2JumpForce.Y = fSpeedX;
+                    v2JumpForce.Y = fLaunchSpeed;
                 else if(iGravityDirection == 1)
-                    v2JumpForce.X = -fSpeedX;
+                    v2JumpForce.X = -fLaunchSpeed;
                 else if(iGravityDirection == 2)
-                    v2JumpForce.Y = -fSpeedX;
+                    v2JumpForce.Y = -fLaunchSpeed;
                 else if(iGravityDirection == 3)
-                    v2JumpForce.X = fSpeedX;
+                    v2JumpForce.X = fLaunchSpeed;
             }
 
             if (contInput.PressDir("Left", true))
             {
-                fForce = fSpeedX * contInput.GamepadState.ThumbSticks.Left.X;
-                if (fForce == 0) fForce = -fSpeedX;
+                fForce = fLaunchSpeed * contInput.GamepadState.ThumbSticks.Left.X;
+                if (fForce == 0) fForce = -fLaunchSpeed;
                 v2JumpForce.X = fForce;
             }
             else if (contInput.PressDir("Right", true))
             {
-                fForce = fSpeedX * contInput.GamepadState.ThumbSticks.Left.X;
-                if (fForce == 0) fForce = fSpeedX;
+                fForce = fLaunchSpeed * contInput.GamepadState.ThumbSticks.Left.X;
+                if (fForce == 0) fForce = fLaunchSpeed;
                 v2JumpForce.X = fForce;
             }
 
             if (contInput.PressDir("Up", true))
             {
-                fForce = fSpeedX * contInput.GamepadState.ThumbSticks.Left.Y;
-                if (fForce == 0) fForce = fSpeedX;
+                fForce = fLaunchSpeed * contInput.GamepadState.ThumbSticks.Left.Y;
+                if (fForce == 0) fForce = fLaunchSpeed;
                 v2JumpForce.Y = -fForce;
             }
             else if (contInput.PressDir("Down", true))
             {
-                fForce = fSpeedX * contInput.GamepadState.ThumbSticks.Left.Y;
-                if (fForce == 0) fForce = -fSpeedX;
+                fForce = fLaunchSpeed * contInput.GamepadState.ThumbSticks.Left.Y;
+                if (fForce == 0) fForce = -fLaunchSpeed;
                 v2JumpForce.Y = -fForce;
             }
 
             // Jump Up if nothing else
             if(v2JumpForce == Vector2.Zero)
             {
-                v2JumpForce.Y = -fSpeedX;
+                v2JumpForce.Y = -fLaunchSpeed;
             }
 
             bAir = true;
@@ -403,9 +403,9 @@ namespace ChesterClean
             GamePadState pad = contInput.GamepadState;
             KeyboardState state = Keyboard.GetState();
             float fMax = fMaxSpeed;
-            float fMaxRunSpeed;
+            float fAccelerate;
             float fSlip = Game1.platforms[iOnPlatId].Slip;
-            fMaxRunSpeed = fSlip / 5.0f;
+            fAccelerate = fSlip / 5.0f;
 
             if (iInvincibleCounter > 0)
             {
@@ -508,7 +508,7 @@ namespace ChesterClean
                     fMax = fMaxSpeed * pad.ThumbSticks.Left.X;
                     if (fMax == 0) fMax = fMaxSpeed;
                     if (Speed.X < fMax)
-                        v2Speed.X += fMaxRunSpeed;
+                        v2Speed.X += fAccelerate;
                 }
                 else if (iDirection == 3)
                 {
@@ -516,7 +516,7 @@ namespace ChesterClean
                     fMax = fMaxSpeed * pad.ThumbSticks.Left.X;
                     if (fMax == 0) fMax = -fMaxSpeed;
                     if (Speed.X > fMax)
-                        v2Speed.X -= fMaxRunSpeed;
+                        v2Speed.X -= fAccelerate;
                 }
                 else
                 {
@@ -601,7 +601,7 @@ namespace ChesterClean
         {
             nextLoc += Game1.platforms[OnPlatId].v2Change;
 
-            int touchPlat = 0, movePlat = 0, iOnGround = 0, hitType;
+            int touchPlat = 0, iPushWall = 0, iOnGround = 0, hitType;
             Platform p;
             bool bScrollX = true;
             bool bScrollY = true;
@@ -621,7 +621,7 @@ namespace ChesterClean
                 }
             }
 
-            bool bSlip = false;
+            bool bSwim = false;
             int iHit = 0;
             GamePadState pad = GamePad.GetState(Global.contPlayer);
             KeyboardState state = Keyboard.GetState();
@@ -653,7 +653,7 @@ namespace ChesterClean
                             //Check solid
                             if (p.iSolid >= 5 && p.iSolid <= 12)
                             {
-                                if (p.iSolid == 7) bSlip = true;
+                                if (p.iSolid == 7) bSwim = true;
                                 if (p.iSolid == 10)
                                 {
                                     if (p.Slide.X != 0 || p.Slide.Y != 0)
@@ -716,7 +716,7 @@ namespace ChesterClean
                                         else if (Speed.X >= 0 && (hitType == 2 || hitType == 6) ||
                                                 Speed.X <= 0 && (hitType == 1 || hitType == 5))
                                         {
-                                            movePlat = 1;
+                                            iPushWall = 1;
                                         }
                                     }
                                 }
@@ -740,7 +740,7 @@ namespace ChesterClean
                                     }
                                     else
                                     {
-                                        int iPlatBottom = r2.Y;
+                                        int iPlatTop = r2.Y;
                                         //Platform
                                         if (p.iSolid == 1 || p.iSolid == 0)
                                         {
@@ -750,7 +750,7 @@ namespace ChesterClean
                                             iOnGround = 1;
                                             touchPlat = i;
                                             iHit++;
-                                            nextLoc.Y = iPlatBottom - (Image.FrameHeight - Image.CollideHeight) / 2 - Image.CollideHeight + 65;
+                                            nextLoc.Y = iPlatTop - (Image.FrameHeight - Image.CollideHeight) / 2 - Image.CollideHeight + 65;
                                             r = Image.BoundBox();
                                             p.OnAction();
                                         }
@@ -761,21 +761,21 @@ namespace ChesterClean
                     }
                 }
 
-                if (bSlip && iMode != 2)
+                if (bSwim && iMode != 2)
                 {
                     SoundMan.PlaySound(Global.SFX, "sound_waterUnder");
                     SoundMan.PlaySound(Global.SFX, "sound_waterEnter");
                     SoundMan.fPitchMod = .4f;
                     SoundMan.SetSongVolume(.2f);
                 }
-                else if (!bSlip && iMode == 2)
+                else if (!bSwim && iMode == 2)
                 {
                     SoundMan.StopSound("sound_waterUnder");
                     SoundMan.PlaySound(Global.SFX, "sound_waterExit");
                     SoundMan.fPitchMod = 0;
                     SoundMan.SetSongVolume();
                 }
-                if (movePlat == 1)
+                if (iPushWall == 1)
                 { //Push
                     nextLoc.X = Image.Location.X;
                 }
@@ -789,7 +789,7 @@ namespace ChesterClean
                 else
                     Gravity(1f);
 
-                if (bSlip)
+                if (bSwim)
                     iMode = 2;
                 else if (!(iMode == 1)) iMode = 0;
 

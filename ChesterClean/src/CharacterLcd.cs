@@ -67,7 +67,6 @@ namespace ChesterClean
             bool bRtn = false;
             Vector2 v2Offset = Global.levelOffset;
             int iDir;
-            int iLevel = 0;
 
             if (Image.Effect == SpriteEffects.None)
                 iDir = 1;

@@ -175,30 +175,30 @@ namespace ChesterClean
         {
             if(!(iAttackCounter > 0))
             {
-                bool fireAttack = false;
+                bool bFired = false;
                 Vector2 v2LevelOffset = Global.levelOffset;
 
                 if (Image.Effect == SpriteEffects.None)
-                    fireAttack = Game1.AddBullets(true, 1, 1, new Vector2(Image.Location.X + 80 - v2LevelOffset.X, Image.Location.Y - v2LevelOffset.Y + 58), Vector2.Zero, ElementType);
+                    bFired = Game1.AddBullets(true, 1, 1, new Vector2(Image.Location.X + 80 - v2LevelOffset.X, Image.Location.Y - v2LevelOffset.Y + 58), Vector2.Zero, ElementType);
                 else
-                    fireAttack = Game1.AddBullets(true, 1, 3, new Vector2(Image.Location.X - v2LevelOffset.X, Image.Location.Y - v2LevelOffset.Y + 58), Vector2.Zero, ElementType);
+                    bFired = Game1.AddBullets(true, 1, 3, new Vector2(Image.Location.X - v2LevelOffset.X, Image.Location.Y - v2LevelOffset.Y + 58), Vector2.Zero, ElementType);
 
-                Attacked = fireAttack;
+                Attacked = bFired;
                 iAttackCounter = iAttackDelay[CurrentLevel];
 
                 // Play attack sound
-                if (fireAttack)
+                if (bFired)
                     SoundMan.PlaySound(Global.SFX, "chester_attackShip", (int)(Image.Location.X + Global.levelOffset.X));
             }
         }
 
         public override void SpecialAttack(ContInput contInput)
         {
-            bool fireAttack = false;
+            bool bFired = false;
             Vector2 v2LevelOffset = Global.levelOffset;
-            fireAttack = Game1.AddBullets(true, 13, 0, new Vector2(Image.Location.X - v2LevelOffset.X + 58, Image.Location.Y - v2LevelOffset.Y + 78), new Vector2(v2Speed.X / 5, 1), ElementType);
+            bFired = Game1.AddBullets(true, 13, 0, new Vector2(Image.Location.X - v2LevelOffset.X + 58, Image.Location.Y - v2LevelOffset.Y + 78), new Vector2(v2Speed.X / 5, 1), ElementType);
 
-            Attacked = fireAttack;
+            Attacked = bFired;
 
             if (Attacked)
             {
@@ -213,10 +213,7 @@ namespace ChesterClean
         {
             int iCollidedY = 0;
             int iCollidedX = 0;
-            int iCollideX = 0;
-            int iCollideY = 0;
-            int iOffScreenX = 0;
-            int iOffScreenY = 0;
+            int iCollideSide = 0;
             bool bScrollX = true;
             bool bScrollY = true;
 
@@ -237,9 +234,9 @@ namespace ChesterClean
                 if (plat.ActivePlat())
                 {
                     platBounds = plat.Image.BoundBox();
-                    iOffScreenY = Phys.Collide(bounds, platBounds);
+                    iCollideSide = Phys.Collide(bounds, platBounds);
 
-                    if (iOffScreenY != 0)
+                    if (iCollideSide != 0)
                     {
                         if (plat.iSolid == 5) Die();
                         else if (plat.iSolid == 6)
@@ -257,12 +254,12 @@ namespace ChesterClean
 
                     if (plat.Solid == 1)
                     {
-                        if (((iOffScreenY == 1 || iOffScreenY == 5) && v2Speed.X < 0) || ((iOffScreenY == 2 || iOffScreenY == 6) && v2Speed.X > 0))
+                        if (((iCollideSide == 1 || iCollideSide == 5) && v2Speed.X < 0) || ((iCollideSide == 2 || iCollideSide == 6) && v2Speed.X > 0))
                         {
                             iCollidedX = 1;
                         }
 
-                        if ((iOffScreenY == 3 && v2Speed.Y < 0) || (iOffScreenY == 4 && v2Speed.Y > 0))
+                        if ((iCollideSide == 3 && v2Speed.Y < 0) || (iCollideSide == 4 && v2Speed.Y > 0))
                         {
                             iCollidedY = 1;
                         }
@@ -370,7 +367,7 @@ namespace ChesterClean
             Image.Location += v2Change;
         }
 
-        public override void Gravity(float divide)
+        public override void Gravity(float fMultiplier)
         {
             // Do nothing because it is a ship
         }

@@ -81,7 +81,6 @@ namespace ChesterClean {
 		}
 
 		public override void Attack(ContInput contInput) {
-			bool bAttacked = false;
 			Vector2 v2LevelOffset = Global.levelOffset;
 
 			Vector2 v2Dir = Vector2.Zero;
@@ -112,12 +111,11 @@ namespace ChesterClean {
 				else
 					v2Dir = new Vector2(-1, 0);
 			}
-			bAttacked = Game1.AddBullets(true, 16, BulletLevel, 3,
+			Attacked = Game1.AddBullets(true, 16, BulletLevel, 3,
 				new Vector2((Image.Location.X + 54) - v2LevelOffset.X, (Image.Location.Y - v2LevelOffset.Y) + 64),
-				new Vector2(v2Dir.X, v2Dir.Y),
+				v2Dir,
 				ElementType
 			);
-			Attacked = bAttacked;
 			iAttackCounter = 5;
 		}
 
@@ -246,7 +244,7 @@ namespace ChesterClean {
 						v2Dir = new Vector2(-1, 0);
 					Attacked = Game1.AddBullets(true, 17, 1, BulletLevel,
 						new Vector2((Image.Location.X + 80) - v2LevelOffset.X, (Image.Location.Y + 30) - v2LevelOffset.Y),
-						new Vector2(v2Dir.X, v2Dir.Y),
+						v2Dir,
 						ElementType
 					);
 					iAttackCounter = 5;

@@ -21,8 +21,8 @@ namespace ChesterClean
                 fScale = 1;
             int iWidth;
             int iHeight;
-            int iRow;
             int iCol;
+            int iRow;
 
 
             if (iRand == 1)
@@ -32,15 +32,15 @@ namespace ChesterClean
                 {
                     iWidth = 512;
                     iHeight = 512;
-                    iRow = 0;
-                    iCol = 1;
+                    iCol = 0;
+                    iRow = 1;
                 }
                 else
                 {
                     iWidth = 512;
                     iHeight = 512;
-                    iRow = 1;
                     iCol = 1;
+                    iRow = 1;
                 }
             }
             else
@@ -50,29 +50,29 @@ namespace ChesterClean
                 {
                     iWidth = 512;
                     iHeight = 256;
-                    iRow = 0;
                     iCol = 0;
+                    iRow = 0;
                 }
                 else if (iRand == 2)
                 {
                     iWidth = 512;
                     iHeight = 256;
-                    iRow = 1;
-                    iCol = 0;
+                    iCol = 1;
+                    iRow = 0;
                 }
                 else
                 {
                     iWidth = 512;
                     iHeight = 256;
-                    iRow = 0;
-                    iCol = 1;
+                    iCol = 0;
+                    iRow = 1;
                 }
             }
 
             int iHeightLoc = Global.random.Next(300) - 50;
 
             spImage = new Sprite(t2Sheets[0], new Vector2(1024 + 512, iHeightLoc) - Global.levelOffset, iWidth, iHeight,
-                iRow, iCol, 0);
+                iCol, iRow, 0);
 
             spImage.Scale = fScale;
             spImage.Speed = new Vector2(-(1.5f * fScale + 1), 0);

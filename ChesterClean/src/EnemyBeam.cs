@@ -153,7 +153,6 @@ namespace ChesterClean
         protected void FindEnd()
         {
             bool blocked = false;
-            int i;
             if (iDirection == 0)
             {
                 rectCheck = new Rectangle((int)(spImage.Location.X + Global.levelOffset.X), (int)(spImage.Location.Y + Global.levelOffset.Y - 50), 32, 100);
@@ -164,8 +163,7 @@ namespace ChesterClean
                 }
                 if (!blocked && Global.levelOffset.Y * -1 < spImage.Location.Y + 64)
                 {
-                    i = (int)(Global.levelOffset.Y * -1);
-                    SetEnd(i);
+                    SetEnd((int)(Global.levelOffset.Y * -1));
                 }
             }
             else if (iDirection == 2)
@@ -178,8 +176,7 @@ namespace ChesterClean
                 }
                 if (!blocked && 720f - Global.levelOffset.Y > spImage.Location.Y)
                 {
-                    i = (int)(720 - Global.levelOffset.Y);
-                    SetEnd(i);
+                    SetEnd((int)(720 - Global.levelOffset.Y));
                 }
             }
             else if (iDirection == 1)
@@ -192,8 +189,7 @@ namespace ChesterClean
                 }
                 if (!blocked && 1280 - Global.levelOffset.X > spImage.Location.X)
                 {
-                    i = (int)(1280 - Global.levelOffset.X);
-                    SetEnd(i);
+                    SetEnd((int)(1280 - Global.levelOffset.X));
                 }
             }
             else if (iDirection == 3)
@@ -206,8 +202,7 @@ namespace ChesterClean
                 }
                 if (!blocked && -Global.levelOffset.X < spImage.Location.X + 64f)
                 {
-                    i = (int)(Global.levelOffset.X * -1);
-                    SetEnd(i);
+                    SetEnd((int)(Global.levelOffset.X * -1));
                 }
             }
         }
@@ -215,28 +210,28 @@ namespace ChesterClean
         protected void SetEnd(int iEnd)
         {
             bOn = true;
-            int i;
+            int iLength;
             if(iDirection == 0)
             {
                 spBeam.Location = new Vector2(spImage.Location.X + 16, iEnd - 8);
                 spEnd.Location = new Vector2(spImage.Location.X + 16, iEnd + 16);
 
-                i = (int)(spImage.Location.Y - spBeam.Location.Y) + 64;
-                spBeam.CollideHeight = i;
-                spBeam.ScaleY = i / spBeam.FrameHeight;
+                iLength = (int)(spImage.Location.Y - spBeam.Location.Y) + 64;
+                spBeam.CollideHeight = iLength;
+                spBeam.ScaleY = iLength / spBeam.FrameHeight;
                 spBeam.Origin = new Vector2(32, 32);
-                spBeam.Location += new Vector2(0, i / 2);
+                spBeam.Location += new Vector2(0, iLength / 2);
             }
             else if (iDirection == 2)
             {
                 spEnd.Location = new Vector2(spImage.Location.X + 16, iEnd - 32);
                 spBeam.Location = spImage.Location + new Vector2(16, 0);
 
-                i = (int)(iEnd - spBeam.Location.Y);
-                spBeam.CollideHeight = i;
-                spBeam.ScaleY = i / spBeam.FrameHeight;
+                iLength = (int)(iEnd - spBeam.Location.Y);
+                spBeam.CollideHeight = iLength;
+                spBeam.ScaleY = iLength / spBeam.FrameHeight;
                 spBeam.Origin = new Vector2(32, 32);
-                spBeam.Location += new Vector2(0, i / 2);
+                spBeam.Location += new Vector2(0, iLength / 2);
             }
             else
             {
@@ -245,24 +240,24 @@ namespace ChesterClean
                     spEnd.Location = new Vector2(iEnd - 16, spImage.Location.Y + 32);
                     spBeam.Location = spImage.Location + new Vector2(-16, 32);
 
-                    i = (int)(iEnd - spBeam.Location.X);
-                    spBeam.CollideWidth = i;
-                    spBeam.ScaleY = i / spBeam.FrameHeight;
+                    iLength = (int)(iEnd - spBeam.Location.X);
+                    spBeam.CollideWidth = iLength;
+                    spBeam.ScaleY = iLength / spBeam.FrameHeight;
                     spBeam.Origin = new Vector2(32, 32);
 
-                    spBeam.Location += new Vector2(i / 2, 0);
+                    spBeam.Location += new Vector2(iLength / 2, 0);
                 }
                 else if (iDirection == 3)
                 {
                     spEnd.Location = new Vector2(iEnd + 16, spImage.Location.Y + 32);
                     spBeam.Location = new Vector2(iEnd - 16, spImage.Location.Y + 32);
 
-                    i = (int)(spImage.Location.X - (iEnd - 64));
-                    spBeam.CollideWidth = i;
-                    spBeam.ScaleY = i / spBeam.FrameHeight;
+                    iLength = (int)(spImage.Location.X - (iEnd - 64));
+                    spBeam.CollideWidth = iLength;
+                    spBeam.ScaleY = iLength / spBeam.FrameHeight;
                     spBeam.Origin = new Vector2(32, 32);
 
-                    spBeam.Location += new Vector2(i / 2, 0);
+                    spBeam.Location += new Vector2(iLength / 2, 0);
 
                 }
             }

@@ -134,7 +134,7 @@ namespace ChesterClean
             else
             {
                 bCollide = false;
-                Vector2 tempSpeedLimits = spImage.Speed;
+                Vector2 v2NewSpeed = spImage.Speed;
                 v2SpeedMod = spImage.SpeedMod;
 
                 if (turnX)
@@ -143,9 +143,9 @@ namespace ChesterClean
                     v2SpeedMod.X = 0;
 
                     if (spImage.Speed.X > 0)
-                        tempSpeedLimits.X = -v2Speed.X;
+                        v2NewSpeed.X = -v2Speed.X;
                     else
-                        tempSpeedLimits.X = v2Speed.X;
+                        v2NewSpeed.X = v2Speed.X;
                 }
                 else if (turnY)
                 {
@@ -153,12 +153,12 @@ namespace ChesterClean
                     v2SpeedMod.Y = 0;
 
                     if (spImage.Speed.Y > 0)
-                        tempSpeedLimits.Y = -v2Speed.Y;
+                        v2NewSpeed.Y = -v2Speed.Y;
                     else
-                        tempSpeedLimits.Y = v2Speed.Y;
+                        v2NewSpeed.Y = v2Speed.Y;
                 }
 
-                spImage.Speed = tempSpeedLimits;
+                spImage.Speed = v2NewSpeed;
                 spImage.SpeedMod = v2SpeedMod;
             }
         }

@@ -120,8 +120,8 @@ namespace ChesterClean
                 if (pl.Image.Active && (pl.Solid == 1 || (!SolidOnly && pl.Solid == 0)))
                 {
                     Rectangle rCheck = pl.Image.BoundBox();
-                    Rectangle rSlash = Image.BoundBox();
-                    int iData = Phys.Collide(rSlash, rCheck);
+                    Rectangle rEnemy = Image.BoundBox();
+                    int iData = Phys.Collide(rEnemy, rCheck);
                     if (iData != 0)
                     {
                         iTouched = iData;

@@ -197,7 +197,7 @@ namespace ChesterClean{
 
         protected int CheckPlatforms(bool bLand, Character chester)
         {
-            int iGroAction = 0;
+            int iTouched = 0;
             int i=0;
             int j=Game1.platforms.Count;
 
@@ -206,11 +206,11 @@ namespace ChesterClean{
                 Platform p = Game1.platforms[i];
                 if (p.Image.Active && (p.Solid == 1 || p.Solid == 0))
                 {
-                    Rectangle plat = p.Image.BoundBox();
-                    Rectangle player = Image.BoundBox();
+                    Rectangle rPlat = p.Image.BoundBox();
+                    Rectangle rSelf = Image.BoundBox();
 
                     bool bLanded = false;
-                    int dir = Phys.Collide(player, plat);
+                    int dir = Phys.Collide(rSelf, rPlat);
 
                     if (dir != 0 && (!bIgnoreOnPlat || p.Group != iPlatId))
                     {
@@ -268,7 +268,7 @@ namespace ChesterClean{
                 }
             }
 
-            return iGroAction;
+            return iTouched;
         }
 
         public override void Draw(SpriteBatch spriteBatch, Color cOverlay)

@@ -300,18 +300,18 @@ namespace ChesterClean
                 if (pl.Image.Active && (pl.Solid == (int)solidStates.solid || pl.Solid ==(int)solidStates.petal))
                 {
                     Rectangle rCheck = pl.Image.BoundBox();
-                    Rectangle rBullet = Image.BoundBox();
+                    Rectangle rSelf = Image.BoundBox();
                     if (!bLand)
                     {
                         if (Image.Speed.X > 0)
-                            rBullet.Width += 50;
+                            rSelf.Width += 50;
                         else
                         {
-                            rBullet.Width += 50;
-                            rBullet.X -= 50;
+                            rSelf.Width += 50;
+                            rSelf.X -= 50;
                         }
                     }
-                    int iData = Phys.Collide(rBullet, rCheck);
+                    int iData = Phys.Collide(rSelf, rCheck);
                     if (iData != 0)
                     {
                         if (bLand)

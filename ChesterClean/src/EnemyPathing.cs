@@ -17,57 +17,57 @@ namespace ChesterClean
 			: base(v2Location)
 		{
 			iVersion = version;
-			int iStand, iGo, iEnd, iStandSize, iGoSize, iHeight, iWidth;
+			int iRow, iFrameFirst, iFrameLast, iFrameWidth, iFrameHeight, iHeight, iWidth;
 			if (iVersion == 1)
 			{
 				Type = "pathingSmallMine";
-				iStand = 0;
-				iGo = 6;
-				iEnd = 7;
-				iStandSize = 64;
-				iGoSize = 64;
+				iRow = 0;
+				iFrameFirst = 6;
+				iFrameLast = 7;
+				iFrameWidth = 64;
+				iFrameHeight = 64;
 				iHeight = 40;
 				iWidth = 40;
 			}
 			else if (iVersion == 2)
 			{
 				Type = "pathingLargeMine";
-				iStand = 3;
-				iGo = 0;
-				iEnd = 2;
-				iStandSize = 256;
-				iGoSize = 256;
+				iRow = 3;
+				iFrameFirst = 0;
+				iFrameLast = 2;
+				iFrameWidth = 256;
+				iFrameHeight = 256;
 				iHeight = 190;
 				iWidth = 190;
 			}
 			else if (iVersion == 3)
 			{
 				Type = "pathingLargeSaw";
-				iStand = 2;
-				iGo = 0;
-				iEnd = 4;
-				iStandSize = 128;
-				iGoSize = 128;
+				iRow = 2;
+				iFrameFirst = 0;
+				iFrameLast = 4;
+				iFrameWidth = 128;
+				iFrameHeight = 128;
 				iHeight = 90;
 				iWidth = 90;
 			}
 			else
 			{
 				Type = "pathingSmallSaw";
-				iStand = 8;
-				iGo = 9;
-				iEnd = 13;
-				iStandSize = 64;
-				iGoSize = 64;
+				iRow = 8;
+				iFrameFirst = 9;
+				iFrameLast = 13;
+				iFrameWidth = 64;
+				iFrameHeight = 64;
 				iHeight = 40;
 				iWidth = 40;
 			}
-			Image = new Sprite(Game1.t2Enemies["enemy"], v2Location, iStandSize, iGoSize, iGo, iStand, 0.0025f);
+			Image = new Sprite(Game1.t2Enemies["enemy"], v2Location, iFrameWidth, iFrameHeight, iFrameFirst, iRow, 0.0025f);
 			Image.Collide = true;
 			Image.CollideHeight = iHeight;
 			Image.CollideWidth = iWidth;
 			Image.Origin = Vector2.Zero;
-			Image.FrameLast = iEnd;
+			Image.FrameLast = iFrameLast;
 			Image.FrameDelay = 8;
 			iStartLife = 1;
 			Power = 1;

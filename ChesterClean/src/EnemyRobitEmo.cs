@@ -11,7 +11,7 @@ namespace ChesterClean
 {
     public class EnemyRobitEmo : EnemyRunning
     {
-        const int EnemyNormalState = 0, EnemyJumpState = 1, EnemyThrowState = 2, EnemyPunchState = 3, EnemyProtectState = 4, EnemyUniverseState = 5; //EnemyRunning.State
+        const int STATE_RUNNING = 0, STATE_TURNING = 1, STATE_ATTACKING = 2, STATE_JUMPING = 3, STATE_FALLING = 4, STATE_TURN_AROUND = 5; //EnemyRunning.State
 
      public EnemyRobitEmo(Vector2 v2Location, bool bSave)
             :
@@ -45,17 +45,17 @@ namespace ChesterClean
         public override void SetState(int destState)
         {
             if (destState == 0)
-                State = EnemyNormalState;
+                State = STATE_RUNNING;
             else if(destState == 1)
-                State = EnemyJumpState;
+                State = STATE_TURNING;
             else if(destState == 2)
-                State = EnemyThrowState;
+                State = STATE_ATTACKING;
             else if(destState == 3)
-                State = EnemyPunchState;
+                State = STATE_JUMPING;
             else if(destState == 4)
-				State = EnemyProtectState;
+				State = STATE_FALLING;
             else if (destState == 5)
-                State = EnemyUniverseState;
+                State = STATE_TURN_AROUND;
         }
 
         public override void Die(Character chester)

@@ -116,13 +116,13 @@ namespace ChesterClean {
 		}
 
 		public override void Attack(Character chester) {
-			int j = 1;
+			int iDir = 1;
 
 			if (Image.Effect == SpriteEffects.None) {
-				j = 3;
+				iDir = 3;
 			}
 
-			Game1.AddBullets(false, 4, j,
+			Game1.AddBullets(false, 4, iDir,
 				new Vector2(Image.Location.X + Image.Offset.X, Image.Location.Y + Image.Offset.Y + 32), Vector2.Zero,
 				ElementType);
 

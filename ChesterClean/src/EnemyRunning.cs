@@ -177,19 +177,19 @@ namespace ChesterClean {
 					&& (platTest.Solid == 1 || platTest.Solid == 0)) {
 
 					// Set the rectangles and test for a collision
-					Rectangle r1Test = platTest.Image.BoundBox();
-					Rectangle r2Test = Image.BoundBox();
+					Rectangle rPlat = platTest.Image.BoundBox();
+					Rectangle rSelf = Image.BoundBox();
 
 					// See if it is coming from a side to adjust hitbox
 					if (!bLand) {
-						if (Image.Speed.X > 0) r2Test.Width += 50;
+						if (Image.Speed.X > 0) rSelf.Width += 50;
 						else {
-							r2Test.Width += 50;
-							r2Test.X -= 50;
+							rSelf.Width += 50;
+							rSelf.X -= 50;
 						}
 					}
 
-					int iCollides = Phys.Collide(r2Test, r1Test);
+					int iCollides = Phys.Collide(rSelf, rPlat);
 					if (iCollides != 0) {
 						// Set the player's position
 						if (bLand) {
@@ -263,8 +263,8 @@ namespace ChesterClean {
 			return iCollidesTest;
 		}
 
-		private void SlowDown(float i) {
-			for (int j = 0; j < i; j++) {
+		private void SlowDown(float fSteps) {
+			for (int j = 0; j < fSteps; j++) {
 				if (Image.Speed.X < 0) {
 					if (Image.Speed.X > -0.1f)
 						Image.Speed = Vector2.Zero;

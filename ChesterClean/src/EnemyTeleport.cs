@@ -267,14 +267,13 @@ namespace ChesterClean
                 if (plat.Solid == 1)
                 {
                     Rectangle recPlat = plat.Image.BoundBox();
-                    Rectangle recChest = Image.BoundBox();
+                    Rectangle recSelf = Image.BoundBox();
                     if (bCheckTele)
                     {
-                        recChest.X = (int)v2TeleportLocation.X;
-                        recChest.Y = (int)v2TeleportLocation.Y;
+                        recSelf.X = (int)v2TeleportLocation.X;
+                        recSelf.Y = (int)v2TeleportLocation.Y;
                     }
-                    int col = (Phys.Collide(recChest, recPlat));
-                    if (col != 0)
+                    if (Phys.Collide(recSelf, recPlat) != 0)
                     {
                         bColWithPlat = true;
                     }

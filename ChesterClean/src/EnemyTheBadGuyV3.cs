@@ -445,20 +445,20 @@ namespace ChesterClean
             if (iUpdateCounter % 50 == 0)
             {
                 iActionCounter = 0;
-                int iSet = Global.random.Next(2);
-                if (iSet == 1)//Attack
+                int iRand = Global.random.Next(2);
+                if (iRand == 1)//Attack
                 {
                     FaceCharacter(chester);
 
-                    iSet = Global.random.Next(2);
-                    iSet++;
+                    iRand = Global.random.Next(2);
+                    iRand++;
 
                     strState = "Attacking";
-                    if (iSet == 1)
+                    if (iRand == 1)
                     {
                         LaunchAttack("HandAttack");
                     }
-                    else if (iSet == 2)
+                    else if (iRand == 2)
                     { LaunchAttack("JumpAttack"); }
                 }
                 else//Move

@@ -78,8 +78,7 @@ namespace ChesterClean
                 rectLocation.Width, rectLocation.Height);
             if (rectLocationReal.Intersects(chester.Image.BoundBox()))
             {
-                double temp = gameTime.TotalGameTime.TotalSeconds % fSpawnDelay;
-                if (temp < gameTime.ElapsedGameTime.TotalSeconds)
+                if (gameTime.TotalGameTime.TotalSeconds % fSpawnDelay < gameTime.ElapsedGameTime.TotalSeconds)
                 {
                     SpawnEnemy();
                 }

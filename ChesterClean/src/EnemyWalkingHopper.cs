@@ -146,16 +146,16 @@ namespace ChesterClean{
                 {
                     StartWalking(chester);
                 }
-                int something=0;
+                int iPosAlongPlat=0;
                 if(iGravityDirection == 0 || iGravityDirection == 2)
                 {
-                    something=(int)Image.Location.X;
+                    iPosAlongPlat=(int)Image.Location.X;
                 }
                 else
                 {
-                    something=(int)Image.Location.Y;
+                    iPosAlongPlat=(int)Image.Location.Y;
                 }
-                if (iCounter % (iStandTime * Global.fSpawnRate) == 0 || Math.Abs((Image.Location.Y + Global.levelOffset.Y) - chester.Image.Location.Y) < (25) || Math.Abs((Image.Location.X + Global.levelOffset.X) - chester.Image.Location.X) < (25) || something<iPlatStart || something>iPlatEnd)
+                if (iCounter % (iStandTime * Global.fSpawnRate) == 0 || Math.Abs((Image.Location.Y + Global.levelOffset.Y) - chester.Image.Location.Y) < (25) || Math.Abs((Image.Location.X + Global.levelOffset.X) - chester.Image.Location.X) < (25) || iPosAlongPlat<iPlatStart || iPosAlongPlat>iPlatEnd)
                 {
                     SetState(3);
                 }

@@ -12,8 +12,7 @@ namespace ChesterClean
             Vector2 move;
             bool bShoot = true;
             int iNum;
-            Bullet B;
-            float iRand;
+            float fRand;
 
             if (bUserBullet)
             {
@@ -300,8 +299,7 @@ namespace ChesterClean
                     case 14:// Mime call in bit
                         foreach (Bullet item in bulletsUserSpecial)
                         {
-                            B = item;
-                            B.BulletLife = 0;
+                            item.BulletLife = 0;
                         }
                         SoundMan.PlaySound(SoundMan.SOUND_PLAYER, "chester_clockOn");
                         bulletsUserSpecial.Add(new BulletOrbitMime(v2Location, iBulletLevel, iElementType));
@@ -310,8 +308,7 @@ namespace ChesterClean
                     case 15://Lcd gears
                         foreach (Bullet item in bulletsUserSpecial)
                         {
-                            B = item;
-                            B.BulletLife = 0;
+                            item.BulletLife = 0;
                         }
                         if (iBulletLevel == 1)
                         {
@@ -388,8 +385,7 @@ namespace ChesterClean
                     case 20:// Bit call in
                         foreach (Bullet item in bulletsUserSpecial)
                         {
-                            B = item;
-                            B.BulletLife = 0;
+                            item.BulletLife = 0;
                         }
                         bulletsUserSpecial.Add(new BulletOrbitBit(v2Location - new Vector2(50, 50), iBulletLevel, iElementType));
                         SoundMan.PlaySound(SoundMan.SOUND_PLAYER, "chester_bitSummon");
@@ -809,8 +805,8 @@ namespace ChesterClean
                             v2Location += new Vector2(-24, -32);
                             move = new Vector2(0, -1);
                         }
-                        iRand = (Global.random.Next(500) - 250) / 1000.0f;
-                        move += new Vector2(iRand, iRand);
+                        fRand = (Global.random.Next(500) - 250) / 1000.0f;
+                        move += new Vector2(fRand, fRand);
                         bulletsEnemy.Add(new BulletBounce(v2Location, Bullet.TYPE_LAZER_BOUNCE, move, iElementType));
                         break;
                     case 12:// ship
@@ -1006,66 +1002,66 @@ namespace ChesterClean
                         break;
                     case 30:// Keytar 3
                         if (iDirection == (int)CharacterBody.DIRECTION_RIGHT)
-                            iRand = 1.5f;
+                            fRand = 1.5f;
                         else
-                            iRand = -1.5f;
+                            fRand = -1.5f;
 
-                        move = new Vector2(iRand * 1.15f, -0.9f);
+                        move = new Vector2(fRand * 1.15f, -0.9f);
                         bulletsEnemy.Add(new BulletBounce(v2Location, Bullet.TYPE_KEY_BULLET2, move, iElementType));
-                        move = new Vector2(iRand * 0.7f, -1.2f);
+                        move = new Vector2(fRand * 0.7f, -1.2f);
                         bulletsEnemy.Add(new BulletBounce(v2Location, Bullet.TYPE_KEY_BULLET2, move, iElementType));
-                        move = new Vector2(iRand * 0.5f, -1.3f);
+                        move = new Vector2(fRand * 0.5f, -1.3f);
                         bulletsEnemy.Add(new BulletBounce(v2Location, Bullet.TYPE_KEY_BULLET2, move, iElementType));
-                        move = new Vector2(iRand * 1.3f, -0.7f);
+                        move = new Vector2(fRand * 1.3f, -0.7f);
                         bulletsEnemy.Add(new BulletBounce(v2Location, Bullet.TYPE_KEY_BULLET2, move, iElementType));
                         SoundMan.PlaySound(SoundMan.SOUND_ENEMY, "enemy_amamiroo", (int)(v2Location.X + Global.levelOffset.X));
                         break;
                     case 31:// Rey 3
                         if (iDirection == (int)CharacterBody.DIRECTION_RIGHT)
-                            iRand = 2.0f;
+                            fRand = 2.0f;
                         else
-                            iRand = -2.0f;
+                            fRand = -2.0f;
 
-                        move = new Vector2(iRand, 0.1f);
+                        move = new Vector2(fRand, 0.1f);
                         bulletsEnemy.Add(new BulletBounce(v2Location, Bullet.TYPE_LAZER_EIGHT_NUMBER4, move, iElementType));
-                        move = new Vector2(iRand * 0.9f, 0.1f);
+                        move = new Vector2(fRand * 0.9f, 0.1f);
                         bulletsEnemy.Add(new BulletBounce(v2Location, Bullet.TYPE_LAZER_EIGHT_NUMBER4, move, iElementType));
-                        move = new Vector2(iRand * 1.1f, 0.1f);
+                        move = new Vector2(fRand * 1.1f, 0.1f);
                         bulletsEnemy.Add(new BulletBounce(v2Location, Bullet.TYPE_LAZER_EIGHT_NUMBER4, move, iElementType));
-                        move = new Vector2(iRand * 1.05f, 0.1f);
+                        move = new Vector2(fRand * 1.05f, 0.1f);
                         bulletsEnemy.Add(new BulletBounce(v2Location, Bullet.TYPE_LAZER_EIGHT_NUMBER4, move, iElementType));
                         SoundMan.PlaySound(SoundMan.SOUND_ENEMY, "enemy_amamiroo", (int)(v2Location.X + Global.levelOffset.X));
                         break;
                     case 32:// Rey 4
                         if (iDirection == (int)CharacterBody.DIRECTION_RIGHT)
-                            iRand = 2.0f;
+                            fRand = 2.0f;
                         else
-                            iRand = -2.0f;
+                            fRand = -2.0f;
 
-                        move = new Vector2(iRand, 0.2f);
+                        move = new Vector2(fRand, 0.2f);
                         bulletsEnemy.Add(new BulletBounce(v2Location, Bullet.TYPE_LAZER_EIGHT_NUMBER4, move, iElementType));
-                        move = new Vector2(iRand * 0.9f, 0.2f);
+                        move = new Vector2(fRand * 0.9f, 0.2f);
                         bulletsEnemy.Add(new BulletBounce(v2Location, Bullet.TYPE_LAZER_EIGHT_NUMBER4, move, iElementType));
-                        move = new Vector2(iRand * 1.1f, 0.2f);
+                        move = new Vector2(fRand * 1.1f, 0.2f);
                         bulletsEnemy.Add(new BulletBounce(v2Location, Bullet.TYPE_LAZER_EIGHT_NUMBER4, move, iElementType));
-                        move = new Vector2(iRand * 1.05f, 0.2f);
+                        move = new Vector2(fRand * 1.05f, 0.2f);
                         bulletsEnemy.Add(new BulletBounce(v2Location, Bullet.TYPE_LAZER_EIGHT_NUMBER4, move, iElementType));
-                        move = new Vector2(iRand * 0.05f, 1.0f);
+                        move = new Vector2(fRand * 0.05f, 1.0f);
                         bulletsEnemy.Add(new BulletBounce(v2Location, Bullet.TYPE_LAZER_EIGHT_NUMBER4, move, iElementType));
                         SoundMan.PlaySound(SoundMan.SOUND_ENEMY, "enemy_amamiroo", (int)(v2Location.X + Global.levelOffset.X));
                         break;
                     case 33://Mio 3
                         if (iDirection == (int)CharacterBody.DIRECTION_RIGHT)
                         {
-                            iRand = 0.0f;
-                            iRand += Global.random.Next(20) / 10.0f;
+                            fRand = 0.0f;
+                            fRand += Global.random.Next(20) / 10.0f;
                         }
                         else
                         {
-                            iRand = 0.0f;
-                            iRand -= Global.random.Next(20) / 10.0f;
+                            fRand = 0.0f;
+                            fRand -= Global.random.Next(20) / 10.0f;
                         }
-                        move = new Vector2(iRand, 0);
+                        move = new Vector2(fRand, 0);
                         bulletsEnemy.Add(new BulletBounce(v2Location, Bullet.TYPE_SPIRIT_BULLET3, move, iElementType));
                         SoundMan.PlaySound(SoundMan.SOUND_ENEMY, "enemy_amamiroo", (int)(v2Location.X + Global.levelOffset.X));
                         break;

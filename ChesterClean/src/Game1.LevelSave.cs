@@ -46,7 +46,7 @@ namespace ChesterClean
             {
                 string strImg = "";
 
-                if (p.Image.Img == TextureBank.nullTxtr)
+                if (p.Image.Img == null)
                     strImg = "";
                 else
                     strImg = p.Image.Img.Name;
@@ -82,15 +82,14 @@ namespace ChesterClean
 
                 if (p.Speed > 1)
                 {
-                    var plat = p.Nodes.ToArray();
                     for (int i = 0; i < p.Nodes.Count(); i++)
                     {
-                        var plats = new XElement(
+                        var platMoveXml = new XElement(
                             "platMove", new XElement("pmX", p.LocSave.X), new XElement("pmY", p.LocSave.Y),
                             new XElement("pmMoveX", p.Nodes.ToArray()[i].X.ToString(CultureInfo.InvariantCulture)),
                             new XElement("pmMoveY", p.Nodes.ToArray()[i].Y.ToString(CultureInfo.InvariantCulture)),
                             new XElement("pmGroup", p.Group.ToString()));
-                        platxml.Add(plats);
+                        platxml.Add(platMoveXml);
                     }
                 }
                 xmlSave.Root.Element("Map").Element("Plats").Add(platxml);
@@ -174,7 +173,7 @@ namespace ChesterClean
 
              foreach (EnemyTrigger e in enemyTriggers)
              {
-                var tempXml = new XElement("EnemyTrigg",
+                var triggerXml = new XElement("EnemyTrigg",
                     new XElement("x", e.Location.X.ToString(CultureInfo.InvariantCulture)),
                     new XElement("y", e.Location.Y.ToString(CultureInfo.InvariantCulture)),
                     new XElement("width", e.Location.Width.ToString(CultureInfo.InvariantCulture)),
@@ -183,7 +182,7 @@ namespace ChesterClean
                      new XElement("spawnLoc", e.SpawnLoc.ToString(CultureInfo.InvariantCulture)),
                      new XElement("delay", e.SpawnDelay.ToString(CultureInfo.InvariantCulture)));
 
-                xmlSave.Root.Element("Map").Element("EnemyTriggs").Add(tempXml);
+                xmlSave.Root.Element("Map").Element("EnemyTriggs").Add(triggerXml);
              }
             foreach (Item i in items)
             {
@@ -203,10 +202,5 @@ namespace ChesterClean
             xmlSave.Save("Content/MapData/" + levelName + ".xml");
         }
         #endregion
-    }
-
-    public static class TextureBank
-    {
-        public static Texture2D nullTxtr; //stands for "no texture" on a platform
     }
 }

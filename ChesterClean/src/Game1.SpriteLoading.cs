@@ -76,31 +76,25 @@ namespace ChesterClean
                 {
                     iLayerNum++;
 
-                    Vector2 vPos = new Vector2();
-
                     int iWidth = int.Parse(q.sWidth);
                     int iHeight = int.Parse(q.sHeight);
                     int iRow = int.Parse(q.sRow);
                     int iFrameFirst = int.Parse(q.sFrameFirst);
                     int iFrameLast = int.Parse(q.sFrameLast);
                     int iFrameDelay = int.Parse(q.sFrameDelay);
-                    int iFrameWidth = int.Parse(q.sWidth);
-                    int iFrameHeight = int.Parse(q.sHeight);
-                    bool bStatic = bool.Parse(q.sShade);
+                    bool bShade = bool.Parse(q.sShade);
                     bool bDepthScroll = bool.Parse(q.sDepthScroll);
                     bool bQuickScroll = bool.Parse(q.sQuickScroll);
                     bool bAlwaysUpdate = bool.Parse(q.sAlwaysUpdate);
                     bool bStaticScroll = bool.Parse(q.sStatic);
 
-                    float iLayer = float.Parse(q.sLayer, CultureInfo.InvariantCulture);
-
-                    string sTxtr = q.sTxtr;
+                    float fLayer = float.Parse(q.sLayer, CultureInfo.InvariantCulture);
 
                     spriteTexts.Add(new Sprite(
                         t2Sprites[q.sTxtr],
                         new Vector2(0, 0),
                         iWidth, iHeight,
-                        iFrameFirst, iRow, iLayer));
+                        iFrameFirst, iRow, fLayer));
 
                     int Ind = spriteTexts.Count() - 1;
 
@@ -109,19 +103,19 @@ namespace ChesterClean
                     spriteTexts[Ind].FrameLast = iFrameLast;
                     spriteTexts[Ind].DepthScroll = bDepthScroll;
                     spriteTexts[Ind].QuickScroll = bQuickScroll;
-                    spriteTexts[Ind].Shade = bStatic;
+                    spriteTexts[Ind].Shade = bShade;
                     spriteTexts[Ind].AlwaysUpdate = bAlwaysUpdate;
                     spriteTexts[Ind].StaticScroll = bStaticScroll;
                     spriteTexts[Ind].Texture = Global.iStyle;
-                    spriteTexts[Ind].Layer = iLayer + ((float)iLayerNum / 1000000000);
+                    spriteTexts[Ind].Layer = fLayer + ((float)iLayerNum / 1000000000);
 
-                    spriteTexts[Ind].FrameWidth = iFrameWidth;
-                    spriteTexts[Ind].FrameHeight = iFrameHeight;
+                    spriteTexts[Ind].FrameWidth = iWidth;
+                    spriteTexts[Ind].FrameHeight = iHeight;
                     spriteTexts[Ind].FrameFirst = iFrameFirst;
                     spriteTexts[Ind].FrameLast = iFrameLast;
                     spriteTexts[Ind].DepthScroll = bDepthScroll;
                     spriteTexts[Ind].FrameDelay = iFrameDelay;
-                    spriteTexts[Ind].Shade = bStatic;
+                    spriteTexts[Ind].Shade = bShade;
                     spriteTexts[Ind].AlwaysUpdate = bAlwaysUpdate;
 
                     if (q.sTxtr.Equals("items"))
@@ -162,19 +156,19 @@ namespace ChesterClean
 
                     float fRotation = float.Parse(q.sRotation, CultureInfo.InvariantCulture);
 
-                    SpriteEffects iEffect;
+                    SpriteEffects seEffect;
 
                     if (q.sEffect == "FlipHoriz")
-                        iEffect = SpriteEffects.FlipHorizontally;
+                        seEffect = SpriteEffects.FlipHorizontally;
                     else if (q.sEffect == "FlipVert")
-                        iEffect = SpriteEffects.FlipVertically;
+                        seEffect = SpriteEffects.FlipVertically;
                     else
-                        iEffect = SpriteEffects.None;
+                        seEffect = SpriteEffects.None;
 
                     spTemp = new Sprite(t2Enemies["enemyPlace"], Vector2.Zero, iWidth, iHeight, iFrame, iRow, .003f);
 
                     spTemp.Origin = new Vector2(iOriginX, iOriginY);
-                    spTemp.Effect = iEffect;
+                    spTemp.Effect = seEffect;
                     spTemp.Rotation = fRotation;
 
                     enemyTexts.Add(spTemp);

@@ -15,7 +15,7 @@ namespace ChesterClean
     /// </summary>
     public partial class Game1 : Microsoft.Xna.Framework.Game
     {
-        #region Package Destroyed
+        #region Unload Content
 
         protected override void UnloadContent()
         {

@@ -387,10 +387,10 @@ namespace ChesterClean
 
         private void DrawSelect()
         {
-            bool b = false;
+            bool bShowStyleBar = false;
             if (iStyleCounter > 0)
             {
-                b = true;
+                bShowStyleBar = true;
                 if (v2StyleBarOffset.Y > -220)
                 {
                     v2StyleBarOffset.Y -= 10;
@@ -400,13 +400,13 @@ namespace ChesterClean
             else if (v2StyleBarOffset.Y < 0)
             {
                 v2StyleBarOffset.Y += 10;
-                b = true;
+                bShowStyleBar = true;
             }
 
-            bool c = false;
+            bool bShowCharacterBar = false;
             if (iCharacterCounter > 0)
             {
-                c = true;
+                bShowCharacterBar = true;
                 if (v2CharacterBarOffset.Y < 220)
                 {
                     v2CharacterBarOffset.Y += 10;
@@ -416,10 +416,10 @@ namespace ChesterClean
             else if (v2CharacterBarOffset.Y > 0)
             {
                 v2CharacterBarOffset.Y -= 10;
-                c = true;
+                bShowCharacterBar = true;
             }
 
-            if (b)
+            if (bShowStyleBar)
             {
                 int i = Global.iStyle;
                 spStyleBar.Draw(spriteBatch, Color.White, new Vector2(0, v2StyleBarOffset.Y));
@@ -460,14 +460,14 @@ namespace ChesterClean
                     }
                 }
             }
-            if (c)
+            if (bShowCharacterBar)
             {
                 int i = Global.iCharacter;
                 int j = 0;
                 spCharacterBar.Draw(spriteBatch, Color.White, new Vector2(0, v2CharacterBarOffset.Y));
                 foreach (Character c1 in lstCharacters)
                 {
-                    bool b2 = true;
+                    bool bShowElement = true;
                     if (j == i)
 
                         c1.SelectPrev.Draw(spriteBatch, Color.White, v2CharacterBarOffset);
@@ -475,11 +475,11 @@ namespace ChesterClean
                         c1.SelectPrev.Draw(spriteBatch, Color.Gray, v2CharacterBarOffset);
                     else
                     {
-                        b2 = false;
+                        bShowElement = false;
                         c1.SelectPrev.Draw(spriteBatch, Color.Black, v2CharacterBarOffset);
                     }
 
-                    if (b2)
+                    if (bShowElement)
                     {
                         Vector2 v = new Vector2(22, 45);
                         if (c1.ElementType == 1)
@@ -509,7 +509,7 @@ namespace ChesterClean
         }
         #endregion
 
-        // screens (bodies come with later issues)
+        // screens
 
         // title screens and menus
         Dictionary<string, Menu> dictMenus = new Dictionary<string, Menu>();

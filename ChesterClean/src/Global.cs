@@ -272,18 +272,18 @@ namespace ChesterClean
 
             while (!boolLeave)
             {
-                int test = random.Next(3) + 1;
-                if (test == 1 && fire)
+                int iRandom = random.Next(3) + 1;
+                if (iRandom == 1 && fire)
                 {
                     newType = 1;
                     boolLeave = true;
                 }
-                else if (test == 2 && nature)
+                else if (iRandom == 2 && nature)
                 {
                     newType = 2;
                     boolLeave = true;
                 }
-                else if (test == 3 && space)
+                else if (iRandom == 3 && space)
                 {
                     newType = 3;
                     boolLeave = true;
@@ -370,8 +370,7 @@ namespace ChesterClean
                 }
                 Game1.shop.SetPurchased(0, Game1.lstCharacters[iCharacter].ItemId);
 
-                int type = PickElement();
-                Game1.lstCharacters[iCharacter].ElementType = type;
+                Game1.lstCharacters[iCharacter].ElementType = PickElement();
                 Game1.lstCharacters[iCharacter].SheetSet = false;
 
                 Game1.SwitchCharacter(iCharacter, Global.iCharacter);
@@ -412,7 +411,6 @@ namespace ChesterClean
         public static string SaveData(string strToSave)
         {
             string strReturn = "";
-            int iTemp;
 
             switch (strToSave)
             {
@@ -420,8 +418,7 @@ namespace ChesterClean
                 case "levels":
                     foreach (int item in lstUnlockedLevels)
                     {
-                        iTemp = item;
-                        strReturn += "|" + iTemp.ToString();
+                        strReturn += "|" + item.ToString();
                     }
                     break;
                 #endregion
@@ -430,22 +427,19 @@ namespace ChesterClean
                 case "bstCharacters":
                     foreach (int item in Game1.bst.getLstUnlocked()[0])
                     {
-                        iTemp = item;
-                        strReturn += "|" + iTemp.ToString();
+                        strReturn += "|" + item.ToString();
                     }
                     break;
                 case "bstEnemies":
                     foreach (int item in Game1.bst.getLstUnlocked()[1])
                     {
-                        iTemp = item;
-                        strReturn += "|" + iTemp.ToString();
+                        strReturn += "|" + item.ToString();
                     }
                     break;
                 case "bstBosses":
                     foreach (int item in Game1.bst.getLstUnlocked()[2])
                     {
-                        iTemp = item;
-                        strReturn += "|" + iTemp.ToString();
+                        strReturn += "|" + item.ToString();
                     }
                     break;
                 #endregion
@@ -454,54 +448,48 @@ namespace ChesterClean
                 case "comics":
                     foreach (int item in lstViewedComics)
                     {
-                        iTemp = item;
-                        strReturn += "|" + iTemp.ToString();
+                        strReturn += "|" + item.ToString();
                     }
                     break;
                 #endregion
 
-                #region bl
+                #region completed levels
                 case "compLevelsEasy":
                     foreach(int item in lstEasy)
                     {
-                        iTemp = item;
-                        if(iTemp != 0)
-                            strReturn += "|" + iTemp.ToString();
+                        if(item != 0)
+                            strReturn += "|" + item.ToString();
                     }
                     break;
                 case "compLevelsMedium":
                     foreach (int item in lstMedium)
                     {
-                        iTemp = item;
-                        if (iTemp != 0)
-                            strReturn += "|" + iTemp.ToString();
+                        if (item != 0)
+                            strReturn += "|" + item.ToString();
                     }
                     break;
                 case "compLevelsHard":
                     foreach (int item in lstHard)
                     {
-                        iTemp = item;
-                        if (iTemp != 0)
-                            strReturn += "|" + iTemp.ToString();
+                        if (item != 0)
+                            strReturn += "|" + item.ToString();
                     }
                     break;
                 case "compLevelsD":
                     foreach (int item in lstD)
                     {
-                        iTemp = item;
-                        if (iTemp != 0)
-                            strReturn += "|" + iTemp.ToString();
+                        if (item != 0)
+                            strReturn += "|" + item.ToString();
                     }
                     break;
                 #endregion
 
                 #region map
                 case "mapSelected":
-                    int[] recolor = Game1.mapMain.getLstSelected();
-                    for (int i = 0; i < recolor.Length; i++)
+                    int[] iMapSelections = Game1.mapMain.getLstSelected();
+                    for (int i = 0; i < iMapSelections.Length; i++)
                     {
-                        iTemp = recolor[i];
-                        strReturn += "|" + iTemp.ToString();
+                        strReturn += "|" + iMapSelections[i].ToString();
                     }
                     break;
                 #endregion
@@ -510,25 +498,22 @@ namespace ChesterClean
                 case "frosting":
                     foreach (int item in lstFrosting)
                     {
-                        iTemp = item;
-                        if (iTemp != 0)
-                            strReturn += "|" + iTemp.ToString();
+                        if (item != 0)
+                            strReturn += "|" + item.ToString();
                     }
                     break;
                 case "sporks":
                     foreach (int item in lstSporks)
                     {
-                        iTemp = item;
-                        if (iTemp != 0)
-                            strReturn += "|" + iTemp.ToString();
+                        if (item != 0)
+                            strReturn += "|" + item.ToString();
                     }
                     break;
                 case "ships":
                     foreach (int item in lstShips)
                     {
-                        iTemp = item;
-                        if (iTemp != 0)
-                            strReturn += "|" + iTemp.ToString();
+                        if (item != 0)
+                            strReturn += "|" + item.ToString();
                     }
                     break;
                 #endregion
@@ -604,8 +589,8 @@ namespace ChesterClean
                     break;
                 case "compLevelsEasy":
                     lstEasy.Clear();
-                    string[] finished = strTemp.Split('|');
-                    foreach (string str in finished)
+                    string[] strCompLevelsEasy = strTemp.Split('|');
+                    foreach (string str in strCompLevelsEasy)
                     {
                         if (str != "")
                         {
@@ -617,8 +602,8 @@ namespace ChesterClean
                     break;
                 case "compLevelsMedium":
                     lstMedium.Clear();
-                    string[] Complete = strTemp.Split('|');
-                    foreach (string str in Complete)
+                    string[] strCompLevelsMedium = strTemp.Split('|');
+                    foreach (string str in strCompLevelsMedium)
                     {
                         if (str != "")
                         {
@@ -630,8 +615,8 @@ namespace ChesterClean
                     break;
                 case "compLevelsHard":
                     lstHard.Clear();
-                    string[] Levels = strTemp.Split('|');
-                    foreach (string str in Levels)
+                    string[] strCompLevelsHard = strTemp.Split('|');
+                    foreach (string str in strCompLevelsHard)
                     {
                         if (str != "")
                         {
@@ -643,8 +628,8 @@ namespace ChesterClean
                     break;
                 case "compLevelsD":
                     lstD.Clear();
-                    string[] Spork = strTemp.Split('|');
-                    foreach (string str in Spork)
+                    string[] strCompLevelsD = strTemp.Split('|');
+                    foreach (string str in strCompLevelsD)
                     {
                         if (str != "")
                         {
@@ -655,23 +640,23 @@ namespace ChesterClean
                     }
                     break;
                 case "mapSelected":
-                    int[] recolor = new int[8];
+                    int[] iMapSelections = new int[8];
                     int index = 0;
-                    string[] Map = strTemp.Split('|');
-                    foreach (string str in Map)
+                    string[] strMapSelected = strTemp.Split('|');
+                    foreach (string str in strMapSelected)
                     {
                         if (!str.Equals(""))
                         {
-                            recolor[index] = int.Parse(str);
+                            iMapSelections[index] = int.Parse(str);
                             index++;
                         }
                     }
-                    Game1.mapMain.setLstSelected(recolor);
+                    Game1.mapMain.setLstSelected(iMapSelections);
                     break;
                 case "frosting":
                     lstFrosting.Clear();
-                    string[] Slip = strTemp.Split('|');
-                    foreach (string str in Slip)
+                    string[] strFrosting = strTemp.Split('|');
+                    foreach (string str in strFrosting)
                     {
                         if (str != "")
                         {
@@ -683,8 +668,8 @@ namespace ChesterClean
                     break;
                 case "sporks":
                     lstSporks.Clear();
-                    string[] Fork = strTemp.Split('|');
-                    foreach (string str in Fork)
+                    string[] strSporks = strTemp.Split('|');
+                    foreach (string str in strSporks)
                     {
                         if (str != "")
                         {
@@ -696,8 +681,8 @@ namespace ChesterClean
                     break;
                 case "ships":
                     lstShips.Clear();
-                    string[] Big = strTemp.Split('|');
-                    foreach (string str in Big)
+                    string[] strShips = strTemp.Split('|');
+                    foreach (string str in strShips)
                     {
                         if (str != "")
                         {
@@ -1089,31 +1074,31 @@ namespace ChesterClean
 
         public static float Completion()
         {
-            int count = 0;
-            int count2 = 0;
+            int iDone = 0;
+            int iTotal = 0;
 
-            count += lstEasy.Count;
-            count2 += lstLevels.Count;
-            count += lstMedium.Count;
-            count2 += lstLevels.Count;
-            count += lstHard.Count;
-            count2 += lstLevels.Count;
-            count += lstD.Count;
-            count2 += lstLevels.Count;
-            count += lstLevels.Count - lstShips.Count;
-            count2 += lstLevels.Count;
-            count += lstLevels.Count - lstSporks.Count;
-            count2 += lstLevels.Count;
-            count += lstLevels.Count - lstFrosting.Count;
-            count2 += lstLevels.Count;
-            count += Game1.bst.getLstUnlocked()[0].Count;
-            count2 += Game1.bst.getTotalEntries(0);
-            count += Game1.bst.getLstUnlocked()[1].Count;
-            count2 += Game1.bst.getTotalEntries(1);
-            count += Game1.bst.getLstUnlocked()[2].Count;
-            count2 += Game1.bst.getTotalEntries(2);
+            iDone += lstEasy.Count;
+            iTotal += lstLevels.Count;
+            iDone += lstMedium.Count;
+            iTotal += lstLevels.Count;
+            iDone += lstHard.Count;
+            iTotal += lstLevels.Count;
+            iDone += lstD.Count;
+            iTotal += lstLevels.Count;
+            iDone += lstLevels.Count - lstShips.Count;
+            iTotal += lstLevels.Count;
+            iDone += lstLevels.Count - lstSporks.Count;
+            iTotal += lstLevels.Count;
+            iDone += lstLevels.Count - lstFrosting.Count;
+            iTotal += lstLevels.Count;
+            iDone += Game1.bst.getLstUnlocked()[0].Count;
+            iTotal += Game1.bst.getTotalEntries(0);
+            iDone += Game1.bst.getLstUnlocked()[1].Count;
+            iTotal += Game1.bst.getTotalEntries(1);
+            iDone += Game1.bst.getLstUnlocked()[2].Count;
+            iTotal += Game1.bst.getTotalEntries(2);
 
-            return (float)Math.Round((double)count / (double)count2 * 100d, 1);
+            return (float)Math.Round((double)iDone / (double)iTotal * 100d, 1);
         }
 
         public static void UnlockedStylesLoad(string strTemp)

@@ -298,12 +298,12 @@ namespace ChesterClean
             Image.Active = false;
             bDestroyed = true;
             SoundMan.PlaySound(Global.SFX, "sound_destroyed", (int)(Image.Location.X + Global.levelOffset.X));
-            foreach (Sprite spImage in lstSprites)
+            foreach (Sprite spSprite in lstSprites)
             {
-                Game1.AddEffect(21, spImage.Location + new Vector2(
-                    spImage.CollideWidth / 2, spImage.FrameHeight / 2));
+                Game1.AddEffect(21, spSprite.Location + new Vector2(
+                    spSprite.CollideWidth / 2, spSprite.FrameHeight / 2));
                 if (!Game1.bEdit)
-                    spImage.Disabled = true;
+                    spSprite.Disabled = true;
             }
         }
 
@@ -315,17 +315,17 @@ namespace ChesterClean
                 {
                     if (Game1.iCounter % 120 == 0)
                     {
-                        foreach (Sprite spImage in lstSprites)
+                        foreach (Sprite spSprite in lstSprites)
                         {
-                            spImage.Tint = Color.White;
+                            spSprite.Tint = Color.White;
                         }
                     }
                     else if (Game1.iCounter % 60 == 0)
                     {
-                        foreach (Sprite spImage in lstSprites)
+                        foreach (Sprite spSprite in lstSprites)
                         {
                             int iClr = (int)((float)iLife / iStartLife * 255);
-                            spImage.Tint = new Color(255, iClr, iClr);
+                            spSprite.Tint = new Color(255, iClr, iClr);
                         }
                     }
                 }
@@ -470,11 +470,11 @@ namespace ChesterClean
             {
                 bDestroyed = false;
                 iLife = iStartLife - 1;
-                foreach (Sprite spImage in lstSprites)
+                foreach (Sprite spSprite in lstSprites)
                 {
-                    spImage.Disabled = false;
-                    spImage.Tint = Color.White;
-                    spImage.Tint = new Color(255, 195, 195);
+                    spSprite.Disabled = false;
+                    spSprite.Tint = Color.White;
+                    spSprite.Tint = new Color(255, 195, 195);
                 }
             }
             iCurrentNode = 0;
@@ -485,9 +485,9 @@ namespace ChesterClean
         {
             if (!Game1.bEdit)
             {
-                foreach (Sprite spImage in lstSprites)
+                foreach (Sprite spSprite in lstSprites)
                 {
-                    spImage.Location += movement;
+                    spSprite.Location += movement;
                 }
             }
             foreach (Enemy enemy in Game1.lstActiveEnemies)

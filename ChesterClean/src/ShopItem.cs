@@ -29,7 +29,7 @@ namespace ChesterClean
         public String getName() { return strName; }
         public String[] getDesc() { return strDesc; }
         public Boolean getPurchasable() { return bPurchasable; }
-        public void setPurchasable(Boolean bTemp) { bPurchasable = bTemp; }
+        public void setPurchasable(Boolean bPurchasable) { this.bPurchasable = bPurchasable; }
         public int getId() { return iId; }
 
         public ShopItem(int iImageSheet, int iSheetRow, int iSheetFrame, String strName, String[] strDesc, int iPrice, int iId)

@@ -168,9 +168,7 @@ namespace ChesterClean
             else if (xLoc > 1280)
                 xLoc = 1280;
 
-            float fPan = xLoc * 0.0015625f - 1f;
-
-            return fPan;
+            return xLoc * 0.0015625f - 1f;
         }
     }
 }

@@ -971,10 +971,10 @@ namespace ChesterClean
                     }
                     else Die();
 
-                    if (Game1.bst.UnlockEntry(2, 30))
+                    if (Game1.bst.UnlockEntry((int)BESTIARY_PAGE.ITEMS, 30))
                     {
                         Game1.iDrawAlertParam = 30;
-                        Game1.iDrawAlertType = 7;
+                        Game1.iDrawAlertType = (int)DRAW_ALERT.BESTIARY;
                         Game1.iDrawAlertCounter = 355;
                     }
                 }

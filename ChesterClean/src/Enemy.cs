@@ -311,7 +311,7 @@ namespace ChesterClean
                         {
                             Game1.AddEffect(22, spImage.Location + spImage.Offset + new Vector2(spImage.FrameWidth / 2, spImage.FrameHeight / 2));
                             damage -= 1;
-                            if (Global.iDifficulty == 3)
+                            if (Global.iDifficulty == (int)Global.Difficulty.Expert)
                                 damage = 0;
                         }
                     }
@@ -326,7 +326,7 @@ namespace ChesterClean
                         {
                             Game1.AddEffect(22, spImage.Location + spImage.Offset + new Vector2(spImage.FrameWidth / 2, spImage.FrameHeight / 2));
                             damage -= 1;
-                            if (Global.iDifficulty == 3)
+                            if (Global.iDifficulty == (int)Global.Difficulty.Expert)
                                 damage = 0;
                         }
                     }
@@ -341,7 +341,7 @@ namespace ChesterClean
                         {
                             Game1.AddEffect(22, spImage.Location + spImage.Offset + new Vector2(spImage.FrameWidth / 2, spImage.FrameHeight / 2));
                             damage -= 1;
-                            if (Global.iDifficulty == 3)
+                            if (Global.iDifficulty == (int)Global.Difficulty.Expert)
                                 damage = 0;
                         }
                     }
@@ -371,7 +371,7 @@ namespace ChesterClean
                 i = Global.random.Next(50);
                 if (i >= 49 * Global.fStyleDropRate)
                 {
-                    if (!Game1.bst.getLstUnlocked()[1].Contains(iBstPage))
+                    if (!Game1.bst.getLstUnlocked()[(int)BESTIARY_PAGE.ENEMIES].Contains(iBstPage))
                     {
                         Game1.AddItem(19, 0, new Vector2((int)spImage.Location.X + (int)spImage.Offset.X, (int)spImage.Location.Y + (int)spImage.Offset.Y));
                         Game1.items[Game1.items.Count() - 1].Misc = iBstPage;
@@ -396,7 +396,7 @@ namespace ChesterClean
             if (i >= 96 * Global.fStyleDropRate || Global.bBrainDrop)
             {
                 Global.bBrainDrop = false;
-                if (!Game1.bst.getLstUnlocked()[1].Contains(iBstPage))
+                if (!Game1.bst.getLstUnlocked()[(int)BESTIARY_PAGE.ENEMIES].Contains(iBstPage))
                 {
                     Game1.AddItem(19, 0, new Vector2((int)spImage.Location.X + (int)spImage.Offset.X, (int)spImage.Location.Y + (int)spImage.Offset.Y));
                     Game1.items[Game1.items.Count() - 1].Misc = iBstPage;

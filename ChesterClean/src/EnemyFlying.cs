@@ -122,7 +122,7 @@ namespace ChesterClean
                     Rectangle rCheck = pl.Image.BoundBox();
                     Rectangle rEnemy = Image.BoundBox();
                     int iData = Phys.Collide(rEnemy, rCheck);
-                    if (iData != 0)
+                    if (iData != (int)physicsStates.notouch)
                     {
                         iTouched = iData;
                         if (bFalling)

@@ -67,7 +67,7 @@ namespace ChesterClean
                 bTurning = false;
                 iMaxSpeed = 8;
                 iJump = 15;
-                iVersion = 1;
+                iVersion = (int)hopperVersion.Emo;
             }
             else if (version == (int)hopperVersion.Punk)
             {
@@ -85,7 +85,7 @@ namespace ChesterClean
                 bTurning = false;
                 iMaxSpeed = 8;
                 iJump = 15;
-                iVersion = 2;
+                iVersion = (int)hopperVersion.Punk;
             }
             else if (version == (int)hopperVersion.White)
             {
@@ -103,7 +103,7 @@ namespace ChesterClean
                 bTurning = false;
                 iMaxSpeed = 8;
                 iJump = 15;
-                iVersion = 3;
+                iVersion = (int)hopperVersion.White;
             }
             else if (version == (int)hopperVersion.Shock)
             {
@@ -122,7 +122,7 @@ namespace ChesterClean
                 iMaxSpeed = 3;
                 iJump = 15;
                 bShockwave = true;
-                iVersion = 4;
+                iVersion = (int)hopperVersion.Shock;
             }
             else if (version == (int)hopperVersion.Rat)
             {
@@ -141,7 +141,7 @@ namespace ChesterClean
                 iMaxSpeed = 4;
                 iJump = 20;
                 bShockwave = false;
-                iVersion = 5;
+                iVersion = (int)hopperVersion.Rat;
             }
             else if (version == (int)hopperVersion.Frog)
             {
@@ -159,7 +159,7 @@ namespace ChesterClean
                 bTurning = false;
                 iMaxSpeed = 8;
                 iJump = 15;
-                iVersion = 6;
+                iVersion = (int)hopperVersion.Frog;
             }
             else if (version == (int)hopperVersion.Green)
             {
@@ -177,7 +177,7 @@ namespace ChesterClean
                 bTurning = true;
                 iMaxSpeed = 6;
                 iJump = 7;
-                iVersion = 7;
+                iVersion = (int)hopperVersion.Green;
             }
             else if (version == (int)hopperVersion.Red)
             {
@@ -195,7 +195,7 @@ namespace ChesterClean
                 bTurning = true;
                 iMaxSpeed = 5;
                 iJump = 10;
-                iVersion = 8;
+                iVersion = (int)hopperVersion.Red;
             }
             else if (version == (int)hopperVersion.BlueRock)
             {
@@ -211,7 +211,7 @@ namespace ChesterClean
                 iMaxSpeed = 6;
                 iJump = 10;
                 bShockwave = true;
-                iVersion = 9;
+                iVersion = (int)hopperVersion.BlueRock;
             }
 
             Image = new Sprite(Game1.t2Enemies["bunny"], v2Location, 128, 128, 0, iSpriteFrame, 0.0025f);

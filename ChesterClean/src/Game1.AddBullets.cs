@@ -161,13 +161,13 @@ namespace ChesterClean
 
                             iNum = 0;
                             if (iBulletLevel == 2)
-                                iNum = 12;
+                                iNum = Bullet.TYPE_DOG_CLAW2;
                             else if (iBulletLevel == 3)
-                                iNum = 13;
+                                iNum = Bullet.TYPE_DOG_CLAW3;
                             else if (iBulletLevel == 4)
-                                iNum = 14;
+                                iNum = Bullet.TYPE_DOG_CLAW4;
                             else if (iBulletLevel == 5)
-                                iNum = 15;
+                                iNum = Bullet.TYPE_DOG_CLAW5;
 
                             bulletsUser.Add(new BulletBounce(v2Location, iNum, move, iElementType));
                             SoundMan.PlaySound(SoundMan.SOUND_PLAYER, "chesty_attack");
@@ -186,13 +186,13 @@ namespace ChesterClean
 
                             iNum = 0;
                             if (iBulletLevel == 2)
-                                iNum = 1;
+                                iNum = Bullet.TYPE_GENT_ATTACK2;
                             else if (iBulletLevel == 3)
-                                iNum = 2;
+                                iNum = Bullet.TYPE_GENT_ATTACK3;
                             else if (iBulletLevel == 4)
-                                iNum = 3;
+                                iNum = Bullet.TYPE_GENT_ATTACK4;
                             else if (iBulletLevel == 5)
-                                iNum = 4;
+                                iNum = Bullet.TYPE_GENT_ATTACK5;
 
                             bulletsUser.Add(new BulletBoomerang(v2Location + new Vector2(16, 32), iNum, move, iElementType));
                             SoundMan.PlaySound(SoundMan.SOUND_PLAYER, "gent_attack");

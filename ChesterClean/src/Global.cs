@@ -197,58 +197,58 @@ namespace ChesterClean
             switch (iStyle)
             {
                 case 1:
-                    if (Game1.bst.UnlockEntry(2, 19))
+                    if (Game1.bst.UnlockEntry((int)BESTIARY_PAGE.ITEMS, 19))
                     {
                         Game1.iDrawAlertParam = 19;
-                        Game1.iDrawAlertType = 7;
+                        Game1.iDrawAlertType = (int)DRAW_ALERT.BESTIARY;
                         Game1.iDrawAlertCounter = 355;
                     }
                     break;
                 case 2:
-                    if (Game1.bst.UnlockEntry(2, 20))
+                    if (Game1.bst.UnlockEntry((int)BESTIARY_PAGE.ITEMS, 20))
                     {
                         Game1.iDrawAlertParam = 20;
-                        Game1.iDrawAlertType = 7;
+                        Game1.iDrawAlertType = (int)DRAW_ALERT.BESTIARY;
                         Game1.iDrawAlertCounter = 355;
                     }
                     break;
                 case 3:
-                    if (Game1.bst.UnlockEntry(2, 21))
+                    if (Game1.bst.UnlockEntry((int)BESTIARY_PAGE.ITEMS, 21))
                     {
                         Game1.iDrawAlertParam = 21;
-                        Game1.iDrawAlertType = 7;
+                        Game1.iDrawAlertType = (int)DRAW_ALERT.BESTIARY;
                         Game1.iDrawAlertCounter = 355;
                     }
                     break;
                 case 4:
-                    if (Game1.bst.UnlockEntry(2, 22))
+                    if (Game1.bst.UnlockEntry((int)BESTIARY_PAGE.ITEMS, 22))
                     {
                         Game1.iDrawAlertParam = 22;
-                        Game1.iDrawAlertType = 7;
+                        Game1.iDrawAlertType = (int)DRAW_ALERT.BESTIARY;
                         Game1.iDrawAlertCounter = 355;
                     }
                     break;
                 case 5:
-                    if (Game1.bst.UnlockEntry(2, 23))
+                    if (Game1.bst.UnlockEntry((int)BESTIARY_PAGE.ITEMS, 23))
                     {
                         Game1.iDrawAlertParam = 23;
-                        Game1.iDrawAlertType = 7;
+                        Game1.iDrawAlertType = (int)DRAW_ALERT.BESTIARY;
                         Game1.iDrawAlertCounter = 355;
                     }
                     break;
                 case 6:
-                    if (Game1.bst.UnlockEntry(2, 32))
+                    if (Game1.bst.UnlockEntry((int)BESTIARY_PAGE.ITEMS, 32))
                     {
                         Game1.iDrawAlertParam = 32;
-                        Game1.iDrawAlertType = 7;
+                        Game1.iDrawAlertType = (int)DRAW_ALERT.BESTIARY;
                         Game1.iDrawAlertCounter = 355;
                     }
                     break;
                 case 7:
-                    if (Game1.bst.UnlockEntry(2, 33))
+                    if (Game1.bst.UnlockEntry((int)BESTIARY_PAGE.ITEMS, 33))
                     {
                         Game1.iDrawAlertParam = 33;
-                        Game1.iDrawAlertType = 7;
+                        Game1.iDrawAlertType = (int)DRAW_ALERT.BESTIARY;
                         Game1.iDrawAlertCounter = 355;
                     }
                     break;

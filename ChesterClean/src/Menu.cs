@@ -138,22 +138,22 @@ namespace ChesterClean
                         if (lstOptions[iSelection].Name.Equals("D"))
                         {
                             SoundMan.PlaySound(Global.SFX, "sound_difD");
-                            Global.SetDifficulty(3);
+                            Global.SetDifficulty((int)Global.Difficulty.Expert);
                         }
                         else if (lstOptions[iSelection].Name.Equals("Normal"))
                         {
                             SoundMan.PlaySound(Global.SFX, "sound_difMedium");
-                            Global.SetDifficulty(1);
+                            Global.SetDifficulty((int)Global.Difficulty.Medium);
                         }
                         else if (lstOptions[iSelection].Name.Equals("Hard"))
                         {
                             SoundMan.PlaySound(Global.SFX, "sound_difHard");
-                            Global.SetDifficulty(2);
+                            Global.SetDifficulty((int)Global.Difficulty.Hard);
                         }
                         else
                         {
                             SoundMan.PlaySound(Global.SFX, "sound_difEasy");
-                            Global.SetDifficulty(0);
+                            Global.SetDifficulty((int)Global.Difficulty.Easy);
                         }
                     }
                     else if (lstOptions[iSelection].Name.Equals("PlaySound"))

@@ -121,15 +121,15 @@ namespace ChesterClean
                 else
                     iDir = 1;
 
-            int iType = 0;
+            int iChargeLevel = 0;
             if (iCharge >= 350)
-                iType = 3;
+                iChargeLevel = 3;
             else if (iCharge >= 225)
-                iType = 2;
+                iChargeLevel = 2;
             else if (iCharge >= 50)
-                iType = 1;
+                iChargeLevel = 1;
 
-            bRtn = Game1.AddBullets(true, StandardBullet, iType, iDir, new Vector2(Image.Location.X + 25 - v2Offset.X, Image.Location.Y - v2Offset.Y), Vector2.Zero, ElementType);
+            bRtn = Game1.AddBullets(true, StandardBullet, iChargeLevel, iDir, new Vector2(Image.Location.X + 25 - v2Offset.X, Image.Location.Y - v2Offset.Y), Vector2.Zero, ElementType);
 
             if (bRtn)
             {

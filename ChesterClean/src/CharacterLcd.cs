@@ -75,11 +75,11 @@ namespace ChesterClean
             if (WallSlide != 0)
                 iDir = 4 - iDir;
 
-            int iType = 0;
+            int iChargeLevel = 0;
             if (iCharge > 15)
-                iType = 1;
+                iChargeLevel = 1;
 
-            bRtn = Game1.AddBullets(true, StandardBullet, iType, iDir, new Vector2(Image.Location.X + 25 - v2Offset.X, Image.Location.Y - v2Offset.Y), Vector2.Zero, ElementType);
+            bRtn = Game1.AddBullets(true, StandardBullet, iChargeLevel, iDir, new Vector2(Image.Location.X + 25 - v2Offset.X, Image.Location.Y - v2Offset.Y), Vector2.Zero, ElementType);
 
             if (bRtn)
             {

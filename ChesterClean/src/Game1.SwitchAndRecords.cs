@@ -254,7 +254,7 @@ namespace ChesterClean
 
     } //Game1
 
-    //Records read back from a saved level (see Save): one type argument per XML element, in order
+    //Records the Load* readers above return: one type argument per XML element, in order
     public record SpriteInfo<T1, T2, T3, T4, T5, T6, T7, T8, T9, T10, T11, T12, T13>(
         T1 Txtr, T2 Width, T3 Height, T4 FrameFirst, T5 FrameLast, T6 Row, T7 Layer, T8 FrameDelay, T9 Shade,
         T10 DepthScroll, T11 QuickScroll, T12 AlwaysUpdate, T13 Static);

@@ -17,7 +17,7 @@ namespace ChesterClean
 		public BulletBounce(Vector2 location, int type, Vector2 v2Direction, int iElementType)
 			: base(location, type, v2Direction, iElementType)
 		{
-			int timeLast = 0;
+			int row = 0;
 			int frameFirst = 0;
 			int frameLast = 0;
             int frameDelay = 0;
@@ -37,7 +37,7 @@ namespace ChesterClean
 				case (0):
 					frameFirst = 0;
 					frameLast = 5;
-					timeLast = 3;
+					row = 3;
 					frameDelay = 4;
 					width = 64;
 					height = 64;
@@ -62,7 +62,7 @@ namespace ChesterClean
 					BulletPower = 3;
 					frameFirst = 0;
 					frameLast = 5;
-					timeLast = 2;
+					row = 2;
 					frameDelay = 4;
 					width = 64;
 					height = 64;
@@ -84,7 +84,7 @@ namespace ChesterClean
 					BulletPower = 2;
 					frameFirst = 12;
 					frameLast = 17;
-					timeLast = 6;
+					row = 6;
 					frameDelay = 4;
 					width = 32;
 					height = 32;
@@ -102,7 +102,7 @@ namespace ChesterClean
 					BulletPower = 3;
 					frameFirst = 14;
 					frameLast = 14;
-					timeLast = 0;
+					row = 0;
 					frameDelay = 4;
 					width = 64;
 					height = 64;
@@ -120,7 +120,7 @@ namespace ChesterClean
 					BulletPower = 2;
 					frameFirst = 6;
 					frameLast = 11;
-					timeLast = 2;
+					row = 2;
 					frameDelay = 4;
 					width = 64;
 					height = 64;
@@ -138,7 +138,7 @@ namespace ChesterClean
 					BulletPower = 2;
 					frameFirst = 0;
 					frameLast = 7;
-					timeLast = 10;
+					row = 10;
 					frameDelay = 5;
 					width = 64;
 					height = 64;
@@ -157,7 +157,7 @@ namespace ChesterClean
 					BulletPower = 3;
 					frameFirst = 0;
 					frameLast = 7;
-					timeLast = 10;
+					row = 10;
 					frameDelay = 5;
 					width = 64;
 					height = 64;
@@ -179,7 +179,7 @@ namespace ChesterClean
 					BulletPower = 3;
 					frameFirst = 0;
 					frameLast = 7;
-					timeLast = 11;
+					row = 11;
 					frameDelay = 5;
 					width = 64;
 					height = 64;
@@ -201,7 +201,7 @@ namespace ChesterClean
 					BulletPower = 3;
 					frameFirst = 0;
 					frameLast = 7;
-					timeLast = 11;
+					row = 11;
 					frameDelay = 5;
 					width = 64;
 					height = 64;
@@ -223,7 +223,7 @@ namespace ChesterClean
 					BulletPower = 4;
 					frameFirst = 0;
 					frameLast = 7;
-					timeLast = 12;
+					row = 12;
 					frameDelay = 5;
 					width = 64;
 					height = 64;
@@ -247,7 +247,7 @@ namespace ChesterClean
 					iBounceForce = 9;
 					frameFirst = 12;
 					frameLast = 12;
-					timeLast = 7;
+					row = 7;
 					frameDelay = 4;
 					width = 64;
 					height = 64;
@@ -267,7 +267,7 @@ namespace ChesterClean
 					iBounceForce = 0;
 					frameFirst = 15;
 					frameLast = 15;
-					timeLast = 6;
+					row = 6;
 					frameDelay = 4;
 					width = 64;
 					height = 64;
@@ -284,7 +284,7 @@ namespace ChesterClean
 				case (12):
 					frameFirst = 6;
 					frameLast = 11;
-					timeLast = 14;
+					row = 14;
 					frameDelay = 4;
 					width = 64;
 					height = 64;
@@ -306,7 +306,7 @@ namespace ChesterClean
 				case (13):
 					frameFirst = 6;
 					frameLast = 11;
-					timeLast = 13;
+					row = 13;
 					frameDelay = 4;
 					width = 64;
 					height = 64;
@@ -328,7 +328,7 @@ namespace ChesterClean
 				case (14):
 					frameFirst = 0;
 					frameLast = 5;
-                    timeLast = 13;
+                    row = 13;
 					frameDelay = 4;
 					width = 64;
 					height = 64;
@@ -350,7 +350,7 @@ namespace ChesterClean
 				case (15):
 					frameFirst = 0;
 					frameLast = 5;
-					timeLast = 14;
+					row = 14;
 					frameDelay = 4;
 					width = 64;
 					height = 64;
@@ -375,7 +375,7 @@ namespace ChesterClean
 					iBounceForce = 4;
 					frameFirst = 8;
 					frameLast = 15;
-					timeLast = 12;
+					row = 12;
 					frameDelay = 4;
 					width = 64;
 					height = 64;
@@ -395,7 +395,7 @@ namespace ChesterClean
 					iBounceForce = 4;
 					frameFirst = 8;
 					frameLast = 15;
-					timeLast = 11;
+					row = 11;
 					frameDelay = 4;
 					width = 64;
 					height = 64;
@@ -416,7 +416,7 @@ namespace ChesterClean
 					iBounceForce = 3;
 					frameFirst = 4;
 					frameLast = 5;
-					timeLast = 2;
+					row = 2;
 					frameDelay = 5;
 					width = 64;
 					height = 64;
@@ -435,7 +435,7 @@ namespace ChesterClean
 					iBounceForce = 0;
 					frameFirst = 8;
 					frameLast = 15;
-					timeLast = 7;
+					row = 7;
 					frameDelay = 5;
 					width = 32;
 					height = 32;
@@ -453,7 +453,7 @@ namespace ChesterClean
 					iBounceForce = 0;
 					frameFirst = 6;
 					frameLast = 11;
-					timeLast = 9;
+					row = 9;
 					frameDelay = 3;
 					width = 64;
 					height = 64;
@@ -471,7 +471,7 @@ namespace ChesterClean
 					iBounceForce = 0;
 					frameFirst = 8;
 					frameLast = 11;
-					timeLast = 0;
+					row = 0;
 					frameDelay = 3;
 					width = 64;
 					height = 64;
@@ -489,7 +489,7 @@ namespace ChesterClean
 					iBounceForce = 0;
 					frameFirst = 14;
 					frameLast = 19;
-					timeLast = 3;
+					row = 3;
 					frameDelay = 5;
 					width = 32;
 					height = 32;
@@ -510,7 +510,7 @@ namespace ChesterClean
 					BulletLife = 3;
 					frameFirst = 8;
 					frameLast = 15;
-					timeLast = 7;
+					row = 7;
 					frameDelay = 5;
 					width = 32;
 					height = 32;
@@ -529,7 +529,7 @@ namespace ChesterClean
 					iBounceForce = 0;
 					frameFirst = 8;
 					frameLast = 11;
-					timeLast = 0;
+					row = 0;
 					frameDelay = 3;
 					width = 64;
 					height = 64;
@@ -548,7 +548,7 @@ namespace ChesterClean
 					iBounceForce = 0;
 					frameFirst = 8;
 					frameLast = 11;
-					timeLast = 0;
+					row = 0;
 					frameDelay = 3;
 					width = 64;
 					height = 64;
@@ -562,7 +562,7 @@ namespace ChesterClean
 					break;
 				#endregion
 			}
-			Image = new Sprite(bulletImage, location, width, height, frameFirst, timeLast, 0.002511f);
+			Image = new Sprite(bulletImage, location, width, height, frameFirst, row, 0.002511f);
 			Image.FrameLast = frameLast;
 			Image.FrameDelay = frameDelay;
 			Image.CollideWidth = (int)(collidewidth * 1.5f);
@@ -593,8 +593,8 @@ namespace ChesterClean
 				if (plat.Image.Active && (plat.Solid == 1 || plat.Solid == 0))
 				{
 					Rectangle rectPlat = plat.Image.BoundBox();
-					int isHit = Phys.Collide(this.Image.BoundBox(), rectPlat);
-					if ((isHit != 0 && plat.Solid == 1) || (isHit == 4 && plat.Solid == 0 && this.Image.Speed.Y > 0))
+					int iCollision = Phys.Collide(this.Image.BoundBox(), rectPlat);
+					if ((iCollision != 0 && plat.Solid == 1) || (iCollision == 4 && plat.Solid == 0 && this.Image.Speed.Y > 0))
 					{
 						//Lower bullet life
 						BulletLife--;
@@ -605,7 +605,7 @@ namespace ChesterClean
 						else
 						{
 							Vector2 bounceLocation;
-							switch (isHit)
+							switch (iCollision)
 							{
 								//Bounce Off Top
 								case (4):

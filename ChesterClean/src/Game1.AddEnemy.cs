@@ -377,55 +377,55 @@ namespace ChesterClean
 
                 //JUMPING EMO
                 case "jumpingEmo":
-                    enemies.Add(new EnemyJumping(v2Location, 1));
+                    enemies.Add(new EnemyJumping(v2Location, (int)hopperVersion.Emo));
                     break;
 
 
                 //JUMPING PUNK
                 case "jumpingPunk":
-                    enemies.Add(new EnemyJumping(v2Location, 2));
+                    enemies.Add(new EnemyJumping(v2Location, (int)hopperVersion.Punk));
                     break;
 
 
                 //JUMPING WHITE
                 case "jumpingWhite":
-                    enemies.Add(new EnemyJumping(v2Location, 3));
+                    enemies.Add(new EnemyJumping(v2Location, (int)hopperVersion.White));
                     break;
 
 
                 //JUMPING SHOCK
                 case "jumpingShock":
-                    enemies.Add(new EnemyJumping(v2Location, 4));
+                    enemies.Add(new EnemyJumping(v2Location, (int)hopperVersion.Shock));
                     break;
 
 
                 //JUMPING RAT
                 case "jumpingRat":
-                    enemies.Add(new EnemyJumping(v2Location, 5));
+                    enemies.Add(new EnemyJumping(v2Location, (int)hopperVersion.Rat));
                     break;
 
 
                 //JUMPING FROG
                 case "jumpingFrog":
-                    enemies.Add(new EnemyJumping(v2Location, 6));
+                    enemies.Add(new EnemyJumping(v2Location, (int)hopperVersion.Frog));
                     break;
 
 
                 //JUMPING GREEN
                 case "jumpingGreen":
-                    enemies.Add(new EnemyJumping(v2Location, 7));
+                    enemies.Add(new EnemyJumping(v2Location, (int)hopperVersion.Green));
                     break;
 
 
                 //JUMPING RED
                 case "jumpingRed":
-                    enemies.Add(new EnemyJumping(v2Location, 8));
+                    enemies.Add(new EnemyJumping(v2Location, (int)hopperVersion.Red));
                     break;
 
 
                 //JUMPING ROCK BLUE
                 case "jumpingRockBlue":
-                    enemies.Add(new EnemyJumping(v2Location, 9));
+                    enemies.Add(new EnemyJumping(v2Location, (int)hopperVersion.BlueRock));
                     break;
 
 

@@ -19,7 +19,7 @@ namespace ChesterClean
     public partial class Game1 : Game
     {
 
-        #region Platform
+        #region Level Loading
         public void Load(string name, GameTime gameTime)
         {
             int i;
@@ -223,33 +223,33 @@ namespace ChesterClean
                     var xdocPlat = from platform in sheetPlat
                                    select new
                                    {
-                                       pX = (string)platform.Element("pX").Value,
-                                       pY = (string)platform.Element("pY").Value,
-                                       pTxtr = (string)platform.Element("pTxtr").Value,
-                                       pWidth = (string)platform.Element("pWidth").Value,
-                                       pHeight = (string)platform.Element("pHeight").Value,
-                                       pFrame = (string)platform.Element("pFrame").Value,
-                                       pFrameLast = (string)platform.Element("pFrameLast").Value,
-                                       pRow = (string)platform.Element("pRow").Value,
-                                       pSolid = (string)platform.Element("pSolid").Value,
-                                       pGround = (string)platform.Element("pGround").Value,
-                                       pGroup = (string)platform.Element("pGroup").Value,
-                                       pLayer = (string)platform.Element("pLayer").Value,
-                                       pSpeed = (string)platform.Element("pSpeed").Value,
-                                       pSlideX = (string)platform.Element("pSlideX").Value,
-                                       pSlideY = (string)platform.Element("pSlideY").Value,
-                                       pSlip = (string)platform.Element("pSlip").Value,
-                                       pTimeOffset = (string)platform.Element("pTimeOffset").Value,
-                                       pLife = (string)platform.Element("pLife").Value,
-                                       pVanish = (string)platform.Element("pVanish").Value,
-                                       pDest = (string)platform.Element("pDest").Value,
-                                       pOrbit = (string)platform.Element("pOrbit").Value,
-                                       pOrbitRad = (string)platform.Element("pOrbitRad").Value,
-                                       pActiv = (string)platform.Element("pActiv").Value,
-                                       pDeactiv = (string)platform.Element("pDeactiv").Value,
-                                       pActivDelay = (string)platform.Element("pActivDelay").Value,
-                                       pLoop = (string)platform.Element("pLoop").Value,
-                                       pSheets = (string)platform.Element("pSheets").Value
+                                       pX = platform.Element("pX").Value,
+                                       pY = platform.Element("pY").Value,
+                                       pTxtr = platform.Element("pTxtr").Value,
+                                       pWidth = platform.Element("pWidth").Value,
+                                       pHeight = platform.Element("pHeight").Value,
+                                       pFrame = platform.Element("pFrame").Value,
+                                       pFrameLast = platform.Element("pFrameLast").Value,
+                                       pRow = platform.Element("pRow").Value,
+                                       pSolid = platform.Element("pSolid").Value,
+                                       pGround = platform.Element("pGround").Value,
+                                       pGroup = platform.Element("pGroup").Value,
+                                       pLayer = platform.Element("pLayer").Value,
+                                       pSpeed = platform.Element("pSpeed").Value,
+                                       pSlideX = platform.Element("pSlideX").Value,
+                                       pSlideY = platform.Element("pSlideY").Value,
+                                       pSlip = platform.Element("pSlip").Value,
+                                       pTimeOffset = platform.Element("pTimeOffset").Value,
+                                       pLife = platform.Element("pLife").Value,
+                                       pVanish = platform.Element("pVanish").Value,
+                                       pDest = platform.Element("pDest").Value,
+                                       pOrbit = platform.Element("pOrbit").Value,
+                                       pOrbitRad = platform.Element("pOrbitRad").Value,
+                                       pActiv = platform.Element("pActiv").Value,
+                                       pDeactiv = platform.Element("pDeactiv").Value,
+                                       pActivDelay = platform.Element("pActivDelay").Value,
+                                       pLoop = platform.Element("pLoop").Value,
+                                       pSheets = platform.Element("pSheets").Value
                                    };
 
                     //Load all textures in one list. Only once for each obj.
@@ -331,11 +331,11 @@ namespace ChesterClean
                     var xdocPlatMove = from platformMove in sheetPlatMove
                                        select new
                                        {
-                                           pmX = (string)platformMove.Element("pmX").Value,
-                                           pmY = (string)platformMove.Element("pmY").Value,
-                                           pmMoveX = (string)platformMove.Element("pmMoveX").Value,
-                                           pmMoveY = (string)platformMove.Element("pmMoveY").Value,
-                                           pmGroup = (string)platformMove.Element("pmGroup").Value
+                                           pmX = platformMove.Element("pmX").Value,
+                                           pmY = platformMove.Element("pmY").Value,
+                                           pmMoveX = platformMove.Element("pmMoveX").Value,
+                                           pmMoveY = platformMove.Element("pmMoveY").Value,
+                                           pmGroup = platformMove.Element("pmGroup").Value
                                        };
 
                     Vector2 v2Temp;
@@ -348,7 +348,7 @@ namespace ChesterClean
                         foreach (Platform plat in platforms)
                         {
                             if (plat.Group == iTemp)
-                                plat.AddPathNode(new Vector2((int)v2Temp.X, (int)v2Temp.Y));
+                                plat.AddPathNode(v2Temp);
                         }
                     }
                     iLoadStageCompleted = 3;
@@ -361,20 +361,20 @@ namespace ChesterClean
                     var xdocBgSprite = from sprite in sheetBgSprite
                                    select new
                                    {
-                                       sX = (string)sprite.Element("sX").Value,
-                                       sY = (string)sprite.Element("sY").Value,
-                                       sWidth = (string)sprite.Element("sWidth").Value,
-                                       sHeight = (string)sprite.Element("sHeight").Value,
-                                       sTxtr = (string)sprite.Element("sTxtr").Value,
-                                       sEffect = (string)sprite.Element("sEffect").Value,
-                                       sLayer = (string)sprite.Element("sLayer").Value,
-                                       sScale = (string)sprite.Element("sScale").Value,
-                                       sScrollVal = (string)sprite.Element("sScrollVal").Value,
-                                       sTintR = (string)sprite.Element("sTintR").Value,
-                                       sTintG = (string)sprite.Element("sTintG").Value,
-                                       sTintB = (string)sprite.Element("sTintB").Value,
-                                       sSpeedX = (string)sprite.Element("speedX").Value,
-                                       sSpeedY = (string)sprite.Element("speedY").Value
+                                       sX = sprite.Element("sX").Value,
+                                       sY = sprite.Element("sY").Value,
+                                       sWidth = sprite.Element("sWidth").Value,
+                                       sHeight = sprite.Element("sHeight").Value,
+                                       sTxtr = sprite.Element("sTxtr").Value,
+                                       sEffect = sprite.Element("sEffect").Value,
+                                       sLayer = sprite.Element("sLayer").Value,
+                                       sScale = sprite.Element("sScale").Value,
+                                       sScrollVal = sprite.Element("sScrollVal").Value,
+                                       sTintR = sprite.Element("sTintR").Value,
+                                       sTintG = sprite.Element("sTintG").Value,
+                                       sTintB = sprite.Element("sTintB").Value,
+                                       sSpeedX = sprite.Element("speedX").Value,
+                                       sSpeedY = sprite.Element("speedY").Value
                                    };
                     //Check to not duplicate a file if style is same.
                     foreach (string s in lstStyleNames)
@@ -427,7 +427,6 @@ namespace ChesterClean
                         int r = int.Parse(sprite.sTintR);
                         int g = int.Parse(sprite.sTintG);
                         int b = int.Parse(sprite.sTintB);
-                        string txtr = sprite.sTxtr;
                         string strEffect = sprite.sEffect;
                         SpriteEffects effect;
 
@@ -482,26 +481,26 @@ namespace ChesterClean
                     var xdocSprite = from sprite in sheetSprite
                                      select new
                                      {
-                                         sX = (string)sprite.Element("sX").Value,
-                                         sY = (string)sprite.Element("sY").Value,
-                                         sWidth = (string)sprite.Element("sWidth").Value,
-                                         sHeight = (string)sprite.Element("sHeight").Value,
-                                         sFrame = (string)sprite.Element("sFrame").Value,
-                                         sRow = (string)sprite.Element("sRow").Value,
-                                         sFrameFirst = (string)sprite.Element("sFrameFirst").Value,
-                                         sFrameLast = (string)sprite.Element("sFrameLast").Value,
-                                         sFrameDelay = (string)sprite.Element("sFrameDelay").Value,
-                                         sShade = (string)sprite.Element("sShade").Value,
-                                         sDepthScroll = (string)sprite.Element("sDepthScroll").Value,
-                                         sScrolling = (string)sprite.Element("sScrolling").Value,
-                                         sQuickScroll = (string)sprite.Element("sQuickScroll").Value,
-                                         sLayer = (string)sprite.Element("sLayer").Value,
-                                         sRotation = (string)sprite.Element("sRotation").Value,
-                                         sScale = (string)sprite.Element("sScale").Value,
-                                         sPlatform = (string)sprite.Element("sPlatform").Value,
-                                         sTxtr = (string)sprite.Element("sTxtr").Value,
-                                         sEffect = (string)sprite.Element("sEffect").Value,
-                                         sAlwaysUpdate = (string)sprite.Element("sAlwaysUpdate").Value,
+                                         sX = sprite.Element("sX").Value,
+                                         sY = sprite.Element("sY").Value,
+                                         sWidth = sprite.Element("sWidth").Value,
+                                         sHeight = sprite.Element("sHeight").Value,
+                                         sFrame = sprite.Element("sFrame").Value,
+                                         sRow = sprite.Element("sRow").Value,
+                                         sFrameFirst = sprite.Element("sFrameFirst").Value,
+                                         sFrameLast = sprite.Element("sFrameLast").Value,
+                                         sFrameDelay = sprite.Element("sFrameDelay").Value,
+                                         sShade = sprite.Element("sShade").Value,
+                                         sDepthScroll = sprite.Element("sDepthScroll").Value,
+                                         sScrolling = sprite.Element("sScrolling").Value,
+                                         sQuickScroll = sprite.Element("sQuickScroll").Value,
+                                         sLayer = sprite.Element("sLayer").Value,
+                                         sRotation = sprite.Element("sRotation").Value,
+                                         sScale = sprite.Element("sScale").Value,
+                                         sPlatform = sprite.Element("sPlatform").Value,
+                                         sTxtr = sprite.Element("sTxtr").Value,
+                                         sEffect = sprite.Element("sEffect").Value,
+                                         sAlwaysUpdate = sprite.Element("sAlwaysUpdate").Value,
                                      };
 
                     //Check to not duplicate a file if style is same. Only do once per texture type.
@@ -548,8 +547,6 @@ namespace ChesterClean
                         int frameFirst = int.Parse(sprite.sFrameFirst);
                         int frameLast = int.Parse(sprite.sFrameLast);
                         int frameDelay = int.Parse(sprite.sFrameDelay);
-                        int frameWidth = int.Parse(sprite.sWidth);
-                        int frameHeight = int.Parse(sprite.sHeight);
                         bool shade = bool.Parse(sprite.sShade);
                         bool depthScroll = bool.Parse(sprite.sDepthScroll);
                         bool quickScroll = bool.Parse(sprite.sQuickScroll);
@@ -598,8 +595,8 @@ namespace ChesterClean
                             sprites[iLastSprite].Rotation = rotation;
                             sprites[iLastSprite].Layer = layer + (i/1000000000f);//Layer gets incremented for each style so they stack.
                             sprites[iLastSprite].Scale = scale;
-                            sprites[iLastSprite].FrameWidth = frameWidth;
-                            sprites[iLastSprite].FrameHeight = frameHeight;
+                            sprites[iLastSprite].FrameWidth = width;
+                            sprites[iLastSprite].FrameHeight = height;
                             sprites[iLastSprite].FrameFirst = frameFirst;
                             sprites[iLastSprite].FrameLast = frameLast;
                             sprites[iLastSprite].DepthScroll = depthScroll;
@@ -630,18 +627,17 @@ namespace ChesterClean
                     var xdocEnemy = from enemy in sheetEnemy
                                     select new
                                     {
-                                        eX = (string)enemy.Element("eX").Value,
-                                        eY = (string)enemy.Element("eY").Value,
-                                        eTime = (string)enemy.Element("eTime").Value,
-                                        eType = (string)enemy.Element("eType").Value
+                                        eX = enemy.Element("eX").Value,
+                                        eY = enemy.Element("eY").Value,
+                                        eTime = enemy.Element("eTime").Value,
+                                        eType = enemy.Element("eType").Value
                                     };
                     //Load enemies
                     foreach (var enemy in xdocEnemy)
                     {
                         v2Temp = new Vector2(float.Parse(enemy.eX, CultureInfo.InvariantCulture), float.Parse(enemy.eY, CultureInfo.InvariantCulture));
                         float tempTimeDelay = float.Parse(enemy.eTime, CultureInfo.InvariantCulture);
-                        string tempType = enemy.eType;
-                        AddEnemy(tempType, v2Temp, tempTimeDelay, true);
+                        AddEnemy(enemy.eType, v2Temp, tempTimeDelay, true);
                     }
                     iLoadStageCompleted = 6;
                     break;
@@ -653,13 +649,13 @@ namespace ChesterClean
                     var xdocEnemyTrigg = from enemy in sheetEnemyTrigg
                                          select new
                                          {
-                                             x = (string)enemy.Element("x").Value,
-                                             y = (string)enemy.Element("y").Value,
-                                             width = (string)enemy.Element("width").Value,
-                                             height = (string)enemy.Element("height").Value,
-                                             type = (string)enemy.Element("type").Value,
-                                             spawnLoc = (string)enemy.Element("spawnLoc").Value,
-                                             delay = (string)enemy.Element("delay").Value
+                                             x = enemy.Element("x").Value,
+                                             y = enemy.Element("y").Value,
+                                             width = enemy.Element("width").Value,
+                                             height = enemy.Element("height").Value,
+                                             type = enemy.Element("type").Value,
+                                             spawnLoc = enemy.Element("spawnLoc").Value,
+                                             delay = enemy.Element("delay").Value
                                          };
                     int iTempA;
                     int iTempB;
@@ -688,11 +684,11 @@ namespace ChesterClean
                     var xdocCoin = from coin in sheetCoin
                                    select new
                                    {
-                                       iX = (string)coin.Element("iX").Value,
-                                       iY = (string)coin.Element("iY").Value,
-                                       iType = (string)coin.Element("iType").Value,
-                                       iPlat = (string)coin.Element("iPlat").Value,
-                                       iText = (string)coin.Element("iText").Value
+                                       iX = coin.Element("iX").Value,
+                                       iY = coin.Element("iY").Value,
+                                       iType = coin.Element("iType").Value,
+                                       iPlat = coin.Element("iPlat").Value,
+                                       iText = coin.Element("iText").Value
                                    };
                     //Load Items
                     foreach (var coin in xdocCoin)

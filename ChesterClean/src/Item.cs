@@ -75,8 +75,8 @@ namespace ChesterClean
             int row = 0;
             int first = 0;
             int last = 0;
-            int fsize = 0;
-            int size = 0;
+            int iFrameWidth = 0;
+            int iFrameHeight = 0;
             int cSize = 0;
             int delay = 6;
             switch (type)
@@ -86,8 +86,8 @@ namespace ChesterClean
                     first = 0;
                     last = 7;
                     row = 1;
-                    fsize = 64;
-                    size = 64;
+                    iFrameWidth = 64;
+                    iFrameHeight = 64;
                     cSize = 30;
                     break;
                 case 2:
@@ -95,8 +95,8 @@ namespace ChesterClean
                     first = 0;
                     last = 7;
                     row = 2;
-                    fsize = 64;
-                    size = 64;
+                    iFrameWidth = 64;
+                    iFrameHeight = 64;
                     cSize = 35;
                     break;
                 case 3:
@@ -104,8 +104,8 @@ namespace ChesterClean
                     first = 0;
                     last = 7;
                     row = 3;
-                    fsize = 64;
-                    size = 64;
+                    iFrameWidth = 64;
+                    iFrameHeight = 64;
                     cSize = 40;
                     break;
                 case 4:
@@ -113,8 +113,8 @@ namespace ChesterClean
                     first = 0;
                     last = 7;
                     row = 0;
-                    fsize = 64;
-                    size = 64;
+                    iFrameWidth = 64;
+                    iFrameHeight = 64;
                     cSize = 40;
                     break;
                 case 5:
@@ -122,8 +122,8 @@ namespace ChesterClean
                     first = 0;
                     last = 3;
                     row = 4;
-                    fsize = 128;
-                    size = 128;
+                    iFrameWidth = 128;
+                    iFrameHeight = 128;
                     cSize = 128;
                     break;
                 case 6:
@@ -131,8 +131,8 @@ namespace ChesterClean
                     first = 7;
                     last = 7;
                     row = 2;
-                    fsize = 64;
-                    size = 128;
+                    iFrameWidth = 64;
+                    iFrameHeight = 128;
                     cSize = 220;
                     break;
                 case 14:
@@ -140,8 +140,8 @@ namespace ChesterClean
                     first = 0;
                     last = 3;
                     row = 2;
-                    fsize = 64;
-                    size = 128;
+                    iFrameWidth = 64;
+                    iFrameHeight = 128;
                     cSize = 40;
                     delay = 8;
                     break;
@@ -154,8 +154,8 @@ namespace ChesterClean
                         first = 4;
                         last = 7;
                         row = 3;
-                        fsize = 64;
-                        size = 128;
+                        iFrameWidth = 64;
+                        iFrameHeight = 128;
                         cSize = 40;
                         delay = 8;
                     }
@@ -165,8 +165,8 @@ namespace ChesterClean
                         first = 8;
                         last = 11;
                         row = 3;
-                        fsize = 64;
-                        size = 128;
+                        iFrameWidth = 64;
+                        iFrameHeight = 128;
                         cSize = 40;
                         delay = 8;
                     }
@@ -176,8 +176,8 @@ namespace ChesterClean
                     first = 0;
                     last = 3;
                     row = 5;
-                    fsize = 64;
-                    size = 128;
+                    iFrameWidth = 64;
+                    iFrameHeight = 128;
                     cSize = 40;
                     delay = 8;
                     break;
@@ -186,8 +186,8 @@ namespace ChesterClean
                     first = 4;
                     last = 7;
                     row = 5;
-                    fsize = 64;
-                    size = 128;
+                    iFrameWidth = 64;
+                    iFrameHeight = 128;
                     cSize = 40;
                     delay = 8;
                     break;
@@ -195,8 +195,8 @@ namespace ChesterClean
                     first = 0;
                     last = 0;
                     row = 0;
-                    fsize = 1;
-                    size = 1;
+                    iFrameWidth = 1;
+                    iFrameHeight = 1;
                     cSize = 512;
                     delay = 999;
                     break;
@@ -205,8 +205,8 @@ namespace ChesterClean
                     first = 4;
                     last = 7;
                     row = 6;
-                    fsize = 64;
-                    size = 128;
+                    iFrameWidth = 64;
+                    iFrameHeight = 128;
                     cSize = 50;
                     delay = 5;
                     break;
@@ -219,8 +219,8 @@ namespace ChesterClean
                         first = 0;
                         last = 3;
                         row = 7;
-                        fsize = 64;
-                        size = 128;
+                        iFrameWidth = 64;
+                        iFrameHeight = 128;
                         cSize = 50;
                         delay = 8;
                     }
@@ -230,8 +230,8 @@ namespace ChesterClean
                         first = 4;
                         last = 7;
                         row = 7;
-                        fsize = 64;
-                        size = 128;
+                        iFrameWidth = 64;
+                        iFrameHeight = 128;
                         cSize = 50;
                         delay = 8;
                     }
@@ -245,8 +245,8 @@ namespace ChesterClean
                         first = 4;
                         last = 7;
                         row = 5;
-                        fsize = 128;
-                        size = 128;
+                        iFrameWidth = 128;
+                        iFrameHeight = 128;
                         cSize = 75;
                         delay = 8;
                     }
@@ -256,8 +256,8 @@ namespace ChesterClean
                         first = 4;
                         last = 7;
                         row = 6;
-                        fsize = 128;
-                        size = 128;
+                        iFrameWidth = 128;
+                        iFrameHeight = 128;
                         cSize = 75;
                         delay = 8;
                     }
@@ -267,12 +267,12 @@ namespace ChesterClean
                     first = 8;
                     last = 15;
                     row = 0;
-                    fsize = 64;
-                    size = 64;
+                    iFrameWidth = 64;
+                    iFrameHeight = 64;
                     cSize = 64;
                     break;
             }
-            spImage = new Sprite(img, location, fsize, size, 0, row, 0.00259f + Global.random.Next(5000) / 100000000f);
+            spImage = new Sprite(img, location, iFrameWidth, iFrameHeight, 0, row, 0.00259f + Global.random.Next(5000) / 100000000f);
             spImage.FrameFirst = first;
             spImage.FrameLast = last;
             spImage.CollideWidth = cSize;
@@ -309,8 +309,8 @@ namespace ChesterClean
                         {
                             if (plat.Image.Active && (plat.Solid == (int)PLAT_TYPE.SOLID || plat.Solid == (int)PLAT_TYPE.LEDGE))
                             {
-                                Rectangle recChest = plat.Image.BoundBox();
-                                int dir = Phys.Collide(spImage.BoundBox(), recChest);
+                                Rectangle rPlat = plat.Image.BoundBox();
+                                int dir = Phys.Collide(spImage.BoundBox(), rPlat);
                                 if (dir == (int)PLAT_DIR.DOWN)
                                 {
                                     bLanded = true;
@@ -366,7 +366,7 @@ namespace ChesterClean
                     break;
                 case 5:
                     Game1.mapMain.Unlock();
-                    SoundMan.PlaySound((int)SOUND.SONG, "song_muffin");
+                    SoundMan.PlaySound(Global.Music, "song_muffin");
                     chester.Winning = true;
                     break;
                 case 6:
@@ -382,11 +382,11 @@ namespace ChesterClean
                         Game1.platforms[iMisc].Activated = true;
                         spImage.CurrentRow = 3;
                         if (iType == 14)
-                            SoundMan.PlaySound((int)SOUND.SOUND, "sound_switch");
+                            SoundMan.PlaySound(Global.SFX, "sound_switch");
                     }
                     break;
                 case 15:
-                    SoundMan.PlaySound((int)SOUND.SOUND, "sound_spork");
+                    SoundMan.PlaySound(Global.SFX, "sound_spork");
                     if (Global.lstShips.Contains(Global.iLevel))
                         Global.lstShips.Remove(Global.iLevel);
                     iType = 24;
@@ -400,7 +400,7 @@ namespace ChesterClean
                 case 16:
                     if (Image.CurrentRow == 5)
                     {
-                        SoundMan.PlaySound((int)SOUND.SOUND, "sound_checkpointA");
+                        SoundMan.PlaySound(Global.SFX, "sound_checkpointA");
                         Image.CurrentRow = 6;
                         chester.Life = 10;
                         chester.UpdateHealth();
@@ -432,10 +432,10 @@ namespace ChesterClean
                     {
                         Game1.AddDrawInfo(8);
                         Global.bBestiaryExplained = true;
-                        SoundMan.PlaySound((int)SOUND.SOUND, "sound_brainFirst");
+                        SoundMan.PlaySound(Global.SFX, "sound_brainFirst");
                     }
                     else
-                        SoundMan.PlaySound((int)SOUND.SOUND, "sound_brain");
+                        SoundMan.PlaySound(Global.SFX, "sound_brain");
                     Game1.bst.UnlockEntry((int)BESTIARY_PAGE.ENEMIES,iMisc);
                     Game1.iDrawAlertParam = iMisc;
                     Game1.iDrawAlertType = (int)DRAW_ALERT.ENEMY;
@@ -443,7 +443,7 @@ namespace ChesterClean
                     bPickup = true;
                     break;
                 case 20:
-                    SoundMan.PlaySound((int)SOUND.SOUND, "sound_spork");
+                    SoundMan.PlaySound(Global.SFX, "sound_spork");
                     if (Global.lstSporks.Contains(Global.iLevel))
                         Global.lstSporks.Remove(Global.iLevel);
                     iType = 21;
@@ -454,7 +454,7 @@ namespace ChesterClean
                     Game1.iDrawAlertCounter = 355;
                     break;
                 case 22:
-                    SoundMan.PlaySound((int)SOUND.SOUND, "sound_spork");
+                    SoundMan.PlaySound(Global.SFX, "sound_spork");
                     if (Global.lstFrosting.Contains(Global.iLevel))
                         Global.lstFrosting.Remove(Global.iLevel);
                     iType = 23;
@@ -465,7 +465,7 @@ namespace ChesterClean
                 case 25:
                     bPickup = true;
                     chester.FillAmmo();
-                    SoundMan.PlaySound((int)SOUND.SOUND, "sound_cookie");
+                    SoundMan.PlaySound(Global.SFX, "sound_cookie");
                     Game1.iDrawAlertType = (int)DRAW_ALERT.AMMO;
                     Game1.iDrawAlertCounter = 355;
                     break;
@@ -569,5 +569,4 @@ namespace ChesterClean
     public enum EFFECT_TYPE { HEALTH = 30, CASH_BIG, CASH_MED, CASH_SMALL }
     public enum PLAT_TYPE { LEDGE, SOLID } //Platform.Solid: a ledge only holds from above
     public enum PLAT_DIR { DOWN = 4 } //Phys.Collide: landed on top of the obstacle
-    public enum SOUND { SONG, SOUND } //SoundMan.PlaySound types
 }

@@ -144,7 +144,7 @@ namespace ChesterClean
             spBackground = new Sprite(t2BG, new Vector2(640, 360), 1280, 720, 0, 0, 0.0009f);
 
             //Load in menu items and add them in
-            var itemss = from item in loadedMap.Descendants("Item")
+            var items = from item in loadedMap.Descendants("Item")
                          select new
                          {
                              Title = item.Element("Title").Value,
@@ -163,9 +163,8 @@ namespace ChesterClean
                              Comic= item.Element("Comics").Value,
                              StyleUnlock= item.Element("StyleUnlock").Value
                          };
-            int count = 0;
             String[] splitLevels;
-            foreach (var se in itemss)
+            foreach (var se in items)
             {
                 AddItem(new MapItem(se.Title, se.LoadText,
                     new Vector2(int.Parse(se.X), int.Parse(se.Y)),
@@ -175,7 +174,6 @@ namespace ChesterClean
                 else
                 lstItems[lstItems.Count() - 1].Locked = bool.Parse(se.Locked);
                 lstItems[lstItems.Count() - 1].Index = int.Parse(se.Index);
-                count++;
                 if (!se.SelUp.Equals("NA"))
                     lstItems[lstItems.Count() - 1].TempUp = int.Parse(se.SelUp);
                 if (!se.SelDown.Equals("NA"))
@@ -214,7 +212,6 @@ namespace ChesterClean
         //updates key parts for the map
         public void Update(ContInput contInput, ContentManager content)
         {
-            GamePadState currGamePad = contInput.GamepadState;
             GamePad.SetVibration(Global.contPlayer, 0f, 0f);
 
             if (iGlow % 2 == 0) {
@@ -236,9 +233,9 @@ namespace ChesterClean
                 Game1.strPopup = "spaceExplain1";
       
                 Global.bSpaceExplained = true;
-                if (Game1.bst.UnlockEntry(2, 18)) {
+                if (Game1.bst.UnlockEntry((int)BESTIARY_PAGE.ITEMS, 18)) {
                     Game1.iDrawAlertParam = 18;
-                    Game1.iDrawAlertType = 7;
+                    Game1.iDrawAlertType = (int)DRAW_ALERT.BESTIARY;
                     Game1.iDrawAlertCounter = 355;
                 }
             }
@@ -279,7 +276,6 @@ namespace ChesterClean
             //otherwise, check for input
             else if (!Game1.bDrawTransition)
             {
-                KeyboardState currKey =  Keyboard.GetState();
                 if (contInput.Press("Start", false))
                 {
                     SoundMan.PlaySound(Global.Music, "song_chestersPad");
@@ -562,22 +558,22 @@ namespace ChesterClean
            
             
             if (Game1.strPopup.Equals("")) {
-                string str01;
+                string strInfo;
                 if (miSelection.DestState.Equals("Level"))
-                    str01 = "LEVEL: ";
+                    strInfo = "LEVEL: ";
                 else
-                    str01 = "TRAVEL: ";
-                str01 += miSelection.LoadText;
+                    strInfo = "TRAVEL: ";
+                strInfo += miSelection.LoadText;
                 float scale = .9f;
-                spriteBatch.DrawString(Game1.fontUnlockBody, str01, v2DrawInfo, new Color(150 + iGlow, 150 + iGlow, 150 + iGlow, 100 + iGlow), 0, Vector2.Zero, scale, SpriteEffects.None, 0.000000001f);
-                spriteBatch.DrawString(Game1.fontUnlockBody, str01, v2DrawInfo + new Vector2(-1, 0), new Color(iGlow, iGlow, iGlow, 100 + iGlow), 0, Vector2.Zero, scale, SpriteEffects.None, 0.00000001f);
-                spriteBatch.DrawString(Game1.fontUnlockBody, str01, v2DrawInfo + new Vector2(-1, -1), new Color(iGlow, iGlow, iGlow, 100 + iGlow), 0, Vector2.Zero, scale, SpriteEffects.None, 0.00000001f);
-                spriteBatch.DrawString(Game1.fontUnlockBody, str01, v2DrawInfo + new Vector2(-1, 1), new Color(iGlow, iGlow, iGlow, 100 + iGlow), 0, Vector2.Zero, scale, SpriteEffects.None, 0.00000001f);
-                spriteBatch.DrawString(Game1.fontUnlockBody, str01, v2DrawInfo + new Vector2(1, 0), new Color(iGlow, iGlow, iGlow, 100 + iGlow), 0, Vector2.Zero, scale, SpriteEffects.None, 0.00000001f);
-                spriteBatch.DrawString(Game1.fontUnlockBody, str01, v2DrawInfo + new Vector2(1, -1), new Color(iGlow, iGlow, iGlow, 100 + iGlow), 0, Vector2.Zero, scale, SpriteEffects.None, 0.00000001f);
-                spriteBatch.DrawString(Game1.fontUnlockBody, str01, v2DrawInfo + new Vector2(1, 1), new Color(iGlow, iGlow, iGlow, 100 + iGlow), 0, Vector2.Zero, scale, SpriteEffects.None, 0.00000001f);
-                spriteBatch.DrawString(Game1.fontUnlockBody, str01, v2DrawInfo + new Vector2(0, -1), new Color(iGlow, iGlow, iGlow, 100 + iGlow), 0, Vector2.Zero, scale, SpriteEffects.None, 0.00000001f);
-                spriteBatch.DrawString(Game1.fontUnlockBody, str01, v2DrawInfo + new Vector2(0, 1), new Color(iGlow, iGlow, iGlow, 100 + iGlow), 0, Vector2.Zero, scale, SpriteEffects.None, 0.00000001f);
+                spriteBatch.DrawString(Game1.fontUnlockBody, strInfo, v2DrawInfo, new Color(150 + iGlow, 150 + iGlow, 150 + iGlow, 100 + iGlow), 0, Vector2.Zero, scale, SpriteEffects.None, 0.000000001f);
+                spriteBatch.DrawString(Game1.fontUnlockBody, strInfo, v2DrawInfo + new Vector2(-1, 0), new Color(iGlow, iGlow, iGlow, 100 + iGlow), 0, Vector2.Zero, scale, SpriteEffects.None, 0.00000001f);
+                spriteBatch.DrawString(Game1.fontUnlockBody, strInfo, v2DrawInfo + new Vector2(-1, -1), new Color(iGlow, iGlow, iGlow, 100 + iGlow), 0, Vector2.Zero, scale, SpriteEffects.None, 0.00000001f);
+                spriteBatch.DrawString(Game1.fontUnlockBody, strInfo, v2DrawInfo + new Vector2(-1, 1), new Color(iGlow, iGlow, iGlow, 100 + iGlow), 0, Vector2.Zero, scale, SpriteEffects.None, 0.00000001f);
+                spriteBatch.DrawString(Game1.fontUnlockBody, strInfo, v2DrawInfo + new Vector2(1, 0), new Color(iGlow, iGlow, iGlow, 100 + iGlow), 0, Vector2.Zero, scale, SpriteEffects.None, 0.00000001f);
+                spriteBatch.DrawString(Game1.fontUnlockBody, strInfo, v2DrawInfo + new Vector2(1, -1), new Color(iGlow, iGlow, iGlow, 100 + iGlow), 0, Vector2.Zero, scale, SpriteEffects.None, 0.00000001f);
+                spriteBatch.DrawString(Game1.fontUnlockBody, strInfo, v2DrawInfo + new Vector2(1, 1), new Color(iGlow, iGlow, iGlow, 100 + iGlow), 0, Vector2.Zero, scale, SpriteEffects.None, 0.00000001f);
+                spriteBatch.DrawString(Game1.fontUnlockBody, strInfo, v2DrawInfo + new Vector2(0, -1), new Color(iGlow, iGlow, iGlow, 100 + iGlow), 0, Vector2.Zero, scale, SpriteEffects.None, 0.00000001f);
+                spriteBatch.DrawString(Game1.fontUnlockBody, strInfo, v2DrawInfo + new Vector2(0, 1), new Color(iGlow, iGlow, iGlow, 100 + iGlow), 0, Vector2.Zero, scale, SpriteEffects.None, 0.00000001f);
             }
         }
         private void DrawWorldInfo(SpriteBatch spriteBatch) {

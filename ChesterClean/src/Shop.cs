@@ -16,11 +16,11 @@ namespace ChesterClean
 {
     public class Shop
     {
-        Texture2D t2Background, t2BstHeader, t2Popup;
+        Texture2D t2Background, t2ShopHeader, t2Popup;
         Texture2D[] t2ImageSheets;
         SpriteFont fontName, fontDesc;
         //The first Key is the shop the item is in the second is the items id.
-        Dictionary<string, ShopItem>[] lstItems; //0=characters,1=elements,2=misc
+        Dictionary<string, ShopItem>[] dictItems; //0=characters,1=elements,2=misc
         string strMessage;
         int[] iActiveEntry = new int[3];
         int iActiveShop = 0;
@@ -31,7 +31,7 @@ namespace ChesterClean
             t2ImageSheets = new Texture2D[2];
             strMessage = "";
 
-            lstItems = new Dictionary<string, ShopItem>[] { new Dictionary<string, ShopItem>(), 
+            dictItems = new Dictionary<string, ShopItem>[] { new Dictionary<string, ShopItem>(), 
                 new Dictionary<string, ShopItem>(), new Dictionary<string, ShopItem>()};
             FillEntries();
 
@@ -44,7 +44,7 @@ namespace ChesterClean
         {
             try
             {
-                lstItems[iShop][strId].setPurchasable(false);
+                dictItems[iShop][strId].setPurchasable(false);
             }
             catch(Exception e)
             {
@@ -60,19 +60,19 @@ namespace ChesterClean
             if (iActiveShop == 0)
             {
                 //makes sure chaguru is only purchasable when neccessary
-                if ((!lstItems[iActiveShop].ElementAt(iActiveEntry[iActiveShop]).Value.getName().Equals("Chaguru")) 
-                   && (!lstItems[iActiveShop].ElementAt(iActiveEntry[iActiveShop]).Value.getName().Equals("Ches' Cobra")))
-                    bCanPurchase = lstItems[iActiveShop].ElementAt(iActiveEntry[iActiveShop]).Value.getPurchasable();
+                if ((!dictItems[iActiveShop].ElementAt(iActiveEntry[iActiveShop]).Value.getName().Equals("Chaguru")) 
+                   && (!dictItems[iActiveShop].ElementAt(iActiveEntry[iActiveShop]).Value.getName().Equals("Ches' Cobra")))
+                    bCanPurchase = dictItems[iActiveShop].ElementAt(iActiveEntry[iActiveShop]).Value.getPurchasable();
                 else
                 {
-                    if (lstItems[iActiveShop].ElementAt(iActiveEntry[iActiveShop]).Value.getName().Equals("Chaguru"))
+                    if (dictItems[iActiveShop].ElementAt(iActiveEntry[iActiveShop]).Value.getName().Equals("Chaguru"))
                     {
                         if (Global.lstD.Count() >= Global.lstLevels.Count() && Game1.lstCharacters[11].Locked)
                             bCanPurchase = true;
                         else
                             bCanPurchase = false;
                     }
-                    else if (lstItems[iActiveShop].ElementAt(iActiveEntry[iActiveShop]).Value.getName().Equals("Ches' Cobra"))
+                    else if (dictItems[iActiveShop].ElementAt(iActiveEntry[iActiveShop]).Value.getName().Equals("Ches' Cobra"))
                     {
                         if (Global.lstShips.Count() == 0 && Game1.lstCharacters[10].Locked)
                             bCanPurchase = true;
@@ -84,7 +84,7 @@ namespace ChesterClean
             }
             else if (iActiveShop == 1)
             {
-                if (Game1.lstCharacters[(lstItems[iActiveShop].ElementAt(iActiveEntry[iActiveShop])).Value.getId()].Locked)
+                if (Game1.lstCharacters[(dictItems[iActiveShop].ElementAt(iActiveEntry[iActiveShop])).Value.getId()].Locked)
                     bCanPurchase = false;
                 else
                     bCanPurchase = true;
@@ -92,7 +92,7 @@ namespace ChesterClean
             else if(iActiveShop == 2)
             {
                 //special checks for certain items
-                switch (lstItems[iActiveShop].ElementAt(iActiveEntry[iActiveShop]).Value.getName())
+                switch (dictItems[iActiveShop].ElementAt(iActiveEntry[iActiveShop]).Value.getName())
                 {
                     case "Sound Test":
                         bCanPurchase = !Global.bSoundTestUnlocked;
@@ -180,7 +180,7 @@ namespace ChesterClean
                     }).ToList().ForEach(entry =>
                     {
                         string[] lstDesc = entry.desc.Split('|');
-                        lstItems[int.Parse(entry.shop)].Add(
+                        dictItems[int.Parse(entry.shop)].Add(
                       entry.strId,
                       new ShopItem(int.Parse(entry.sheet), int.Parse(entry.row), int.Parse(entry.frame),
                                     entry.name, lstDesc, int.Parse(entry.price), int.Parse(entry.id)));
@@ -192,7 +192,7 @@ namespace ChesterClean
         {
             //determines how many players have been already unlocked
             int iPos = 0;
-            foreach (ShopItem si in lstItems[0].Values)
+            foreach (ShopItem si in dictItems[0].Values)
             {
                 //doesnt count the special characters
                 if (si.getPrice() != 1 && si.getPrice() != 15000 && si.getPurchasable())
@@ -201,7 +201,7 @@ namespace ChesterClean
 
             //goes through the character list and sets their prices based on how many positions away from
             //being unlocked the next character is
-            foreach (ShopItem si in lstItems[0].Values)
+            foreach (ShopItem si in dictItems[0].Values)
             {
                 //makes sure dont replace special character prices
                 if (si.getPrice() != 1 && si.getPrice() != 15000)
@@ -214,19 +214,19 @@ namespace ChesterClean
         {
             if (iActiveShop == 0)
             {
-                Global.UnlockCharacter(lstItems[iActiveShop].ElementAt(iActiveEntry[iActiveShop]).Value.getId());
+                Global.UnlockCharacter(dictItems[iActiveShop].ElementAt(iActiveEntry[iActiveShop]).Value.getId());
                 SetCharacterPrices();
             }
             else if (iActiveShop == 1)
             {
-                int iNewElement = Global.SwitchElement(Game1.lstCharacters[lstItems[iActiveShop].ElementAt(iActiveEntry[iActiveShop]).Value.getId()].ElementType);
-                Game1.lstCharacters[lstItems[iActiveShop].ElementAt(iActiveEntry[iActiveShop]).Value.getId()].ElementType = iNewElement;
+                int iNewElement = Global.SwitchElement(Game1.lstCharacters[dictItems[iActiveShop].ElementAt(iActiveEntry[iActiveShop]).Value.getId()].ElementType);
+                Game1.lstCharacters[dictItems[iActiveShop].ElementAt(iActiveEntry[iActiveShop]).Value.getId()].ElementType = iNewElement;
                 Global.strLastLevel = "";
-                Game1.lstCharacters[lstItems[iActiveShop].ElementAt(iActiveEntry[iActiveShop]).Value.getId()].SheetSet = false;
+                Game1.lstCharacters[dictItems[iActiveShop].ElementAt(iActiveEntry[iActiveShop]).Value.getId()].SheetSet = false;
             }
             else if (iActiveShop == 2)
             {
-                switch (lstItems[iActiveShop].ElementAt(iActiveEntry[iActiveShop]).Key)
+                switch (dictItems[iActiveShop].ElementAt(iActiveEntry[iActiveShop]).Key)
                 {
                     case "SoundTest":
                         Global.bSoundTestUnlocked = true;
@@ -317,9 +317,9 @@ namespace ChesterClean
                 if (contInput.Press("A", false))
                 {
                     //see if player has enough money to purchase this item
-                    if (Global.iCash >= lstItems[iActiveShop].ElementAt(iActiveEntry[iActiveShop]).Value.getPrice() && ThisPurchasable())
+                    if (Global.iCash >= dictItems[iActiveShop].ElementAt(iActiveEntry[iActiveShop]).Value.getPrice() && ThisPurchasable())
                     {
-                        Global.iCash -= lstItems[iActiveShop].ElementAt(iActiveEntry[iActiveShop]).Value.getPrice();
+                        Global.iCash -= dictItems[iActiveShop].ElementAt(iActiveEntry[iActiveShop]).Value.getPrice();
                         SoundMan.PlaySound(Global.SFX, "sound_shopPurchase");
                         PurchaseItem();
                     }
@@ -337,12 +337,12 @@ namespace ChesterClean
                 }
                 else if (contInput.Press("LeftShoulder", false) || contInput.Press("LeftTrigger", false))
                 {
-                    Changeshop(false);
+                    ChangeShop(false);
                     SoundMan.PlaySound(Global.SFX, "sound_menuTick");
                 }
                 else if (contInput.Press("RightShoulder", false) || contInput.Press("RightTrigger", false))
                 {
-                    Changeshop(true);
+                    ChangeShop(true);
                     SoundMan.PlaySound(Global.SFX, "sound_menuTick");
                 }
                 else if (contInput.PressDir("Left", false))
@@ -362,7 +362,7 @@ namespace ChesterClean
         {
             if (bNext)
             {
-                if (iActiveEntry[iActiveShop] < lstItems[iActiveShop].Count() - 1)
+                if (iActiveEntry[iActiveShop] < dictItems[iActiveShop].Count() - 1)
                 {
                     iActiveEntry[iActiveShop]++;
                 }
@@ -379,12 +379,12 @@ namespace ChesterClean
                 }
                 else
                 {
-                    iActiveEntry[iActiveShop] = lstItems[iActiveShop].Count() - 1;
+                    iActiveEntry[iActiveShop] = dictItems[iActiveShop].Count() - 1;
                 }
             }
         }
 
-        private void Changeshop(bool bNext)
+        private void ChangeShop(bool bNext)
         {
             if (bNext)
             {
@@ -416,7 +416,7 @@ namespace ChesterClean
                 (new Rectangle(0, 0, 1024, 512)),
                 Color.White, 0, Vector2.Zero, 1, SpriteEffects.None, 0.000001f);
 
-            spriteBatch.Draw(t2BstHeader, new Vector2(129, 50), new Rectangle?
+            spriteBatch.Draw(t2ShopHeader, new Vector2(129, 50), new Rectangle?
                 (new Rectangle(0, 128 * iActiveShop, 1024, 128)),
                 Color.White, 0, Vector2.Zero, 1, SpriteEffects.None, 0.0000011f);
 
@@ -438,11 +438,11 @@ namespace ChesterClean
 
         private void DrawItem(SpriteBatch spriteBatch)
         {
-            ShopItem si = lstItems[iActiveShop].ElementAt(iActiveEntry[iActiveShop]).Value;
+            ShopItem si = dictItems[iActiveShop].ElementAt(iActiveEntry[iActiveShop]).Value;
 
             int iNumberCompleted = -1;
             int iNumberCollected = -1;
-            float iPercentage = -1;
+            float fPercentage = -1;
             if (iActiveShop == 2)
             {
                 if (si.getId() == 7)
@@ -460,7 +460,7 @@ namespace ChesterClean
                 else if (si.getId() == 6)
                     iNumberCollected = Global.lstLevels.Count() - Global.lstShips.Count();
                 else if (si.getId() == 11)
-                    iPercentage = Global.Completion();
+                    fPercentage = Global.Completion();
             }else if (iActiveShop == 0 && !ThisPurchasable())
             {
                 if (si.getId() == 11)
@@ -491,7 +491,7 @@ namespace ChesterClean
                     spriteBatch.DrawString(fontDesc, "Current Element: ",
                    new Vector2(430, 315), new Color(0, 0, 0, 235),
                    0, Vector2.Zero, 1, SpriteEffects.None, 0.0000001f);
-                    int iElement = Game1.lstCharacters[lstItems[iActiveShop].ElementAt(iActiveEntry[iActiveShop]).Value.getId()].ElementType;
+                    int iElement = Game1.lstCharacters[dictItems[iActiveShop].ElementAt(iActiveEntry[iActiveShop]).Value.getId()].ElementType;
                     if (iElement == 1)
                         spriteBatch.DrawString(fontDesc, "FIRE",
                         new Vector2(660, 315), new Color(110, 0, 0, 200),
@@ -598,9 +598,9 @@ namespace ChesterClean
                     new Vector2(550, 405), new Color(0, 0, 0, 235),
                     0, Vector2.Zero, 1, SpriteEffects.None, 0.0000001f);
             }
-            else if (iPercentage != -1)
+            else if (fPercentage != -1)
             {
-                spriteBatch.DrawString(fontDesc, "(Game Completion: " + iPercentage + "% )" ,
+                spriteBatch.DrawString(fontDesc, "(Game Completion: " + fPercentage + "% )" ,
                     new Vector2(550, 405), new Color(0, 0, 0, 235),
                     0, Vector2.Zero, 1, SpriteEffects.None, 0.0000001f);
             }
@@ -614,13 +614,13 @@ namespace ChesterClean
                     0, Vector2.Zero, 1, SpriteEffects.None, 0.0000001f);
 
             //draw numbering
-            spriteBatch.DrawString(fontDesc, "Item " + (iActiveEntry[iActiveShop] + 1) + "/" + lstItems[iActiveShop].Count(), new Vector2(680, 560),
+            spriteBatch.DrawString(fontDesc, "Item " + (iActiveEntry[iActiveShop] + 1) + "/" + dictItems[iActiveShop].Count(), new Vector2(680, 560),
                  new Color(0, 0, 0, 235),
                  0, Vector2.Zero, 1, SpriteEffects.None, 0.00000001f);
 
             //draw shop directionals
             int iNext, iBack;
-            if (iActiveEntry[iActiveShop] < lstItems[iActiveShop].Count() - 1)
+            if (iActiveEntry[iActiveShop] < dictItems[iActiveShop].Count() - 1)
             {
                 iNext = iActiveEntry[iActiveShop] + 2;
             }
@@ -635,7 +635,7 @@ namespace ChesterClean
             }
             else
             {
-                iBack = lstItems[iActiveShop].Count();
+                iBack = dictItems[iActiveShop].Count();
             }
             spriteBatch.DrawString(fontDesc, iBack.ToString(), new Vector2(310, 560), new Color(0, 0, 0, 235),
                0, Vector2.Zero, 1, SpriteEffects.None, 0.0000001f);
@@ -650,7 +650,7 @@ namespace ChesterClean
         public void Load(ContentManager content)
         {
             t2Background = content.Load<Texture2D>("Story//Shop//shopBg");
-            t2BstHeader = content.Load<Texture2D>("Story//Shop//shopHead");
+            t2ShopHeader = content.Load<Texture2D>("Story//Shop//shopHead");
             t2Popup = content.Load<Texture2D>("Story//Shop//shopPopup");
 
             for (int i = 0; i < t2ImageSheets.Length; i++)

@@ -84,7 +84,7 @@ namespace ChesterClean
         public int RowFirst { set { iRowFirst = value; } }
         public int RowLast { set { iRowLast = value; } }
 
-        public Vector2 Offset { get { return new Vector2(Vector2.Zero.X, Vector2.Zero.Y); } }
+        public Vector2 Offset { get { return Vector2.Zero; } }
 
         bool bActive = true;
         public bool Active { get { return bActive; } set { bActive = value; } }
@@ -638,7 +638,7 @@ namespace ChesterClean
         {
             Save = false;
             iVersion = version;
-            int vertInv, horInv, finalFrame, width, height, collideWidth, collideHeight;
+            int iRow, iFrame, finalFrame, width, height, collideWidth, collideHeight;
             if (iVersion == 1)
             {
                 iBstPage = 4;
@@ -646,8 +646,8 @@ namespace ChesterClean
                 iStartLife = 3;
                 Power = 2;
                 Type = "homingSquid";
-                vertInv = 9;
-                horInv = 10;
+                iRow = 9;
+                iFrame = 10;
                 finalFrame = 15;
                 width = 64;
                 height = 64;
@@ -662,8 +662,8 @@ namespace ChesterClean
                 iStartLife = 11;
                 Power = 1;
                 Type = "homingJellyfish";
-                vertInv = 1;
-                horInv = 6;
+                iRow = 1;
+                iFrame = 6;
                 finalFrame = 10;
                 width = 64;
                 height = 64;
@@ -672,7 +672,7 @@ namespace ChesterClean
                 ElementType = 2;
                 fMaxSpeed = 6;
             }
-            Image = new Sprite(Game1.t2Enemies["enemy"], v2Location, width, height, horInv, vertInv, 0.0025f);
+            Image = new Sprite(Game1.t2Enemies["enemy"], v2Location, width, height, iFrame, iRow, 0.0025f);
             Image.Collide = true;
             Image.CollideHeight = collideHeight;
             Image.CollideWidth = collideWidth;

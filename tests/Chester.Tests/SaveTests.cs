@@ -26,7 +26,7 @@ namespace Chester.Tests
             finally { Set(tGlobal, "SaveDevice", oldDevice); Directory.Delete(strDir, true); }
         }
 
-        Dictionary<string, ShopItem> ShopCharacters { get { return Get<Dictionary<string, ShopItem>[]>(Game1.shop, "lstItems")[0]; } }
+        Dictionary<string, ShopItem> ShopCharacters { get { return Get<Dictionary<string, ShopItem>[]>(Game1.shop, "dictItems")[0]; } }
 
         [Fact]
         public void ProgressMadeInOneRunIsThereAfterTheGameStartsAgain()
